@@ -1,0 +1,6 @@
+public class TokenTemplate
+{
+    public int id;
+    public string name;
+    public int effSet;
+}
