@@ -197,7 +197,8 @@ namespace UnityEngine
 			if (go.iPlaceholder >= kMaxDepth) return;
 			foreach (FieldInfo f in Serialized.Fields(c.GetType()))
 			{
-				if (f.GetValue(c) != null) continue;
+				// NGUI's own fields keep their nulls: there a null reference means "none".
+				if (f.GetValue(c) != null || f.DeclaringType.Assembly.GetName().Name == "NGUI") continue;
 				Type t = f.FieldType;
 				if (t == typeof(GameObject) || t == typeof(Transform) || CanAdd(t))
 				{
