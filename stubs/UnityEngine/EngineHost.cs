@@ -337,6 +337,11 @@ namespace UnityEngine
 			{
 				co.iDone = true;
 				sCoroutines.Remove(co);
+				// Those waiting for it go on in the same frame.
+				foreach (Coroutine w in sCoroutines.ToArray())
+				{
+					if (w.iWaitFor == co && !w.iDone) Step(w);
+				}
 				return;
 			}
 			object y = co.iRoutine.Current;

@@ -101,35 +101,40 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Type type = systemTypeInstance ?? typeof(Object);
-			string key = type.Name + ":" + path;
+			Object ret = null;
+			if (type.IsAssignableFrom(typeof(GameObject))) ret = Cached("prefab:" + path, Placeholders.LoadPrefab);
+			if (ret == null && type.IsAssignableFrom(typeof(TextAsset))) ret = Cached("text:" + path, LoadText);
+			if (ret == null && type != typeof(Object) && !type.IsAbstract) ret = Cached(type.Name + ":" + path, p => Blank(type));
+			if (ret != null) ret.name = Path.GetFileName(path);
+			return ret;
+		}
+
+		static Object Cached(string key, Func<string, Object> load)
+		{
 			Object ret;
 			if (sCache.TryGetValue(key, out ret) && ret != null) return ret;
-			ret = null;
-			if (type.IsAssignableFrom(typeof(GameObject))) ret = Placeholders.LoadPrefab(path);
-			if (ret == null && type.IsAssignableFrom(typeof(TextAsset)))
-			{
-				string file = Path.Combine(EngineHost.ResourcesPath, path + ".txt");
-				if (File.Exists(file))
-				{
-					TextAsset t = new TextAsset();
-					t.iBytes = File.ReadAllBytes(file);
-					ret = t;
-				}
-			}
-			if (ret == null && type != typeof(Object) && !type.IsAbstract)
-			{
-				if (type == typeof(Texture) || type == typeof(Texture2D)) ret = new Texture2D(2, 2);
-				else if (type == typeof(Sprite)) { Sprite s = new Sprite(); s.texture = new Texture2D(2, 2); ret = s; }
-				else if (type == typeof(AudioClip)) ret = new AudioClip();
-				else if (type == typeof(Material)) ret = new Material((Shader)null);
-				else if (type == typeof(Shader)) ret = new Shader();
-			}
-			if (ret != null)
-			{
-				ret.name = Path.GetFileName(path);
-				sCache[key] = ret;
-			}
+			ret = load(key.Substring(key.IndexOf(':') + 1));
+			if (ret != null) sCache[key] = ret;
 			return ret;
+		}
+
+		static Object LoadText(string path)
+		{
+			string file = Path.Combine(EngineHost.ResourcesPath, path + ".txt");
+			if (!File.Exists(file)) return null;
+			TextAsset t = new TextAsset();
+			t.iBytes = File.ReadAllBytes(file);
+			return t;
+		}
+
+		static Object Blank(Type type)
+		{
+			if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(2, 2);
+			if (type == typeof(Sprite)) { Sprite s = new Sprite(); s.texture = new Texture2D(2, 2); return s; }
+			if (type == typeof(AudioClip)) return new AudioClip();
+			if (type == typeof(Material)) return new Material((Shader)null);
+			if (type == typeof(Shader)) return new Shader();
+			return null;
 		}
 
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
@@ -190,7 +195,7 @@ namespace UnityEngine
 			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && t != typeof(Transform) && !t.ContainsGenericParameters;
 		}
 
-		// Fills the null serialized fields of a script just added to a placeholder object.
+		// Fills the null serialized fields of a script just added to a placeholder object, as prefab data would.
 		internal static void Fill(Component c)
 		{
 			GameObject go = c.gameObject;
@@ -210,6 +215,7 @@ namespace UnityEngine
 					else if (t == typeof(Transform)) f.SetValue(c, child.transform);
 					else f.SetValue(c, child.AddComponent(t));
 				}
+				else if (t == typeof(string)) f.SetValue(c, "");
 				else f.SetValue(c, NewValue(t, 0));
 			}
 		}
@@ -224,7 +230,8 @@ namespace UnityEngine
 			object o = Activator.CreateInstance(t, true);
 			foreach (FieldInfo f in Serialized.Fields(t))
 			{
-				if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, NewValue(f.FieldType, depth + 1));
+				if (f.GetValue(o) != null || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+				f.SetValue(o, f.FieldType == typeof(string) ? "" : NewValue(f.FieldType, depth + 1));
 			}
 			return o;
 		}
