@@ -58,7 +58,6 @@ namespace UnityEngine
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
-		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 
 		public static Camera main
 		{
@@ -89,16 +88,6 @@ namespace UnityEngine
 		{
 			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
 		}
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-		}
-		public Vector3 ScreenToViewportPoint(Vector3 position)
-		{
-			return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-		}
-		public void Render() { }
 	}
 
 	public class Renderer : Component
@@ -160,10 +149,6 @@ namespace UnityEngine
 		public void Play(string stateName) { }
 		public void Play(string stateName, int layer) { }
 		public void Play(string stateName, int layer, float normalizedTime) { }
-		public void SetTrigger(string name) { }
-		public void SetBool(string name, bool value) { }
-		public void SetInteger(string name, int value) { }
-		public void SetFloat(string name, float value) { }
 	}
 
 	public class ParticleSystem : Component

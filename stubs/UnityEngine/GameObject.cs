@@ -200,9 +200,11 @@ namespace UnityEngine
 			return received;
 		}
 
+		// Inactive objects get no messages, as in Unity.
 		static bool Deliver(GameObject go, string methodName, object value, bool hasValue)
 		{
 			bool received = false;
+			if (!go.activeInHierarchy) return false;
 			foreach (Component c in go.iComponents.ToArray())
 			{
 				if (c.iDestroyed || !(c is MonoBehaviour)) continue;

@@ -42,17 +42,6 @@ namespace UnityEngine
 		Menu = 319, Mouse0 = 323, Mouse1, Mouse2
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-	public struct Touch
-	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
-	}
-
 	// No device input: key releases come from EngineHost.ReleaseKey; the host drives the UI directly.
 	public static class Input
 	{
@@ -64,11 +53,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return false; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
-		public static bool anyKeyDown { get { return false; } }
-		public static bool multiTouchEnabled { get; set; }
-		public static string inputString { get { return ""; } }
-		public static float GetAxis(string axisName) { return 0f; }
 	}
 
 	public static class SleepTimeout

@@ -66,12 +66,8 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
 		public Color color { get; set; } = Color.white;
-		public int renderQueue { get; set; }
 		public void SetFloat(string propertyName, float value) { iFloats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float v; return iFloats.TryGetValue(propertyName, out v) ? v : 0f; }
-		public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
-		public void SetTexture(string propertyName, Texture value) { if (propertyName == "_MainTex") mainTexture = value; }
-		public bool HasProperty(string propertyName) { return true; }
 	}
 
 	public class TextAsset : Object

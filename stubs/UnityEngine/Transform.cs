@@ -53,17 +53,8 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-		public Vector3 TransformVector(Vector3 vector)
-		{
-			Vector3 v = iLocalRotation * Vector3.Scale(iLocalScale, vector);
-			return iParent != null ? iParent.TransformVector(v) : v;
-		}
 
 		static float Div(float a, float b) { return b != 0f ? a / b : 0f; }
-
-		public void Translate(Vector3 translation) { position += rotation * translation; }
-		public void Rotate(Vector3 eulerAngles) { iLocalRotation = iLocalRotation * Quaternion.Euler(eulerAngles); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
 		public Transform parent
 		{
