@@ -247,15 +247,10 @@ namespace UnityEngine
 		{
 			for (int guard = 0; guard < 100; guard++)
 			{
-				bool any = false;
-				foreach (KeyValuePair<Object, double> d in sDestroys.ToArray())
-				{
-					if (d.Value > sTime + 1E-6) continue;
-					sDestroys.Remove(d);
-					DestroyNow(d.Key);
-					any = true;
-				}
-				if (!any) break;
+				List<KeyValuePair<Object, double>> due = sDestroys.FindAll(d => d.Value <= sTime + 1E-6);
+				if (due.Count == 0) break;
+				sDestroys.RemoveAll(d => d.Value <= sTime + 1E-6);
+				foreach (KeyValuePair<Object, double> d in due) DestroyNow(d.Key);
 			}
 		}
 
@@ -284,9 +279,9 @@ namespace UnityEngine
 				if (!(c is Transform)) DestroyComponent(c);
 			}
 			foreach (Transform t in go.transform.iChildren.ToArray()) DestroyTree(t.gameObject);
+			sObjects.RemoveAll(o => ReferenceEquals(o, go));
 			go.transform.iDestroyed = true;
 			go.iDestroyed = true;
-			sObjects.Remove(go);
 		}
 
 		static void DestroyComponent(Component c)
@@ -302,7 +297,7 @@ namespace UnityEngine
 					Messages.Call(mb, "OnDisable");
 				}
 				if (mb.iAwoken) Messages.Call(mb, "OnDestroy");
-				sBehaviours.Remove(mb);
+				sBehaviours.RemoveAll(b => ReferenceEquals(b, mb));
 			}
 			c.iDestroyed = true;
 		}
@@ -381,7 +376,7 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in sCoroutines.ToArray())
 			{
-				if (co.iOwner != owner) continue;
+				if (!ReferenceEquals(co.iOwner, owner)) continue;
 				string method = routine as string;
 				if (routine == null || co.iRoutine == routine || (method != null && co.iRoutine.GetType().Name.Contains("<" + method + ">")))
 				{

@@ -99,7 +99,7 @@ namespace UnityEngine
 
 		internal void SetParentRaw(Transform parent)
 		{
-			if (iParent != null) iParent.iChildren.Remove(this);
+			if (iParent != null) iParent.iChildren.RemoveAll(t => ReferenceEquals(t, this));
 			iParent = parent;
 			if (parent != null) parent.iChildren.Add(this);
 		}
