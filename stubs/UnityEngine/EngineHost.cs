@@ -422,12 +422,12 @@ namespace UnityEngine
 	// Calls to script methods by name (lifecycle messages, SendMessage, Invoke), as Unity does by reflection.
 	static class Messages
 	{
-		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> sCache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> sCache = new Dictionary<(Type, string), MethodInfo>();
 		const BindingFlags kFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		internal static object Call(MonoBehaviour mb, string name)
 		{
-			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(mb.GetType(), name);
+			(Type, string) key = (mb.GetType(), name);
 			MethodInfo m;
 			if (!sCache.TryGetValue(key, out m))
 			{

@@ -42,18 +42,18 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static Object Instantiate(Object original) { return Copier.Copy(original, null, false, null); }
+		public static Object Instantiate(Object original) { return Copier.Copy(original, null, false); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object copy = Copier.Copy(original, null, false, null);
+			Object copy = Copier.Copy(original, null, false);
 			Transform t = TransformOf(copy);
 			if (t != null) { t.position = position; t.rotation = rotation; }
 			return copy;
 		}
-		public static Object Instantiate(Object original, Transform parent) { return Copier.Copy(original, parent, false, null); }
+		public static Object Instantiate(Object original, Transform parent) { return Copier.Copy(original, parent, false); }
 		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
 		{
-			return Copier.Copy(original, parent, instantiateInWorldSpace, null);
+			return Copier.Copy(original, parent, instantiateInWorldSpace);
 		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
@@ -119,7 +119,7 @@ namespace UnityEngine
 	// copied hierarchy pointing at the copies.
 	static class Copier
 	{
-		internal static Object Copy(Object original, Transform parent, bool worldSpace, object unused)
+		internal static Object Copy(Object original, Transform parent, bool worldSpace)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject;
@@ -155,6 +155,7 @@ namespace UnityEngine
 			GameObject copy = new GameObject(src.name, false);
 			copy.iActiveSelf = src.iActiveSelf;
 			copy.iLayer = src.iLayer;
+			copy.tag = src.tag;
 			copy.iPlaceholder = src.iPlaceholder;
 			map[src] = copy;
 			Transform st = src.transform, ct = copy.transform;

@@ -27,7 +27,10 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
+		public static void LogException(Exception exception)
+		{
+			Console.Error.WriteLine("Exception: " + exception.ToString().Replace(Environment.NewLine, " | "));
+		}
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 	}
