@@ -1,0 +1,7 @@
+// Compared with CardTemplate.baseType; GameUICard's tests read as MatchUICard's literals: race
+// for 0, attack and defence up to 1, tokens below 2.
+public static class EBaseType {
+	public const int CARDBT_HERO = 0;
+	public const int CARDBT_CREAT = 1;
+	public const int CARDBT_WEAPON = 2;
+}

@@ -1,0 +1,5 @@
+public static class GameController {
+	public enum GUIDE_ID {
+		FRIEND = GuildUI.G_FRIEND,
+	}
+}

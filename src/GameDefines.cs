@@ -1,0 +1,44 @@
+public static class GameDefines {
+	public enum DECK_COMBINATION {
+		DC_OK = 0,
+	}
+
+	// Match types (lastMatch.matchType): training is the trial type 2 that ExitMatch sends back to
+	// the special list, challenge the friend challenge 5 whose lost opponent ends the screen.
+	public enum FREE_GAMETYPE {
+		FGT_FREE = 0,
+		FGT_TRAINING = 2,
+		FGT_CHALLENGE = 5,
+		FGT_FRIEND = 8,
+	}
+
+	public enum GUIDE_STATUS {
+		CLOSED = 0,
+	}
+
+	public enum GUIDE_STATUS_TYPE {
+		PREPARE_STATUS = GuildUI.G_PVE,
+	}
+
+	public enum GUIDE_TEACH_ID {
+		PERPARE_SCENE = 3,
+	}
+
+	// Four heroes: ProfUnlockUI shows TH1 to TH4.
+	public enum HERO_IDS {
+		HERO_ID_MAX = 4,
+	}
+
+	public enum ITEM_LOCK_STATE {
+		ILS_NONE = 0,
+		ILS_LOCKED = 1,
+	}
+
+	public enum PREPARE_GUIDE_BIT {
+		PREPARE_SKILL = 0,
+	}
+
+	public enum PREPARE_TEACH_STEP {
+		SKILL = 12,
+	}
+}
