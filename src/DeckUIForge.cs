@@ -94,7 +94,7 @@ public class DeckUIForge : MonoBehaviour {
 			if(teachComp != null)
 			{
 				teachComp.SetEventHandler(null, null, null, null);
-				teachComp.InitUI(BaseGameEngine.GetController(), -1, -1);
+				teachComp.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 				teachComp.uiIndex = (int)AutomaticBase.GuideStep.Smelting;
 				teachComp.uiBit = 0;
 			}
@@ -286,7 +286,7 @@ public class DeckUIForge : MonoBehaviour {
 			if(teachComp != null)
 			{
 				teachComp.SetEventHandler(null, null, null, null);
-				teachComp.InitUI(BaseGameEngine.GetController(), -1, -1);
+				teachComp.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 				teachComp.uiIndex = (int)AutomaticBase.GuideStep.Smelting;
 				teachComp.uiBit = 1;
 			}

@@ -48,7 +48,7 @@ public class DeckUIFriendCard : MonoBehaviour {
 			if(teachComp != null)
 			{
 				teachComp.SetEventHandler(null, null, null, null);
-				teachComp.InitUI(BaseGameEngine.GetController(), -1, -1);
+				teachComp.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 				teachComp.uiIndex = (int)AutomaticBase.GuideStep.FriendCard;
 				teachComp.uiBit = 2;
 			}

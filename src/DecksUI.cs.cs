@@ -244,7 +244,7 @@ public partial class DecksUI : BaseContainerUI
 				GuildUI gui = BaseGameEngine.GetController().StartTeach(key);
 				if (gui != null) {
 					gui.SetEventHandler(null, null, null, null);
-					gui.InitUI(BaseGameEngine.GetController(), -1, -1);
+					gui.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 					gui.uiIndex = 5;
 					gui.uiBit = 0;
 				}
@@ -257,7 +257,7 @@ public partial class DecksUI : BaseContainerUI
 					GuildUI gui = BaseGameEngine.GetController().StartTeach(key);
 					if (gui != null) {
 						gui.SetEventHandler(null, null, null, null);
-						gui.InitUI(BaseGameEngine.GetController(), -1, -1);
+						gui.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 						gui.uiIndex = 5;
 						gui.uiBit = (1<<1);
 					}
@@ -273,7 +273,7 @@ public partial class DecksUI : BaseContainerUI
 					GuildUI gui = BaseGameEngine.GetController().StartTeach(key);
 					if (gui != null) {
 						gui.SetEventHandler(OnBtnForge, null, null, null);
-						gui.InitUI(BaseGameEngine.GetController(), -1, -1);
+						gui.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 						gui.uiIndex = 5;
 						gui.uiBit = (1<<0);
 					}
@@ -1259,7 +1259,7 @@ public partial class DecksUI : BaseContainerUI
 			GuildUI gui = BaseGameEngine.GetController().StartTeach(key);
 			if (gui != null) {
 				gui.SetEventHandler(null, null, null, null);
-				gui.InitUI(BaseGameEngine.GetController(), -1, -1);
+				gui.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 				gui.uiIndex = 2;
 				gui.uiBit = (1<<0);
 			}
@@ -1318,7 +1318,7 @@ public partial class DecksUI : BaseContainerUI
 			GuildUI gui = BaseGameEngine.GetController().StartTeach(key);
 			if (gui != null) {
 				gui.SetEventHandler(null, null, null, null);
-				gui.InitUI(BaseGameEngine.GetController(), -1, -1);
+				gui.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 				gui.uiIndex = DRAG_LIMIT_Y;
 				gui.uiBit = 0;
 			}

@@ -155,7 +155,7 @@ public class DecksUIDecks : MonoBehaviour
             {
                 gdui.gameObject.SetActive(false);
                 gdui.SetEventHandler(null, null, null, null);
-                gdui.InitUI(BaseGameEngine.GetController(), -1, -1);
+                gdui.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
                 // The guide is kept hidden until the cover tween finishes. The handler clears
                 // onFinished, so it positions the guide only once.
                 iUIDeck.coverTween.SetOnFinished(() =>

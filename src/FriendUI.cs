@@ -90,7 +90,7 @@ public class FriendUI : BaseContainerUI {
             GuildUI guild = BaseGameEngine.GetController().StartTeach(tkey);
             if (guild != null) {
                 guild.SetEventHandler(CheckToggle0, CheckToggle2, null, null);
-                guild.InitUI(BaseGameEngine.GetController(), -1, -1);
+                guild.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
                 guild.uiIndex = (int)GameController.GUIDE_ID.FRIEND;
                 guild.uiBit = 0;
             }
@@ -101,7 +101,7 @@ public class FriendUI : BaseContainerUI {
             GuildUI guild = BaseGameEngine.GetController().StartTeach(tkey);
             if (guild != null) {
                 guild.SetEventHandler(CheckToggle1, CheckToggle2, null, null);
-                guild.InitUI(BaseGameEngine.GetController(), -1, -1);
+                guild.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
                 guild.uiIndex = (int)GameController.GUIDE_ID.FRIEND;
                 guild.uiBit = 1;
             }

@@ -61,7 +61,7 @@ public class GameSetUI : BaseContainerUI{
 			GuildUI guild = BaseGameEngine.GetController().StartTeach(id);
 			if(guild!=null){
 				guild.SetEventHandler(null,null,null,null);
-				guild.InitUI(BaseGameEngine.GetController(),-1,-1);
+				guild.InitUI((NetGameEngine)BaseGameEngine.GetController(),-1,-1);
 				guild.uiIndex = 11;
 				guild.uiBit = 0;
 			}
@@ -82,7 +82,7 @@ public class GameSetUI : BaseContainerUI{
 				GuildUI guild = BaseGameEngine.GetController().StartTeach(id);
 				if(guild!=null){
 					guild.SetEventHandler(null,null,null,null);
-					guild.InitUI(BaseGameEngine.GetController(),-1,-1);
+					guild.InitUI((NetGameEngine)BaseGameEngine.GetController(),-1,-1);
 					guild.uiIndex = 11;
 					guild.uiBit = 1;
 				}
@@ -95,7 +95,7 @@ public class GameSetUI : BaseContainerUI{
 			GuildUI guild = BaseGameEngine.GetController().StartTeach(id);
 			if(guild!=null){
 				guild.SetEventHandler(null,null,null,null);
-				guild.InitUI(BaseGameEngine.GetController(),-1,-1);
+				guild.InitUI((NetGameEngine)BaseGameEngine.GetController(),-1,-1);
 				guild.uiIndex = 11;
 				guild.uiBit = 2;
 			}

@@ -111,7 +111,7 @@ public class MatchPrepareFreeUI : PrepareSkillParent
             if (guideUI != null)
             {
                 guideUI.SetEventHandler(OnBtnStartBattle);
-                guideUI.InitUI(BaseGameEngine.GetController(), -1, -1);       // 指导动画处理
+                guideUI.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);       // 指导动画处理
                 guideUI.uiIndex = (int)GameDefines.GUIDE_STATUS_TYPE.PREPARE_STATUS;
                 guideUI.uiBit = (int)GameDefines.PREPARE_GUIDE_BIT.PREPARE_SKILL;
             }

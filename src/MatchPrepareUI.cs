@@ -104,7 +104,7 @@ public class MatchPrepareUI : PrepareSkillParent {
 				GuildUI tGuild = BaseGameEngine.GetController().StartTeach(tScript);
 				if(tGuild != null) {
 					tGuild.SetEventHandler(null, null, null, null);
-					tGuild.InitUI(BaseGameEngine.GetController(), -1, -1);
+					tGuild.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 					tGuild.uiIndex = (int)GuildUI.GUIDE_PARENT.UNLOCK_LADDER;
 					tGuild.uiBit = (int)GuildUI.GUIDE_CHILD.ENTER_LADDER;
 				}
@@ -124,7 +124,7 @@ public class MatchPrepareUI : PrepareSkillParent {
 					// Only this guide gets OnBtnStartBattle as its first handler. The ladder guide
 					// gets none.
 					tGuild.SetEventHandler(this.OnBtnStartBattle, null, null, null);
-					tGuild.InitUI(BaseGameEngine.GetController(), -1, -1);
+					tGuild.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 					tGuild.uiIndex = (int)GuildUI.GUIDE_PARENT.WELCOME;
 					tGuild.uiBit = (int)GuildUI.GUIDE_CHILD.PVP_DECK;
 				}

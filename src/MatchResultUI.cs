@@ -55,7 +55,7 @@ public class MatchResultUI : BaseContainerUI
 					if (guildUI != null)
 					{
 						guildUI.SetEventHandler(null, null, null, null);
-						guildUI.InitUI(BaseGameEngine.GetController(), -1, -1);
+						guildUI.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 						guildUI.uiIndex = 0;
 						guildUI.uiBit = 1;
 					}
@@ -91,7 +91,7 @@ public class MatchResultUI : BaseContainerUI
 							if (guildUI2 != null)
 							{
 								guildUI2.SetEventHandler(null, null, null, null);
-								guildUI2.InitUI(BaseGameEngine.GetController(), -1, -1);
+								guildUI2.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 								guildUI2.uiIndex = 14;
 								guildUI2.uiBit = 2;
 							}
@@ -902,7 +902,7 @@ public class MatchResultUI : BaseContainerUI
 						if (guildUI != null)
 						{
 							guildUI.SetEventHandler(new EventDelegate.Callback(this.EnterFriend), null, null, null);
-							guildUI.InitUI(BaseGameEngine.GetController(), -1, -1);
+							guildUI.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 							guildUI.uiIndex = 3;
 							guildUI.uiBit = 1;
 						}

@@ -79,7 +79,7 @@ public class OpenCardsUI : BaseContainerUI {
         if (guild != null)
         {
             guild.SetEventHandler(null, OnBtnBack, null, null);
-            guild.InitUI(BaseGameEngine.GetController(), -1, -1);
+            guild.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
             guild.uiIndex = 6;
         }
     }
@@ -231,7 +231,7 @@ public class OpenCardsUI : BaseContainerUI {
             if (guild != null)
             {
                 guild.SetEventHandler(OnBtnBack, null, null, null);
-                guild.InitUI(BaseGameEngine.GetController(), -1, -1);
+                guild.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
                 guild.uiIndex = 1;
                 guild.uiBit = 1;
             }

@@ -546,7 +546,7 @@ public class PlayerInfo : MonoBehaviour {
 				{
 					// Finishing this guide step jumps to the friend card screen.
 					guildUI.SetEventHandler(null, new EventDelegate.Callback(SetFriCard), null, null);
-					guildUI.InitUI(BaseGameEngine.GetController(), -1, -1);
+					guildUI.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 					guildUI.uiIndex = 9;
 					guildUI.uiBit = 1;
 				}
