@@ -247,6 +247,26 @@ public abstract class BaseGameEngine : UnityEngine.MonoBehaviour {
 		_COUNT_UI_,
 	}
 	
+	// lastMatch.matchType values, as OnMatchPrepare sends them
+	public enum MATCH_GAME {
+		PLOT = 1,
+		INSTANCE = 3,
+		ONLINE_CHALLENGE = 5,
+		RANKLADDER = 6,
+		STARLADDER = 7,
+	}
+	
+	public enum PlayerState {
+		GamingSocial = 2,
+	}
+	
+	// ShowPop back_func: 0 a message without buttons, 1 one button, 2 two buttons
+	public const int POP_MSG = 0;
+	public const int POP_OK = 1;
+	public static class POPUP_SET {
+		public const int POP_CONFIRM = POP_OK;
+	}
+	
 	// enum must be equal 
 	private static readonly string[] UI_NAME = {
 		"PCover",
@@ -532,7 +552,7 @@ public abstract class BaseGameEngine : UnityEngine.MonoBehaviour {
 		return mController.iGameUIs[(int)UI_SET.UI_POP].activeSelf;
 	}
 	
-	public static void ShowPop(string desc,int back_func,string btn_str1,EventDelegate.Callback func1 = null,
+	public static void ShowPop(string desc,int back_func = POP_MSG,string btn_str1 = null,EventDelegate.Callback func1 = null,
 	                           string btn_str2 = null,EventDelegate.Callback func2 = null,float dur_time = 0)
 	{
 		mController.ActiveUI(UI_SET.UI_POP,false,desc,btn_str1,btn_str2,dur_time);

@@ -309,7 +309,7 @@ public class MatchPrepareUI : PrepareSkillParent {
 				UIPanel tPanel = tPP.AddComponent<UIPanel>();
 				// The holder panel sits 10 below the guide layer and the talk root 9 below, so the
 				// dialogue draws over the cutscene but under guides.
-				tPanel.depth = (int)BaseGameEngine.UI_SET.UI_GUIDE - 10;
+				tPanel.depth = (int)BaseGameEngine.UI_SET.UI_GUILD - 10;
 				
 				GameObject tObj = Resources.Load<GameObject>("Prefabs/Plot");
 				GameObject tNGuideUI = Instantiate(tObj) as GameObject;
@@ -319,7 +319,7 @@ public class MatchPrepareUI : PrepareSkillParent {
 
 				PlotUI tPlot = tNGuideUI.GetComponent<PlotUI>();
 				tPlot.SetData(GameLoader.Instance().GetPlotInstance(tStory.plots[1]), 0);
-				tPlot.mText.mTalkRoot.GetComponent<UIPanel>().depth =  (int)BaseGameEngine.UI_SET.UI_GUIDE - 9;
+				tPlot.mText.mTalkRoot.GetComponent<UIPanel>().depth =  (int)BaseGameEngine.UI_SET.UI_GUILD - 9;
 				
 				// The battle starts only after the cutscene ends, and the holder is destroyed
 				// first.
