@@ -84,7 +84,7 @@ public class DeckUIEditCard : MonoBehaviour
 	/// <summary>
 	/// A null ui is used for the drag preview. In that case the count label keeps its old text.
 	/// </summary>
-	public void Init(int card_id, DecksUI ui, int card_num)
+	public void Init(int card_id, DecksUI ui, int card_num = 0)
 	{
 		iState = 0;
 		iPressedTimer = 0;

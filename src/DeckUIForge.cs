@@ -165,7 +165,7 @@ public class DeckUIForge : MonoBehaviour {
 		}
 	}
 
-	public void OnDropInCard(int card_id, Dictionary<int, int[]> num_map, bool is_reset)
+	public void OnDropInCard(int card_id, Dictionary<int, int[]> num_map, bool is_reset = true)
 	{
 		if (iCanSetCard == false)
 		{

@@ -62,7 +62,7 @@ public class DeckUIFriendCard : MonoBehaviour {
 		return iLastPUIState;
 	}
 
-	public void OnDropInCard(int card_id, Dictionary<int, int[]> num_map, bool is_reset)
+	public void OnDropInCard(int card_id, Dictionary<int, int[]> num_map, bool is_reset = true)
 	{
 		// 设为助战卡时需确认操作
 		CardTemplate t_gameCard = GameLoader.Instance().GetGameCard(card_id);

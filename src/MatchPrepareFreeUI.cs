@@ -110,7 +110,7 @@ public class MatchPrepareFreeUI : PrepareSkillParent
             GuildUI guideUI = BaseGameEngine.GetController().StartTeach(sTID);
             if (guideUI != null)
             {
-                guideUI.SetEventHandler(OnBtnStartBattle);
+                guideUI.SetEventHandler(OnBtnStartBattle, null, null, null);
                 guideUI.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);       // 指导动画处理
                 guideUI.uiIndex = (int)GameDefines.GUIDE_STATUS_TYPE.PREPARE_STATUS;
                 guideUI.uiBit = (int)GameDefines.PREPARE_GUIDE_BIT.PREPARE_SKILL;

@@ -251,7 +251,7 @@ public class OpenCardsUI : BaseContainerUI {
 
     public void OnBtnShare()
     {
-        BaseGameEngine.ShowShare(4, Localization.Get("Share"), Localization.Get("ShareCardOpen"));
+        BaseGameEngine.ShowShare(4, Localization.Get("Share"), Localization.Get("ShareCardOpen"), null);
     }
 
     public void OnBtnBack()

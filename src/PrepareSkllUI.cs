@@ -37,7 +37,7 @@ public class PrepareSkillUI : MonoBehaviour
     private float iTimer;
     private bool iPressed;
 
-    public void SetSkill(int skill_id, int icon_id, int lockState, PrepareSkillParent m_ui) {
+    public void SetSkill(int skill_id, int icon_id, int lockState, PrepareSkillParent m_ui = null) {
         iParentUI = m_ui;
         iIconId = icon_id;
         iSkillId = skill_id;

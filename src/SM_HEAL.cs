@@ -71,7 +71,7 @@ public class SM_HEAL : BaseServerPacket
                                                  3);
         if (healValue != 0)
         {
-            tPngine.iActionManager.AddShowEffectText(0, tgtId, healValue);
+            tPngine.iActionManager.AddShowEffectText(0, tgtId, healValue, 0f);
         }
 	}
 }

@@ -100,7 +100,7 @@ public class StorySpecialUI: BaseContainerUI
             else
             {
 			    //special
-                BaseGameEngine.GetController().OnMatchPrepareSperical((int)GameLogicUtility.MATCH_TYPE.SPECIAL,itemUI.data.specialType,itemUI.data.id, itemUI.data.currentID);
+                BaseGameEngine.GetController().OnMatchPrepareSperical((int)GameLogicUtility.MATCH_TYPE.SPECIAL,itemUI.data.specialType,itemUI.data.id, itemUI.data.currentID, 0, 0, new int[0]);
             }
         }
     }

@@ -126,7 +126,7 @@ public class SystemUI : BaseContainerUI {
       // The root panel is made invisible before the menu is deactivated.
       systemUI.GetComponent<UIPanel> ().alpha = 0f;
 
-      BaseGameEngine.GetController().DeActiveUI(BaseGameEngine.UI_SET.UI_SYSTEM);
+      BaseGameEngine.GetController().DeActiveUI(BaseGameEngine.UI_SET.UI_SYSTEM, false);
     }
     else if(accountUI.activeSelf)
     {
