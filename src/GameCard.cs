@@ -51,6 +51,10 @@ public class GameDeck
 	public const int VALID_EMPTY = 2;
 	public const int VALID_ERROR = 3;
 	public const int VALID_OK = 0;
+	public enum VALID_STATE {
+		VS_OK = VALID_OK,
+		VS_NOT_AVALABLE = VALID_NOT_OPEN,
+	}
 
 	public int id;
 	public string name;

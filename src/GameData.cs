@@ -276,6 +276,10 @@ public class Mail
 }
 
 public class MatchCard{
+    // baseType values, as SM_PREPARESS shows them: creature, equipment, spell
+    public enum CardType { RES = CardTemplate.TB1_CARD_CREATURE, HERO = CardTemplate.TB1_CARD_EQUIPMENT, SKILL = CardTemplate.TB1_CARD_SPELL }
+    // state's low nibble holds the attacks left (SM_CREATURESTATE)
+    public enum State { None = 0, MaskBattle = 0xF }
     public int matchId;     // 唯一ID   
     public int owner;       // 玩家所有者
     public CardTemplate cBase;  // 卡牌数据
@@ -806,6 +810,8 @@ public class MatchCard{
 }
 
 public class MatchPlayer{
+    // BaseMatchEngine.iCastType: 0 a card from the hand, 2 a board card's skill
+    public enum CastType { CARD = 0, SKILL = 2 }
     public long uId;
     public int playerId;            // 玩家id 
     public int matchId;             // 玩家 ID

@@ -1,6 +1,6 @@
 public static class GameDefines {
 	public enum DECK_COMBINATION {
-		DC_OK = 0,
+		DC_OK = GameDeck.VALID_OK,
 	}
 
 	// Match types (lastMatch.matchType): training is the trial type 2 that ExitMatch sends back to

@@ -1478,6 +1478,8 @@ public class MatchUIMain : BaseContainerUI {
 		}
 	}
 
+	public static class UserActionState { public const int None = (int)MatchConst.UserActionState.NONE; }
+
 	public int GetUserActionState() {
 		// Priority order: the open card detail first, then a pending click-target cast, then any
 		// drag state.
