@@ -1200,7 +1200,7 @@ public partial class DecksUI : BaseContainerUI
 	/// Panel transitions are chains: each step sets iTime and iNextFunc, and Update runs the next
 	/// step when the timer runs out. The last step clears both.
 	/// </summary>
-	void EditToDeckStep1()
+	public void EditToDeckStep1()
 	{
 		NGUITools.SetActive(editorView, false);
 		iTime = 0.5f;

@@ -577,7 +577,7 @@ public class DecksUIDecks : MonoBehaviour
         {
             NGUITools.SetActive(iUIDeck.sprProf.gameObject, false);
         }
-        iDeckUI.EditToDeckStep();
+        iDeckUI.EditToDeckStep1();
         EventTracking.Event(EventTracking.GameEvent.CancelEditDeck);
     }
 

@@ -134,7 +134,7 @@ public class DecksUIPage : MonoBehaviour
 					}
                     if (is_show_new && BaseGameEngine.GetController().playerData.cards.ContainsKey(cards[showInd]) && BaseGameEngine.GetController().playerData.cards[cards[showInd]] != null)
                     {
-                        if (BaseGameEngine.GetController().playerData.cards[cards[showInd]].cardNew)
+                        if (((GameCard)BaseGameEngine.GetController().playerData.cards[cards[showInd]]).cardNew)
                         {
                             iUIcards[i].SetCardNew(true);
                         }

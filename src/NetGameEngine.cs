@@ -261,7 +261,7 @@ public class NetGameEngine : BaseGameEngine, INetEngine
             iCheckTimer -= Time.deltaTime;
             if (iHeartbeatTimer <= 0)
             {
-                GameProtoPacket _packet = new CS_KEEPALIVE();
+                BaseClientPacket _packet = new CS_KEEPALIVE();
                 iSocketConnection.SendPacket(_packet);
                 iHeartbeatTimer = 30f;
                 BaseGameEngine.mNoResponseCount++;

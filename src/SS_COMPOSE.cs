@@ -29,7 +29,7 @@ public class SS_COMPOSE : BaseServerPacket
 		gameReward.rewardAmount = 1;
 		BaseGameEngine.GetController().OnResourceChange(gameReward);
 		GameComposeFormat gameComposeFormat = (GameComposeFormat)GameLoader.Instance().GetComposeFormats()[cardId];
-		List<GameReward>.Enumerator enumerator = gameComposeFormat.requestItem.GetEnumerator();
+		List<GameReward>.Enumerator enumerator = new List<GameReward>(gameComposeFormat.requestItem).GetEnumerator();
 		try
 		{
 			while (enumerator.MoveNext())

@@ -25,7 +25,7 @@ public class SS_RELOADHERO : BaseServerPacket
 			}
 			for (int i = 0; i < msg.hero_info.Count; i++)
 			{
-				message.protoHero ph = msg.hero_info[i];
+				message.protoHeroInfo ph = msg.hero_info[i];
 				GameHero gh = new GameHero();
 				gh.heroId = ph.hero_id;
 				gh.heroLevel = ph.hero_level;
