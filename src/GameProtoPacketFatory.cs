@@ -36,6 +36,7 @@ public class GameProtoPacketFatory : BasePacketFactroy
         this.AddHandler(1027, SS_FRIENDCARDSET.CreatePacket);
         this.AddHandler(1025, SS_UPDATEFRIENDSTATUS.CreatePacket);
         this.AddHandler(1026, SS_FRIENDTALK.CreatePacket);
+        this.AddHandler(1042, SS_PLAYER2PLAYER.CreatePacket);
         
         this.AddHandler(1006, SS_PVP.CreatePacket);
         

@@ -41,6 +41,7 @@ public class SS_PLAYER2PLAYER : BaseServerPacket
         {
             if (succ == 0)
             {
+                BaseGameEngine.GetController().OnRecivedPlayerStauts(tUId, rState, pState);
                 if (rState == 1)
                 {
                 }
