@@ -1,5 +1,4 @@
-// Compared with CardTemplate.baseType; GameUICard's tests read as MatchUICard's literals: race
-// for 0, attack and defence up to 1, tokens below 2.
+// CardTemplate.baseType bounds, as MatchUICard's literals: race at 0, attack up to 1, tokens below 2.
 public static class EBaseType {
 	public const int CARDBT_HERO = 0;
 	public const int CARDBT_CREAT = 1;

@@ -3,8 +3,7 @@ public static class GameDefines {
 		DC_OK = GameDeck.VALID_OK,
 	}
 
-	// Match types (lastMatch.matchType): training is the trial type 2 that ExitMatch sends back to
-	// the special list, challenge the friend challenge 5 whose lost opponent ends the screen.
+	// lastMatch.matchType values: trial 2 (ExitMatch returns to the special list), friend challenge 5
 	public enum FREE_GAMETYPE {
 		FGT_FREE = 0,
 		FGT_TRAINING = 2,

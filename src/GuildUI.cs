@@ -30,8 +30,7 @@ public class GuildUI : MonoBehaviour
     public const int G_TownHall = 18;
     public const int G_Board = 19;
     public const int G_SpecialStory =20;
-    // Guide slots (GetGuideStep index, bit) of the PvP prepare screen. Slot 3 bit 1 is the result
-    // screen's T13002.
+    // GetGuideStep index and bit of the PvP prepare guides (slot 3 bit 1 is the result's T13002)
     public enum GUIDE_PARENT { UNLOCK_LADDER = 3, WELCOME = G_PVP }
     public enum GUIDE_CHILD { ENTER_LADDER = 0, PVP_DECK = 0 }
     public MatchUIMain iUIMatch;
