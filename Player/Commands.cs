@@ -158,13 +158,31 @@ public class Commands
 				if (field != null) return Label(mb) + "." + field;
 			}
 		}
-		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-		{
-			if (mb.GetType().Assembly == typeof(BaseGameEngine).Assembly) return Label(mb);
-		}
+		MonoBehaviour own = Script(go);
+		if (own != null) return Label(own);
 		Transform parent = go.transform.parent;
 		if (parent == null || parent == iEngine.uiLayer || parent == iEngine.teachLayer || parent == iEngine.transform.parent) return go.name;
 		return Name(parent.gameObject) + "." + go.name;
+	}
+
+	// The object's own game script: the first one no other script on it requires.
+	static MonoBehaviour Script(GameObject go)
+	{
+		MonoBehaviour[] all = go.GetComponents<MonoBehaviour>();
+		foreach (MonoBehaviour mb in all)
+		{
+			if (mb.GetType().Assembly != typeof(BaseGameEngine).Assembly) continue;
+			bool required = false;
+			foreach (MonoBehaviour other in all)
+			{
+				foreach (RequireComponent rc in other.GetType().GetCustomAttributes(typeof(RequireComponent), true))
+				{
+					required |= rc.m_Type0 == mb.GetType() || rc.m_Type1 == mb.GetType() || rc.m_Type2 == mb.GetType();
+				}
+			}
+			if (!required) return mb;
+		}
+		return null;
 	}
 
 	string Label(Component c)
@@ -435,11 +453,23 @@ public class Commands
 				foreach (MethodInfo m in t.GetMethods(kMembers))
 				{
 					ParameterInfo[] ps = m.GetParameters();
-					if (m.Name != method || m.IsGenericMethod || ps.Length < args.Count || (ps.Length > args.Count && !ps[args.Count].IsOptional)) continue;
+					bool variadic = ps.Length > 0 && ps[ps.Length - 1].IsDefined(typeof(ParamArrayAttribute), false);
+					int fixedCount = variadic ? ps.Length - 1 : ps.Length;
+					if (m.Name != method || m.IsGenericMethod || (args.Count > fixedCount && !variadic) || (args.Count < fixedCount && !ps[args.Count].IsOptional)) continue;
 					object[] values = new object[ps.Length];
-					for (int i = 0; i < ps.Length; i++)
+					for (int i = 0; i < fixedCount; i++)
 					{
 						values[i] = i < args.Count ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+					}
+					if (variadic)
+					{
+						Type element = ps[fixedCount].ParameterType.GetElementType();
+						Array more = Array.CreateInstance(element, Math.Max(0, args.Count - fixedCount));
+						for (int i = 0; i < more.Length; i++)
+						{
+							more.SetValue(Convert(args[fixedCount + i], element), i);
+						}
+						values[fixedCount] = more;
 					}
 					object ret = m.Invoke(m.IsStatic ? null : owner, values);
 					IEnumerator routine = ret as IEnumerator;
