@@ -21,6 +21,7 @@ public class Commands
 
 	readonly NetGameEngine iEngine;
 	readonly Dictionary<Type, List<Component>> iInstances = new Dictionary<Type, List<Component>>();
+	static readonly Dictionary<Type, List<FieldInfo>> sRefs = new Dictionary<Type, List<FieldInfo>>();
 
 	/// <summary>
 	/// One frame: EngineHost.RunFrame as fast as it goes (tests); the Player paces it at 30 a second.
@@ -193,22 +194,37 @@ public class Commands
 
 	static string FieldTo(MonoBehaviour mb, GameObject go)
 	{
-		for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+		foreach (FieldInfo f in Refs(mb.GetType()))
 		{
-			foreach (FieldInfo f in t.GetFields(kMembers))
+			object v = f.GetValue(mb);
+			if (Is(v, go)) return f.Name;
+			IList list = v as IList;
+			for (int i = 0; list != null && i < list.Count; i++)
 			{
-				if (f.IsStatic) continue;
-				object v = f.GetValue(mb);
-				if (Is(v, go)) return f.Name;
-				IList list = v as IList;
-				if (list == null || v is string) continue;
-				for (int i = 0; i < list.Count; i++)
-				{
-					if (Is(list[i], go)) return f.Name + "[" + i + "]";
-				}
+				if (Is(list[i], go)) return f.Name + "[" + i + "]";
 			}
 		}
 		return null;
+	}
+
+	// The instance fields of a script that can point at objects: of an Object type, or arrays and lists of one.
+	static List<FieldInfo> Refs(Type type)
+	{
+		List<FieldInfo> ret;
+		if (sRefs.TryGetValue(type, out ret)) return ret;
+		ret = new List<FieldInfo>();
+		for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+		{
+			foreach (FieldInfo f in t.GetFields(kMembers))
+			{
+				Type ft = f.FieldType;
+				if (ft.IsArray) ft = ft.GetElementType();
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) ft = ft.GetGenericArguments()[0];
+				if (!f.IsStatic && typeof(Object).IsAssignableFrom(ft)) ret.Add(f);
+			}
+		}
+		sRefs[type] = ret;
+		return ret;
 	}
 
 	static bool Is(object v, GameObject go)

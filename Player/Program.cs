@@ -1,5 +1,6 @@
 // The start: builds the main scene, runs frames at 30 a second and, between frames, the lines typed on the
-// standard input (see Commands). Each command's output ends with a line holding only ">".
+// standard input (see Commands). The standard output holds each command's output, ended by a line holding only
+// ">" (and "open url: ..." when the game opens an address); the game's log goes to the standard error.
 //
 //   dotnet run --project Player -- <server-list URL>      (or the setting GAME_SERVER_LIST)
 //
@@ -7,6 +8,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 
@@ -25,9 +27,12 @@ public static class Program
 			Console.Error.WriteLine("usage: Player <server-list URL, e.g. http://127.0.0.1:7700/initGame.php> (or GAME_SERVER_LIST)");
 			return 1;
 		}
+		// The game's log goes to the standard error; the standard output holds only what the commands print.
+		TextWriter output = Console.Out;
+		Console.SetOut(Console.Error);
 		bool quit = false;
 		EngineHost.QuitRequested += delegate() { quit = true; };
-		EngineHost.UrlOpened += delegate(string address) { Console.WriteLine("open url: " + address); };
+		EngineHost.UrlOpened += delegate(string address) { output.WriteLine("open url: " + address); };
 
 		NetGameEngine engine = Scene.Build(url);
 		Commands commands = new Commands(engine);
@@ -46,15 +51,15 @@ public static class Program
 		reader.IsBackground = true;
 		reader.Start();
 
-		Console.WriteLine(Commands.HELP);
+		Console.Error.WriteLine(Commands.HELP);
 		while (!quit && !commands.Quit)
 		{
 			string line;
 			while (!quit && !commands.Quit && lines.TryDequeue(out line))
 			{
-				string output = line.TrimStart().StartsWith("#") ? "" : commands.Run(line);
-				if (output.Length > 0) Console.WriteLine(output);
-				Console.WriteLine(MARKER);
+				string printed = line.TrimStart().StartsWith("#") ? "" : commands.Run(line);
+				if (printed.Length > 0) output.WriteLine(printed);
+				output.WriteLine(MARKER);
 			}
 			PacedFrame();
 		}

@@ -66,6 +66,7 @@ public static class Scene
 	static GameObject Place(string name, Transform parent, bool active)
 	{
 		GameObject prefab = Resources.Load<GameObject>("Scene/" + name);
+		if (prefab == null) throw new System.IO.FileNotFoundException("no Resources/Scene/" + name + ".prefab under " + EngineHost.ResourcesPath);
 		prefab.SetActive(active);
 		GameObject go = (GameObject)Object.Instantiate(prefab, parent);
 		go.name = name;
