@@ -1,0 +1,6 @@
+/// <summary>
+/// Common base of the client and the server packets.
+/// </summary>
+public abstract class BasePacket
+{
+}
