@@ -30,4 +30,17 @@ public class BetterList<T>
 	{
 		size = 0;
 	}
+
+	/// <summary>
+	/// A new array of the list's items.
+	/// </summary>
+	public T[] ToArray()
+	{
+		T[] items = new T[size];
+		if (size > 0)
+		{
+			Array.Copy(buffer, items, size);
+		}
+		return items;
+	}
 }

@@ -1,5 +1,6 @@
 // Replacement of the NGUI UI kit: UIRoot, the top of the interface. The interface is laid out for a
-// screen 720 units high, and one screen pixel counts as one unit.
+// screen manualHeight units high (720), so one screen pixel is activeHeight / Screen.height units
+// (1 on the stand-in's 1280x720 screen).
 using UnityEngine;
 
 public class UIRoot : MonoBehaviour
@@ -13,6 +14,6 @@ public class UIRoot : MonoBehaviour
 
 	public float pixelSizeAdjustment
 	{
-		get { return 1f; }
+		get { return Screen.height > 0 ? (float)activeHeight / Screen.height : 1f; }
 	}
 }
