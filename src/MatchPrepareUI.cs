@@ -104,7 +104,7 @@ public class MatchPrepareUI : PrepareSkillParent {
 				GuildUI tGuild = BaseGameEngine.GetController().StartTeach(tScript);
 				if(tGuild != null) {
 					tGuild.SetEventHandler(null, null, null, null);
-					tGuild.InitUI(BaseGameEngine.GetController(), -1, -1);
+					tGuild.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 					tGuild.uiIndex = (int)GuildUI.GUIDE_PARENT.UNLOCK_LADDER;
 					tGuild.uiBit = (int)GuildUI.GUIDE_CHILD.ENTER_LADDER;
 				}
@@ -124,7 +124,7 @@ public class MatchPrepareUI : PrepareSkillParent {
 					// Only this guide gets OnBtnStartBattle as its first handler. The ladder guide
 					// gets none.
 					tGuild.SetEventHandler(this.OnBtnStartBattle, null, null, null);
-					tGuild.InitUI(BaseGameEngine.GetController(), -1, -1);
+					tGuild.InitUI((NetGameEngine)BaseGameEngine.GetController(), -1, -1);
 					tGuild.uiIndex = (int)GuildUI.GUIDE_PARENT.WELCOME;
 					tGuild.uiBit = (int)GuildUI.GUIDE_CHILD.PVP_DECK;
 				}
@@ -309,7 +309,7 @@ public class MatchPrepareUI : PrepareSkillParent {
 				UIPanel tPanel = tPP.AddComponent<UIPanel>();
 				// The holder panel sits 10 below the guide layer and the talk root 9 below, so the
 				// dialogue draws over the cutscene but under guides.
-				tPanel.depth = (int)BaseGameEngine.UI_SET.UI_GUIDE - 10;
+				tPanel.depth = (int)BaseGameEngine.UI_SET.UI_GUILD - 10;
 				
 				GameObject tObj = Resources.Load<GameObject>("Prefabs/Plot");
 				GameObject tNGuideUI = Instantiate(tObj) as GameObject;
@@ -319,7 +319,7 @@ public class MatchPrepareUI : PrepareSkillParent {
 
 				PlotUI tPlot = tNGuideUI.GetComponent<PlotUI>();
 				tPlot.SetData(GameLoader.Instance().GetPlotInstance(tStory.plots[1]), 0);
-				tPlot.mText.mTalkRoot.GetComponent<UIPanel>().depth =  (int)BaseGameEngine.UI_SET.UI_GUIDE - 9;
+				tPlot.mText.mTalkRoot.GetComponent<UIPanel>().depth =  (int)BaseGameEngine.UI_SET.UI_GUILD - 9;
 				
 				// The battle starts only after the cutscene ends, and the holder is destroyed
 				// first.
