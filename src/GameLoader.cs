@@ -1094,7 +1094,7 @@ public class GameLoader
 	}
 
 	/// <summary>
-	/// A header row "KEY,&lt;language&gt;", then key,text rows; "\n" in a text is a line break.
+	/// A header row "KEY,&lt;language&gt;", then key,text rows.
 	/// </summary>
 	public void ReLoadLocalFile(ByteReader reader)
 	{
@@ -1111,7 +1111,7 @@ public class GameLoader
 			{
 				if (values.Length > 1)
 				{
-					dict[values[0]] = values[1].Replace("\\n", "\n");
+					dict[values[0]] = values[1];
 				}
 			}
 			Localization.Set(language, dict);
