@@ -926,8 +926,8 @@ public class GameLoader
 
 	/// <summary>
 	/// Columns id,name,info,showTime,startTime,closeTime,uiImage,uiEffect,stepProgressMax,
-	/// stepParamMax,rewards,param. The step lists are joined by ',', the rewards of each step by
-	/// '/'. Progress and steps come from the server.
+	/// stepParamMax,rewards,param (kind is the server's). The step lists are joined by ',', the
+	/// rewards of each step by '/'. Progress and steps come from the server.
 	/// </summary>
 	public void LoadEvents(ByteReader reader)
 	{
@@ -967,7 +967,8 @@ public class GameLoader
 	}
 
 	/// <summary>
-	/// Columns id,name,info,uiImage,uiEffect,rewards; id is the server's mission type.
+	/// Columns id,name,info,uiImage,uiEffect,rewards (target, kind and param are the server's); id
+	/// is the server's mission type.
 	/// </summary>
 	private void LoadQuests(string resPath)
 	{
