@@ -264,8 +264,8 @@ public class GameLoader
 	}
 
 	/// <summary>
-	/// Columns id,backDesc: the text shown beside a card's illustration, set on cards already
-	/// loaded.
+	/// Nothing reads CardExDesc back, so it holds the plainest extra card text: columns id,backDesc,
+	/// the text shown beside a card's illustration, set on the cards already loaded.
 	/// </summary>
 	public void LoadResCardExDesc(ByteReader reader)
 	{
