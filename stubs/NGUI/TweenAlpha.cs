@@ -16,7 +16,7 @@ public class TweenAlpha : UITweener
 		{
 			if (iRect == null)
 			{
-				iRect = gameObject.GetComponentInChildren<UIRect>();
+				iRect = gameObject.GetComponentInChildren<UIRect>(true);
 			}
 			return iRect;
 		}

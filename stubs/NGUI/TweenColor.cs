@@ -16,7 +16,7 @@ public class TweenColor : UITweener
 		{
 			if (iWidget == null)
 			{
-				iWidget = gameObject.GetComponentInChildren<UIWidget>();
+				iWidget = gameObject.GetComponentInChildren<UIWidget>(true);
 			}
 			return iWidget;
 		}

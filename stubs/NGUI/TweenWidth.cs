@@ -15,7 +15,7 @@ public class TweenWidth : UITweener
 		{
 			if (iWidget == null)
 			{
-				iWidget = gameObject.GetComponentInChildren<UIWidget>();
+				iWidget = gameObject.GetComponentInChildren<UIWidget>(true);
 			}
 			return iWidget;
 		}
