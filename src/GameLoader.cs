@@ -670,7 +670,6 @@ public class GameLoader
 		for (int i = 0; i < iStorys.Count; i++)
 		{
 			iStorys[i].canSelected = BaseGameInstance.STATE_INIT_NOT;
-			iStoryMap[iStorys[i].id] = iStorys[i];
 		}
 	}
 
