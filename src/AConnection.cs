@@ -38,9 +38,3 @@ public abstract class AConnection
 
     public abstract ConnState GetConnState();
 }
-
-// GameConnection, MatchConnection and HttpConnection import this namespace; the connection types
-// stand in the global namespace, where NetGameEngine and BaseGameEngine name them.
-namespace WPE.Connections
-{
-}
