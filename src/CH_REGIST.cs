@@ -1,9 +1,9 @@
 using System;
 
 /// <summary>
-/// Account registration, answered by SH_REGIST. Laid out like CH_VISITORREGISTER with the name and
-/// password in place of the device id: p_string_1 name, p_string_2 pass, p_string_3 model,
-/// p_string_4 imei; p_int_1 ads, p_int_2 tp_service, p_int_3 ads. No uid or session.
+/// Account registration, answered by SH_REGIST. The same fields as CH_LOGIN: p_string_1 name,
+/// p_string_2 pass, p_string_3 imei, p_string_4 model; p_int_1 ads, p_int_2 tp_service. No uid or
+/// session.
 /// </summary>
 public class CH_REGIST : BaseClientPacket
 {
@@ -38,10 +38,9 @@ public class CH_REGIST : BaseClientPacket
         this.iPacketWriter.WriteOpcode(opCode, opCommand);
         this.iPacketWriter.WriteT(name);
         this.iPacketWriter.WriteT(pass);
-        this.iPacketWriter.WriteT(model);
         this.iPacketWriter.WriteT(imei);
+        this.iPacketWriter.WriteT(model);
         this.iPacketWriter.WriteI(adsService);
         this.iPacketWriter.WriteI(thirdPartService);
-        this.iPacketWriter.WriteI(adsService);
     }
 }
