@@ -286,7 +286,8 @@ namespace GameServer
 
 		public void Handle(Seat s, Message m)
 		{
-			if (Ended)
+			// A packet sent for another side (a scripted engine's own opponent) is not this seat's move.
+			if (Ended || (m.uid != 0 && m.uid != s.Uid))
 			{
 				return;
 			}

@@ -783,10 +783,6 @@ namespace GameServer
 				sp.param_2 = mail.Param2;
 				AddItems(sp.items, mail.Items);
 				r.sys_prize.Add(sp);
-				protoSysInfo si = new protoSysInfo();
-				si.uid = mail.Id;
-				si.time_stamp = mail.Time;
-				r.sys_info.Add(si);
 			}
 			for (int i = 0; i < Broadcasts.Count; i++)
 			{

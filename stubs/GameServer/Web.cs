@@ -37,6 +37,10 @@ namespace GameServer
 					{
 						Serve(ctx);
 					}
+					catch (ObjectDisposedException)
+					{
+						// HttpListener already answered it (e.g. 411 for a POST without a length).
+					}
 					catch (Exception e)
 					{
 						Console.WriteLine("[http] " + e.Message);
