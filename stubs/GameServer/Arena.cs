@@ -15,6 +15,7 @@ namespace GameServer
 		public int Hero;
 		public int Skill;
 		public int Story;
+		public StoryRow Special;
 		public long Partner;
 		public Link Link;
 		public DateTime Entered;
@@ -106,11 +107,23 @@ namespace GameServer
 				}
 				else
 				{
-					t.Cards = DealDeck();
+					t.Cards = DealDeck(p.Hero);
 				}
 				if (t.Kind == KIND_GUIDE)
 				{
 					t.Story = m.p_int_3;
+				}
+				else
+				{
+					// p_int_1 is the special type SS_LOADSPECIALMESSION gave; the fight is its current enemy stage.
+					int at = (m.p_int_1 - 2) / 2;
+					if (at < 0 || at >= Data.Specials.Count || Data.Specials[at].SubIds.Count == 0)
+					{
+						link.Send(Msg(m.cmd, ERR_NO_STORY));
+						return;
+					}
+					t.Special = Data.Specials[at];
+					t.Story = t.Special.SubIds[SpecialStep(p, t.Special)];
 				}
 			}
 			else
@@ -139,7 +152,7 @@ namespace GameServer
 			{
 				t.Story = m.p_int_3;
 				StoryRow s;
-				if (Data.Storys.Count > 0 && (!Data.Storys.TryGetValue(t.Story, out s) || s.IsMenu))
+				if (Data.Storys.Count > 0 && (!Data.Storys.TryGetValue(t.Story, out s) || !s.IsStage))
 				{
 					link.Send(Msg(m.cmd, ERR_NO_STORY));
 					return;
@@ -234,13 +247,13 @@ namespace GameServer
 			return null;
 		}
 
-		/// <summary>40 random collectible cards, each at most its limit (a plain opponent's deck).</summary>
-		private List<int> DealDeck()
+		/// <summary>40 random collectible cards for the hero, each at most its limit (a plain opponent's deck).</summary>
+		private List<int> DealDeck(int hero)
 		{
 			List<int> pool = new List<int>();
 			for (int i = 0; i < Data.Cards.Count; i++)
 			{
-				for (int c = 0; c < Data.Cards[i].Limit && Data.Cards[i].Collectible; c++)
+				for (int c = 0; c < Data.Cards[i].Limit && Data.Cards[i].Collectible && Data.Cards[i].FitsHero(hero); c++)
 				{
 					pool.Add(Data.Cards[i].Id);
 				}
@@ -407,13 +420,14 @@ namespace GameServer
 			s.Name = h != null && h.Name.Length > 0 ? h.Name : "Opponent";
 			s.Avatar = 1;
 			s.CardBack = 1;
-			s.DeckCards.AddRange(DealDeck());
+			s.DeckCards.AddRange(DealDeck(s.Hero));
 			return s;
 		}
 
 		private void StartDuel(Ticket a, Ticket b)
 		{
 			Duel d = new Duel(this, a.Kind, a.Story, new Random(iRandom.Next()));
+			d.Special = a.Special;
 			d.Seats.Add(SeatFor(a));
 			d.Seats.Add(b != null ? SeatFor(b) : PlainSeat());
 			if (a.Kind == KIND_CHALLENGE)
@@ -564,18 +578,23 @@ namespace GameServer
 					rewards.Add(new Reward(4, 0, money));
 				}
 				StoryRow story;
-				if (won && Data.Storys.TryGetValue(d.Story, out story))
+				Data.Storys.TryGetValue(d.Story, out story);
+				if (won && d.Kind != KIND_PVP && d.Kind != KIND_CHALLENGE && d.Kind != KIND_LADDER && d.Kind != KIND_BAR)
 				{
 					List<int> record = d.Kind == KIND_PLOT ? p.StoryRecord : (d.Kind == KIND_GUIDE ? p.GuideRecord : p.InstanceRecord);
-					if (!record.Contains(d.Story) || d.Kind == KIND_INSTANCE)
+					// Story stages reward their first clear only; instances and trials every win.
+					if (story != null && (d.Kind != KIND_PLOT || !record.Contains(d.Story)))
 					{
 						rewards.AddRange(story.Rewards);
 					}
-					record.Add(d.Story);
+					if (!record.Contains(d.Story))
+					{
+						record.Add(d.Story);
+					}
 				}
-				else if (won && d.Kind == KIND_GUIDE)
+				if (d.Kind == KIND_SPECIAL && d.Special != null)
 				{
-					p.GuideRecord.Add(d.Story);
+					rewards.AddRange(MoveSpecial(p, d.Special, won));
 				}
 				Grant(p, rewards);
 				HeroState h = p.FindHero(s.Hero);
@@ -594,13 +613,17 @@ namespace GameServer
 						h.Losses++;
 					}
 					h.Exp += won ? 10 : 3;
+					// Csv/LevelSet: the experience each level needs (kept within the level); the last level is the cap.
+					int max = Data.LevelExp.Count > 0 ? Data.LevelExp.Count : 20;
 					int need = h.Level - 1 < Data.LevelExp.Count ? Data.LevelExp[h.Level - 1] : 100;
-					while (need > 0 && h.Exp >= need)
+					while (need > 0 && h.Exp >= need && h.Level < max)
 					{
 						h.Exp -= need;
 						h.Level++;
 						need = h.Level - 1 < Data.LevelExp.Count ? Data.LevelExp[h.Level - 1] : 100;
 					}
+					h.Exp = Math.Min(h.Exp, need);
+					UnlockSkills(h);
 				}
 				p.Matches++;
 				if (won)
@@ -636,6 +659,12 @@ namespace GameServer
 					s.Link.Send(r);
 				}
 				MoveGoals(p, d.Kind, won);
+				if (d.Kind == KIND_SPECIAL && d.Special != null)
+				{
+					Message sp = Msg(1069, 0);
+					sp.special_pve_info.Add(SpecialInfo(p, d.Special));
+					Push(p, sp);
+				}
 				if (p.BrokenDuel == d)
 				{
 					p.BrokenDuel = null;
@@ -646,6 +675,43 @@ namespace GameServer
 				}
 				PushStatus(p);
 			}
+		}
+
+		/// <summary>Index of the special stage's current enemy (its SubIds), beaten in a row from the first.</summary>
+		private int SpecialStep(Player p, StoryRow special)
+		{
+			int step;
+			p.SpecialProgress.TryGetValue(special.Id, out step);
+			return Math.Min(step, special.SubIds.Count - 1);
+		}
+
+		/// <summary>A win moves to the next enemy (beating the last grants the special stage's rewards and starts over); a loss starts over.</summary>
+		private List<Reward> MoveSpecial(Player p, StoryRow special, bool won)
+		{
+			List<Reward> rewards = new List<Reward>();
+			int step = SpecialStep(p, special) + 1;
+			if (!won)
+			{
+				step = 0;
+			}
+			else if (step >= special.SubIds.Count)
+			{
+				rewards.AddRange(special.Rewards);
+				step = 0;
+			}
+			p.SpecialProgress[special.Id] = step;
+			return rewards;
+		}
+
+		/// <summary>protoSpecialPVE: type, param_int {id, enemies beaten, enemies, 1, current enemy stage, free deck 1}.</summary>
+		private protoSpecialPVE SpecialInfo(Player p, StoryRow special)
+		{
+			protoSpecialPVE sp = new protoSpecialPVE();
+			sp.type = 2 + 2 * Data.Specials.IndexOf(special);
+			int step = SpecialStep(p, special);
+			sp.param_int.AddRange(new int[] { special.Id, step, special.SubIds.Count, 1, special.SubIds.Count > 0 ? special.SubIds[step] : special.Id, 1 });
+			sp.param_int_flex.AddRange(new int[] { 0, 0 });
+			return sp;
 		}
 
 		/// <summary>Three won levels raise the grade (20 lowest, 1 highest); a loss takes a level back.</summary>

@@ -38,7 +38,8 @@ namespace GameServer
 		public List<DuelCard> Hand = new List<DuelCard>();
 		public List<DuelCard> Board = new List<DuelCard>();
 		public List<DuelCard> Grave = new List<DuelCard>();
-		public DuelCard Equip;
+		public DuelCard Weapon;
+		public DuelCard Armor;
 		public int Hp = 30;
 		public int MaxHp = 30;
 		public int Mana;
@@ -76,6 +77,7 @@ namespace GameServer
 		public StandInServer Server;
 		public int Kind;
 		public int Story;
+		public StoryRow Special;
 		public List<Seat> Seats = new List<Seat>();
 		public int Turn;
 		public int Phase;
@@ -452,13 +454,25 @@ namespace GameServer
 				SendAll(Msg(10, c.MatchId, c.Att, c.Hp, c.MaxHp, 0));
 				SendAll(Msg(15, s.Index, c.MatchId, c.Template, 0, 0));
 			}
+			else if (c.Row.BaseType == 1 && c.Row.BaseType1 == 1)
+			{
+				// Armour: its defence (v2) takes damage meant for the hero until it breaks.
+				if (s.Armor != null)
+				{
+					ToGrave(s, s.Armor, 29);
+				}
+				s.Armor = c;
+				c.Hp = Math.Max(1, c.Row.Hp);
+				SendAll(Msg(30, s.Index, c.MatchId, 1));
+			}
 			else if (c.Row.BaseType == 1)
 			{
-				if (s.Equip != null)
+				// Weapon: the hero attacks with v1, v2 attacks (durability) in all.
+				if (s.Weapon != null)
 				{
-					ToGrave(s, s.Equip, 29);
+					ToGrave(s, s.Weapon, 29);
 				}
-				s.Equip = c;
+				s.Weapon = c;
 				c.Hp = Math.Max(1, c.Row.Hp);
 				s.HeroAtt = c.Row.Attack;
 				s.HeroActs = s.HeroAtt > 0 ? 1 : 0;
@@ -478,11 +492,15 @@ namespace GameServer
 		private void ToGrave(Seat s, DuelCard c, int cmd)
 		{
 			s.Board.Remove(c);
-			if (s.Equip == c)
+			if (s.Weapon == c)
 			{
-				s.Equip = null;
+				s.Weapon = null;
 				s.HeroAtt = 0;
 				s.HeroActs = 0;
+			}
+			if (s.Armor == c)
+			{
+				s.Armor = null;
 			}
 			s.Grave.Add(c);
 			SendAll(Msg(cmd, s.Index, c.MatchId, c.Template));
@@ -519,40 +537,42 @@ namespace GameServer
 			int tgt_temp = hits_hero ? 0 : t.Template;
 			int power = hero_attacks ? s.HeroAtt : a.Att;
 			SendAll(Msg(14, src, src_temp, tgt, tgt_temp));
+			int dealt = hits_hero ? Shield(o, power) : power;
 			Message hit = Msg(13, src, src_temp, tgt, tgt_temp);
-			hit.p_ll_1 = power;
+			hit.p_ll_1 = dealt;
 			SendAll(hit);
 			if (hits_hero)
 			{
-				o.Hp -= power;
+				o.Hp -= dealt;
 			}
 			else
 			{
-				t.Hp -= power;
+				t.Hp -= dealt;
 				if (t.Att > 0)
 				{
+					int back_dealt = hero_attacks ? Shield(s, t.Att) : t.Att;
 					Message back = Msg(13, tgt, tgt_temp, src, src_temp);
-					back.p_ll_1 = t.Att;
+					back.p_ll_1 = back_dealt;
 					SendAll(back);
 					if (hero_attacks)
 					{
-						s.Hp -= t.Att;
+						s.Hp -= back_dealt;
 					}
 					else
 					{
-						a.Hp -= t.Att;
+						a.Hp -= back_dealt;
 					}
 				}
 			}
 			if (hero_attacks)
 			{
 				s.HeroActs = 0;
-				s.Equip.Hp--;
+				s.Weapon.Hp--;
 				SendAll(Msg(10, s.HeroId, s.HeroAtt, s.Hp, s.MaxHp, 0));
 				SendAll(Msg(15, s.Index, s.HeroId, 0, 0, 0));
-				if (s.Equip.Hp <= 0)
+				if (s.Weapon.Hp <= 0)
 				{
-					ToGrave(s, s.Equip, 29);
+					ToGrave(s, s.Weapon, 29);
 					SendAll(Msg(10, s.HeroId, 0, s.Hp, s.MaxHp, 0));
 				}
 			}
@@ -571,6 +591,22 @@ namespace GameServer
 				SendAll(Msg(10, t.MatchId, t.Att, t.Hp, t.MaxHp, 0));
 			}
 			CheckDeaths();
+		}
+
+		/// <summary>Damage meant for a hero first wears its armour down; returns what reaches the hero.</summary>
+		private int Shield(Seat s, int damage)
+		{
+			if (s.Armor == null)
+			{
+				return damage;
+			}
+			int taken = Math.Min(s.Armor.Hp, damage);
+			s.Armor.Hp -= taken;
+			if (s.Armor.Hp <= 0)
+			{
+				ToGrave(s, s.Armor, 29);
+			}
+			return damage - taken;
 		}
 
 		/// <summary>Creatures at 0 hp go to the grave; a hero at 0 hp ends the duel.</summary>
@@ -754,9 +790,13 @@ namespace GameServer
 			{
 				d.creature.Add(RestoreCard(s.Board[i]));
 			}
-			if (s.Equip != null)
+			if (s.Weapon != null)
 			{
-				d.equipment.Add(RestoreCard(s.Equip));
+				d.equipment.Add(RestoreCard(s.Weapon));
+			}
+			if (s.Armor != null)
+			{
+				d.equipment.Add(RestoreCard(s.Armor));
 			}
 			for (int i = 0; i < s.Grave.Count; i++)
 			{

@@ -57,7 +57,9 @@ namespace GameServer
 		public int StartGold = 100;
 		public List<string[]> Notices = new List<string[]>();
 		public List<string> Broadcasts = new List<string>();
-		public List<Reward> DownloadRewards = Reward.Parse("4,0,100");
+		/// <summary>What CS_DOWNLOADPACKAGE grants (Csv/Rewards `download`) and the first bind of a third-party account (`bind`).</summary>
+		public List<Reward> DownloadRewards = new List<Reward>();
+		public List<Reward> BindRewards = new List<Reward>();
 
 		private object iLock = new object();
 		private Random iRandom = new Random();
@@ -78,6 +80,10 @@ namespace GameServer
 			s.Port = port;
 			s.ResourcesDir = resourcesDir ?? FindResources();
 			s.Data = Tables.Load(s.ResourcesDir);
+			s.Data.Rewards.TryGetValue("download", out s.DownloadRewards);
+			s.Data.Rewards.TryGetValue("bind", out s.BindRewards);
+			s.DownloadRewards = s.DownloadRewards ?? new List<Reward>();
+			s.BindRewards = s.BindRewards ?? new List<Reward>();
 			s.Notices.Add(new string[] { "Welcome", "The stand-in server keeps everything in memory until it stops." });
 			s.Broadcasts.Add("Welcome to the stand-in server.");
 			s.ReadGiftCodes(Environment.GetEnvironmentVariable("GAME_GIFT_CODES"));
@@ -320,7 +326,7 @@ namespace GameServer
 			{
 				HeroState h = new HeroState();
 				h.Id = Data.Heroes[i].Id;
-				h.Skills.AddRange(Data.Heroes[i].Skills);
+				UnlockSkills(h);
 				if (h.Skills.Count == 0)
 				{
 					h.Skills.Add(1);
@@ -362,6 +368,19 @@ namespace GameServer
 			return p;
 		}
 
+		/// <summary>A hero's n-th skill (Csv/Heroes) opens at hero level 1 + 2n, as the skill texts say.</summary>
+		private void UnlockSkills(HeroState h)
+		{
+			HeroRow row = Data.Hero(h.Id);
+			for (int i = 0; row != null && i < row.Skills.Count; i++)
+			{
+				if (h.Level >= 1 + 2 * i && !h.Skills.Contains(row.Skills[i]))
+				{
+					h.Skills.Add(row.Skills[i]);
+				}
+			}
+		}
+
 		/// <summary>
 		/// Deals a 40-card deck from Csv/Cards, creatures and common cards first, each card at most its
 		/// limit, and puts the dealt cards plus one copy of other common cards into the collection.
@@ -373,7 +392,7 @@ namespace GameServer
 			for (int i = 0; i < Data.Cards.Count; i++)
 			{
 				CardRow c = Data.Cards[i];
-				if (!c.Collectible)
+				if (!c.Collectible || !c.FitsHero(p.Hero))
 				{
 					continue;
 				}

@@ -821,29 +821,13 @@ namespace GameServer
 			link.Send(r);
 		}
 
-		/// <summary>One entry per special stage (Csv/Storys type 513): id, plays, max plays, flag, current id, free deck.</summary>
+		/// <summary>One entry per special stage (Csv/Storys type 513), see SpecialInfo.</summary>
 		private void LoadSpecialMission(Link link, Player p)
 		{
 			Message r = Msg(1068, 0);
-			foreach (StoryRow s in Data.Storys.Values)
+			for (int i = 0; i < Data.Specials.Count; i++)
 			{
-				if (s.Type != 513)
-				{
-					continue;
-				}
-				protoSpecialPVE sp = new protoSpecialPVE();
-				sp.type = 2;
-				int plays = 0;
-				for (int i = 0; i < p.InstanceRecord.Count; i++)
-				{
-					if (p.InstanceRecord[i] == s.Id)
-					{
-						plays++;
-					}
-				}
-				sp.param_int.AddRange(new int[] { s.Id, plays, 3, 1, s.Id, 1 });
-				sp.param_int_flex.AddRange(new int[] { 0, 0 });
-				r.special_pve_info.Add(sp);
+				r.special_pve_info.Add(SpecialInfo(p, Data.Specials[i]));
 			}
 			link.Send(r);
 		}
@@ -866,6 +850,7 @@ namespace GameServer
 			d.mission_type = g.Id;
 			d.mission_record = g.Value;
 			d.mission_target = row.Steps[0];
+			d.mission_param = row.Param;
 			return d;
 		}
 

@@ -75,14 +75,14 @@ namespace GameServer
 			link.Send(LoginReply(1060, a.Uid, true));
 		}
 
-		// CH_LOGIN / CH_REGIST: p_string_1 name, p_string_2 password, p_string_3 device id, p_int_1 third-party service.
+		// CH_LOGIN / CH_REGIST: p_string_1 name, p_string_2 password, p_string_3 device id, p_string_4 model, p_int_1 ads, p_int_2 third-party service.
 		private void NamedLogin(Link link, Message m)
 		{
 			string name = m.p_string_1.Trim();
 			Account a;
 			if (!iAccounts.TryGetValue(name, out a))
 			{
-				link.Send(Msg(1002, name.IndexOf('@') >= 0 || m.p_int_1 > 0 ? ERR_NO_THIRD_PARTY : ERR_NO_ACCOUNT));
+				link.Send(Msg(1002, name.IndexOf('@') >= 0 || m.p_int_2 > 0 ? ERR_NO_THIRD_PARTY : ERR_NO_ACCOUNT));
 				return;
 			}
 			if (a.Password != m.p_string_2)
@@ -111,7 +111,7 @@ namespace GameServer
 			a.Name = name;
 			a.Password = m.p_string_2;
 			a.Uid = p.Uid;
-			a.Platform = m.p_int_1;
+			a.Platform = m.p_int_2;
 			iAccounts[name] = a;
 			link.Send(LoginReply(1001, a.Uid, false));
 		}
@@ -176,6 +176,12 @@ namespace GameServer
 				b.Uid = a.Uid;
 				b.Platform = platform;
 				iAccounts[bind_name] = b;
+				Player p = iPlayers[a.Uid];
+				if (!p.BindRewarded)
+				{
+					p.BindRewarded = true;
+					Grant(p, BindRewards);
+				}
 				return 0;
 			}
 			if (b == null)

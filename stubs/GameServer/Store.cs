@@ -117,6 +117,8 @@ namespace GameServer
 		public int FriendCardPointToday;
 		public List<long> FriendCardsUsedToday = new List<long>();
 		public int DownloadPackage;
+		public bool BindRewarded;
+		public Dictionary<int, int> SpecialProgress = new Dictionary<int, int>();
 		public List<string> LoginDays = new List<string>();
 		public int Attraction;
 		public long ChallengeWith;

@@ -237,6 +237,14 @@ namespace GameServer
 		public int Price;
 		public int Attack;
 		public int Hp;
+		public int Role;
+		public int Side;
+
+		/// <summary>What the deck editor lets a deck of hero h hold: role 0 or h, side 0 or (h-1)/2+1.</summary>
+		public bool FitsHero(int h)
+		{
+			return (Role == 0 || Role == h) && (Side == 0 || Side == (h - 1) / 2 + 1);
+		}
 
 		/// <summary>A card a player can own and put in a deck (extra cards and limit 0 excluded).</summary>
 		public bool Collectible
@@ -292,9 +300,17 @@ namespace GameServer
 		public int Ticket;
 		public List<Reward> Rewards = new List<Reward>();
 
+		public List<int> SubIds = new List<int>();
+
 		public bool IsMenu
 		{
 			get { return (Type & 0xF0000) == 0x10000; }
+		}
+
+		/// <summary>A playable stage: not a menu, a chapter node (0x200) or a special stage (513).</summary>
+		public bool IsStage
+		{
+			get { return !IsMenu && Type != 0x200 && Type != 513; }
 		}
 	}
 
@@ -306,6 +322,7 @@ namespace GameServer
 		public List<int> Steps = new List<int>();
 		public List<List<Reward>> Rewards = new List<List<Reward>>();
 		public int Kind;
+		public int Param;
 	}
 
 	/// <summary>The game data the stand-in needs, read from Resources/Csv by column name.</summary>
@@ -320,11 +337,13 @@ namespace GameServer
 		public Dictionary<int, ComposeRow> ComposeByCard = new Dictionary<int, ComposeRow>();
 		public Dictionary<int, List<Reward>> Decompose = new Dictionary<int, List<Reward>>();
 		public Dictionary<int, StoryRow> Storys = new Dictionary<int, StoryRow>();
+		public List<StoryRow> Specials = new List<StoryRow>();
 		public List<GoalRow> Events = new List<GoalRow>();
 		public List<GoalRow> Quests = new List<GoalRow>();
 		public List<int> VipExp = new List<int>();
 		public List<int> VipDeckMax = new List<int>();
 		public List<int> LevelExp = new List<int>();
+		public Dictionary<string, List<Reward>> Rewards = new Dictionary<string, List<Reward>>();
 
 		public static Tables Load(string resources)
 		{
@@ -341,6 +360,11 @@ namespace GameServer
 			t.Quests = LoadGoals(Table.Load(Path.Combine(csv, "Quests.txt")));
 			t.LoadVip(Table.Load(Path.Combine(csv, "Vip.txt")));
 			t.LoadLevels(Table.Load(Path.Combine(csv, "LevelSet.txt")));
+			Table rewards = Table.Load(Path.Combine(csv, "Rewards.txt"));
+			for (int i = 0; i < rewards.Rows.Count; i++)
+			{
+				t.Rewards[Table.Cell(rewards.Rows[i], rewards.Col("key"))] = Reward.Parse(Table.Cell(rewards.Rows[i], rewards.Col("rewards")));
+			}
 			return t;
 		}
 
@@ -394,6 +418,7 @@ namespace GameServer
 		{
 			int cId = t.Col("id"), cName = t.Col("name"), cQuality = t.Col("quality"), cLimit = t.Col("limit");
 			int cBase = t.Col("baseType"), cBase1 = t.Col("baseType1"), cPrice = t.Col("price"), cSkills = t.Col("skills");
+			int cRole = t.Col("role"), cSide = t.Col("side");
 			for (int i = 0; i < t.Rows.Count; i++)
 			{
 				string[] r = t.Rows[i];
@@ -409,6 +434,8 @@ namespace GameServer
 				c.BaseType = Table.ToInt(Table.Cell(r, cBase), 0);
 				c.BaseType1 = Table.ToInt(Table.Cell(r, cBase1), 0);
 				c.Price = Table.ToInt(Table.Cell(r, cPrice), 0);
+				c.Role = Table.ToInt(Table.Cell(r, cRole), 0);
+				c.Side = Table.ToInt(Table.Cell(r, cSide), 0);
 				// skills = id:v1:v2:v3:bits;... and for creatures and equipment v1 = attack, v2 = hp.
 				string[] skills = Table.Cell(r, cSkills).Split(';');
 				string[] first = skills[0].Split(':');
@@ -512,7 +539,7 @@ namespace GameServer
 			// BaseGameInstance.CreateItem fixes the positions; names are used when the header has them.
 			int cId = t.Col(new string[] { "id" }, 0), cParent = t.Col(new string[] { "parentId" }, 1);
 			int cType = t.Col(new string[] { "type" }, 2), cTicket = t.Col(new string[] { "ticket" }, 8);
-			int cRewards = t.Col(new string[] { "rewards" }, 11);
+			int cRewards = t.Col(new string[] { "rewards" }, 11), cSub = t.Col(new string[] { "instLimit" }, 7);
 			for (int i = 0; i < t.Rows.Count; i++)
 			{
 				string[] r = t.Rows[i];
@@ -529,6 +556,12 @@ namespace GameServer
 					s.Ticket = Table.ToInt(Table.Cell(r, cTicket), 0);
 					s.Rewards = Reward.Parse(Table.Cell(r, cRewards));
 				}
+				if (s.Type == 513)
+				{
+					// A special stage lists its enemy stages (subId) in the instLimit column.
+					s.SubIds = Table.ToInts(Table.Cell(r, cSub));
+					Specials.Add(s);
+				}
 				Storys[s.Id] = s;
 			}
 		}
@@ -539,7 +572,7 @@ namespace GameServer
 			int cId = t.Col("id"), cName = t.Col("name");
 			int cSteps = t.Col(new string[] { "stepProgressMax", "progressMax", "target" }, -1);
 			int cRewards = t.Col(new string[] { "reward", "rewards" }, -1);
-			int cKind = t.Col("kind");
+			int cKind = t.Col("kind"), cParam = t.Col("param");
 			for (int i = 0; i < t.Rows.Count; i++)
 			{
 				string[] r = t.Rows[i];
@@ -561,6 +594,7 @@ namespace GameServer
 					g.Rewards.Add(Reward.Parse(groups[j]));
 				}
 				g.Kind = Table.ToInt(Table.Cell(r, cKind), 0);
+				g.Param = Table.ToInt(Table.Cell(r, cParam), 0);
 				list.Add(g);
 			}
 			return list;
