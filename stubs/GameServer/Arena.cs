@@ -365,7 +365,7 @@ namespace GameServer
 			for (int i = iWaiting.Count - 1; i >= 0; i--)
 			{
 				Ticket t = iWaiting[i];
-				if ((DateTime.UtcNow - t.Entered).TotalSeconds >= MatchWaitSeconds)
+				if ((DateTime.UtcNow - t.Entered).TotalSeconds >= (t.Kind == KIND_CHALLENGE ? ChallengeWaitSeconds : MatchWaitSeconds))
 				{
 					iWaiting.RemoveAt(i);
 					StartDuel(t, null);

@@ -52,7 +52,9 @@ namespace GameServer
 		public string ResourcesDir;
 		public Tables Data;
 		/// <summary>Seconds a bar fight, ladder or PvP seat waits for a second player; then a plain opponent.</summary>
-		public double MatchWaitSeconds = 5;
+		public double MatchWaitSeconds = 20;
+		/// <summary>Seconds a friend-challenge seat waits for the challenged friend.</summary>
+		public double ChallengeWaitSeconds = 60;
 		public int StartMoney = 1000;
 		public int StartGold = 100;
 		public List<string[]> Notices = new List<string[]>();
