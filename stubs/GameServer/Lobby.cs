@@ -1015,7 +1015,7 @@ namespace GameServer
 			link.Send(r);
 		}
 
-		/// <summary>Price kind (type low nibble, else bits 4-7): 1 money, 2 gold, 3 real money (billing only).</summary>
+		/// <summary>Price kind (type low nibble, else bits 4-7): as ShopItem names them: 1 gold, 2 money, 3 real money (billing only).</summary>
 		private void Buy(Link link, Player p, Message m)
 		{
 			ShopRow row;
@@ -1027,21 +1027,21 @@ namespace GameServer
 			int kind = row.PriceKind;
 			if (kind == 1)
 			{
-				if (p.Money < row.Price)
-				{
-					link.Send(Msg(1035, ERR_MONEY));
-					return;
-				}
-				p.Money -= row.Price;
-			}
-			else if (kind == 2)
-			{
 				if (p.Gold < row.Price)
 				{
 					link.Send(Msg(1035, ERR_GOLD));
 					return;
 				}
 				p.Gold -= row.Price;
+			}
+			else if (kind == 2)
+			{
+				if (p.Money < row.Price)
+				{
+					link.Send(Msg(1035, ERR_MONEY));
+					return;
+				}
+				p.Money -= row.Price;
 			}
 			else
 			{
