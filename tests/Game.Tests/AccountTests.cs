@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using message;
+using UnityEngine;
+using Xunit;
+
+// Issue 7: the guest login through AccountManager, and a store purchase the billing stand-in refuses.
+[Collection("Engine")]
+public class AccountTests
+{
+	// The part of NetGameEngine.Start a login needs; its own Start keeps the server list request
+	// from running, while NetGameEngine.Update, which runs the received packets, runs as in the game.
+	class LoginHost : NetGameEngine
+	{
+		void Start()
+		{
+		}
+
+		public void Prepare(int loginPort)
+		{
+			BaseGameEngine.mController = this;
+			GameObject load = new GameObject("Load");
+			load.AddComponent<LoadUI>();
+			constGameUIs = new GameObject[] { new GameObject("Console"), load, new GameObject("InfoBar") };
+			Init();
+			typeof(NetGameEngine).GetField("iServerPackgeArray", BindingFlags.Instance | BindingFlags.NonPublic)
+				.SetValue(this, new List<BaseServerPacket>());
+			ClearPlayerData();
+			LoginIP = "127.0.0.1";
+			LoginPort = loginPort;
+		}
+	}
+
+	static Message ReadFrame(Stream s)
+	{
+		byte[] head = new byte[2];
+		ReadAll(s, head);
+		byte[] body = new byte[(head[0] << 8) + head[1]];
+		ReadAll(s, body);
+		return ProtoBuf.Serializer.Deserialize<Message>(new MemoryStream(body));
+	}
+
+	static void ReadAll(Stream s, byte[] buff)
+	{
+		int got = 0;
+		while (got < buff.Length)
+		{
+			int n = s.Read(buff, got, buff.Length - got);
+			if (n <= 0) throw new IOException("closed");
+			got += n;
+		}
+	}
+
+	static void WriteFrame(Stream s, Message m)
+	{
+		MemoryStream body = new MemoryStream();
+		ProtoBuf.Serializer.Serialize(body, m);
+		s.Write(new byte[] { (byte)(body.Length >> 8), (byte)body.Length }, 0, 2);
+		s.Write(body.ToArray(), 0, (int)body.Length);
+	}
+
+	[Fact]
+	public void ImeiLoginSendsTheVisitorLoginAndItsAnswerReachesOnLoginSuccess()
+	{
+		EngineHost.Reset();
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		GameObject ctl = new GameObject("Controller");
+		ctl.SetActive(false);
+		LoginHost host = ctl.AddComponent<LoginHost>();
+		host.resourceManager = ctl.AddComponent<ResourceManager>();
+		host.resourceManager.Init();
+		host.Prepare(((IPEndPoint)listener.LocalEndpoint).Port);
+		ctl.SetActive(true);
+
+		int logins = 0;
+		int errors = 0;
+		AccountManager.AccountSuccess onLogin = () => logins++;
+		AccountManager.AccountError onError = (int state) => errors++;
+		AccountManager.OnLoginSuccess += onLogin;
+		AccountManager.OnLoginError += onError;
+		try
+		{
+			// The login server: reads the visitor login, answers with the game server, the session
+			// and one bound Facebook account.
+			Message request = null;
+			Thread server = new Thread(() => {
+				using (TcpClient client = listener.AcceptTcpClient())
+				{
+					NetworkStream s = client.GetStream();
+					request = ReadFrame(s);
+					Message answer = new Message();
+					answer.cmd = SH_VISITORLOGIN.opCode;
+					answer.succ = 0;
+					answer.uid = 777;
+					answer.p_string_1 = "127.0.0.1";
+					answer.p_int_1 = 4321;
+					answer.session = "session-777";
+					protoGuestInfo bound = new protoGuestInfo();
+					bound.plat_id = 2;
+					bound.plat_uname = "1234@" + AccountManager.THIRD_PART_ADD_STRS[2];
+					answer.guest_info.Add(bound);
+					WriteFrame(s, answer);
+					Thread.Sleep(500);
+				}
+			});
+			server.IsBackground = true;
+			server.Start();
+
+			AccountManager.ImeiLogin("device-7", false);
+			for (int i = 0; i < 600 && logins == 0 && errors == 0; i++)
+			{
+				EngineHost.RunFrame();
+				Thread.Sleep(2);
+			}
+
+			Assert.Equal(1, logins);
+			Assert.Equal(0, errors);
+			Assert.Equal(CH_VISITORLOGIN.opCode, request.cmd);
+			Assert.Equal("device-7", request.p_string_1);
+			Assert.Equal(777, host.playerData.uId);
+			Assert.Equal("127.0.0.1", host.GameSIP);
+			Assert.Equal(4321, host.GameSPort);
+			Assert.Equal("session-777", host.session);
+			Assert.Equal("1234@facebook", AccountManager.IsBind(2));
+			Assert.Null(AccountManager.IsBind(1));
+			Assert.False(AccountManager.IsVisitor());
+		}
+		finally
+		{
+			AccountManager.OnLoginSuccess -= onLogin;
+			AccountManager.OnLoginError -= onError;
+			listener.Stop();
+			EngineHost.Reset();
+		}
+	}
+
+	[Fact]
+	public void BillingStandInRefusesThePurchaseAndOnPurchaseFailedReportsIt()
+	{
+		EngineHost.Reset();
+		GameLoader.Instance().LoadResShop(new ByteReader(Resources.Load<TextAsset>("Csv/Shop")));
+		BillingController bill = new GameObject("Controller").AddComponent<BillingController>();
+		bill.Init(777);
+
+		List<int> failed = new List<int>();
+		int completed = 0;
+		BillingController.PurchaseResult onFailed = (int error) => failed.Add(error);
+		BillingController.PurchaseResult onComplete = (int gold) => completed++;
+		BillingController.onPurchaseFailed += onFailed;
+		BillingController.onPurchaseComplete += onComplete;
+		try
+		{
+			// ShopUI.OnBuyCash: a real-money row's bundleId, bought while billing is idle.
+			Assert.Equal(BillingController.STATE.IDLE, bill.billingState);
+			bill.Purchase("com.game.gold60");
+			EngineHost.RunFrame();
+
+			// -4000 is none of ShopUI's listed codes, so it shows its fallback error.
+			Assert.Equal(new List<int> { BillingController.ERR_FAILED }, failed);
+			Assert.Equal(0, completed);
+			Assert.Equal(BillingController.STATE.IDLE, bill.billingState);
+		}
+		finally
+		{
+			BillingController.onPurchaseFailed -= onFailed;
+			BillingController.onPurchaseComplete -= onComplete;
+			EngineHost.Reset();
+		}
+	}
+}
