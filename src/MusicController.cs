@@ -25,9 +25,10 @@ public class MusicController : MonoBehaviour
 	private static int mSound = 1;
 	private static int mVibration = 1;
 
-	// What plays: the engine stand-in has no audio output, so the clips are only held here.
+	// What plays: the engine has no audio output here, so the tracks and clips are only held.
 	private static string mBgName;
 	private static AudioClip mBgClip;
+	private static string mSoundName;
 	private static AudioClip mSoundClip;
 	private static float mSoundVolume;
 	private static int mVibrateCount;
@@ -53,6 +54,7 @@ public class MusicController : MonoBehaviour
 		{
 			return;
 		}
+		mSoundName = aName;
 		mSoundClip = LoadClip(SOUND_PATH + aName);
 		mSoundVolume = aVolume;
 	}
@@ -76,7 +78,7 @@ public class MusicController : MonoBehaviour
 		{
 			return;
 		}
-		if (aName == mBgName && (mBgClip != null || mMusic == 0))
+		if (aName == mBgName)
 		{
 			return;
 		}
@@ -118,6 +120,7 @@ public class MusicController : MonoBehaviour
 		PlayerPrefs.Save();
 		if (mSound == 0)
 		{
+			mSoundName = null;
 			mSoundClip = null;
 		}
 	}
@@ -129,15 +132,20 @@ public class MusicController : MonoBehaviour
 		PlayerPrefs.Save();
 	}
 
-	// Through the resource manager, so that audio from the downloaded bundles is found too.
+	// Through the resource manager first, so that audio from the downloaded bundles is found too.
 	private static AudioClip LoadClip(string aPath)
 	{
+		AudioClip clip = null;
 		BaseGameEngine engine = BaseGameEngine.mController;
 		if (engine != null && engine.resourceManager != null)
 		{
 			int state = 0;
-			return engine.resourceManager.LoadAudio(aPath, ref state);
+			clip = engine.resourceManager.LoadAudio(aPath, ref state);
 		}
-		return Resources.Load(aPath) as AudioClip;
+		if (clip == null)
+		{
+			clip = Resources.Load<AudioClip>(aPath);
+		}
+		return clip;
 	}
 }
