@@ -44,6 +44,12 @@ public static class Scene
 			}
 		}
 
+		// The bottom bar's buttons, wired to its handlers; its Start lays the two rows out.
+		SysBarUI bar = overlays[3].GetComponent<SysBarUI>();
+		AddButtons(bar, bar.goChild1, "OnPVE", "OnMarket", "OnSocial", "OnTownHall");
+		AddButtons(bar, bar.goChild2, "OnSystem", "OnClaim");
+		bar.btnMain.onClick.Add(new EventDelegate(bar, "OnMain"));
+
 		// The placeholder gave the engine's fields blank objects; the scene wired them to its own.
 		for (int i = controller.transform.childCount - 1; i >= 0; i--)
 		{
@@ -60,6 +66,16 @@ public static class Scene
 		engine.constGameUIs = overlays;
 		engine.ConfigHttp = serverListUrl;
 		return engine;
+	}
+
+	static void AddButtons(MonoBehaviour target, GameObject row, params string[] handlers)
+	{
+		foreach (string handler in handlers)
+		{
+			GameObject button = new GameObject(handler.Substring(2));
+			button.transform.parent = row.transform;
+			button.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, handler));
+		}
 	}
 
 	// A live copy of Resources/Scene/<name>.prefab; an inactive one is never woken until it is opened.
