@@ -461,7 +461,7 @@ public class Commands
 		object target = Find(name.Substring(0, dot));
 		List<Component> owners = new List<Component>();
 		if (target is MonoBehaviour) owners.Add((Component)target);
-		else owners.AddRange(((GameObject)target).GetComponents<MonoBehaviour>());
+		else owners.AddRange((target as GameObject ?? ((Component)target).gameObject).GetComponents<MonoBehaviour>());
 		foreach (Component owner in owners)
 		{
 			for (Type t = owner.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -506,7 +506,7 @@ public class Commands
 		if (type == typeof(long)) return long.Parse(s, inv);
 		if (type == typeof(float)) return float.Parse(s, inv);
 		if (type == typeof(double)) return double.Parse(s, inv);
-		if (type == typeof(bool)) return s == "1" || bool.Parse(s);
+		if (type == typeof(bool)) return s == "1" || (s != "0" && bool.Parse(s));
 		if (type.IsEnum) return Enum.Parse(type, s, true);
 		if (type == typeof(GameObject)) return Target(s);
 		if (typeof(Component).IsAssignableFrom(type))
