@@ -10,7 +10,7 @@ using UnityEngine;
 public static class Scene
 {
 	// constGameUIs in UI_SET order from UI_CONSOLE; the console slot is an empty object.
-	public static readonly string[] OVERLAYS = {
+	static readonly string[] OVERLAYS = {
 		"Console", "LoadUI", "PlayerInfoBar", "SysBarUI", "PopUI", "ScrollTextBar", "SystemUI", "ProhibitUI", "ReceptionUI"
 	};
 
@@ -30,18 +30,12 @@ public static class Scene
 		teachLayer.transform.parent = camera.transform;
 
 		GameObject[] overlays = new GameObject[OVERLAYS.Length];
-		for (int i = 0; i < OVERLAYS.Length; i++)
+		overlays[0] = new GameObject(OVERLAYS[0]);
+		overlays[0].SetActive(false);
+		overlays[0].transform.parent = uiLayer.transform;
+		for (int i = 1; i < OVERLAYS.Length; i++)
 		{
-			if (i == 0)
-			{
-				overlays[i] = new GameObject(OVERLAYS[i]);
-				overlays[i].SetActive(false);
-				overlays[i].transform.parent = uiLayer.transform;
-			}
-			else
-			{
-				overlays[i] = Place(OVERLAYS[i], uiLayer.transform, false);
-			}
+			overlays[i] = Place(OVERLAYS[i], uiLayer.transform, false);
 		}
 
 		// The bottom bar's buttons, wired to its handlers; its Start lays the two rows out.
