@@ -1,12 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// The UI_RECEPTION overlay holds two panels: the received-items notice (Show) and the share
-/// panel (ShowShare). The overlay hides itself once both panels are closed.
+/// The UI_RECEPTION overlay holds two panels: the received-items notice (Show: the labels and the
+/// reward row) and the share panel (ShowShare). The overlay hides itself once both are closed.
 /// </summary>
 public class ReceptionUI : BaseContainerUI
 {
-	public GameObject receptionUI;
 	public UILabel lblTitle;
 	public UILabel lblInfo;
 	public UILabel lblInfoSub;
@@ -17,18 +16,14 @@ public class ReceptionUI : BaseContainerUI
 	public GameObject shareUI;
 
 	private float iTimer;
+	private bool iIsShown;
 
 	private void Awake()
 	{
 		// Each panel opens only through its own call; the reward template is only copied.
-		NGUITools.SetActive(receptionUI, false);
+		SetNoticeActive(false);
 		NGUITools.SetActive(shareUI, false);
 		NGUITools.SetActive(rewardPrefab, false);
-	}
-
-	public override void InitUI(params object[] attrs)
-	{
-		base.InitUI(attrs);
 	}
 
 	public override void DestroyUI()
@@ -42,7 +37,7 @@ public class ReceptionUI : BaseContainerUI
 	/// </summary>
 	public void Show(string title, string info, string infoSub, GameReward[] reward, float dur, bool isGetReward)
 	{
-		NGUITools.SetActive(receptionUI, true);
+		SetNoticeActive(true);
 		lblTitle.text = title;
 		lblInfo.text = info;
 		lblInfoSub.text = infoSub;
@@ -83,7 +78,17 @@ public class ReceptionUI : BaseContainerUI
 	public void OnBtnClose()
 	{
 		iTimer = 0;
-		NGUITools.SetActive(receptionUI, false);
+		SetNoticeActive(false);
+	}
+
+	private void SetNoticeActive(bool state)
+	{
+		iIsShown = state;
+		NGUITools.SetActive(lblTitle.gameObject, state);
+		NGUITools.SetActive(lblInfo.gameObject, state);
+		NGUITools.SetActive(lblInfoSub.gameObject, state);
+		NGUITools.SetActive(lblRewards.gameObject, state);
+		NGUITools.SetActive(rewardRoot, state);
 	}
 
 	private void Update()
@@ -96,7 +101,7 @@ public class ReceptionUI : BaseContainerUI
 				OnBtnClose();
 			}
 		}
-		if (!receptionUI.activeSelf && !shareUI.activeSelf)
+		if (!iIsShown && !shareUI.activeSelf)
 		{
 			BaseGameEngine.GetController().DeActiveUI(BaseGameEngine.UI_SET.UI_RECEPTION, false);
 		}

@@ -130,11 +130,14 @@ public class StoryUI : BaseContainerUI
 	private void ShowMap()
 	{
 		selParent = -1;
-		// The list is only hidden once it has been filled: its OnDisable empties what Init built.
-		if (iListInited)
+		// The list's OnDisable empties what its Init built, so before it is first hidden it is
+		// given an empty one.
+		if (!iListInited)
 		{
-			NGUITools.SetActive(listUI.gameObject, false);
+			listUI.Init(new List<BaseGameInstance>(), string.Empty, string.Empty, 1, this);
+			iListInited = true;
 		}
+		NGUITools.SetActive(listUI.gameObject, false);
 		NGUITools.SetActive(btnStory.gameObject, false);
 		NGUITools.SetActive(btnInstance.gameObject, false);
 		NGUITools.SetActive(mapUI.gameObject, true);
