@@ -5,7 +5,6 @@ using Xunit;
 // The rules that the screens' jobs rest on (issue 6): the word filter of the nickname and chat
 // jobs, the maintenance time and chapter numerals, and which delegate the message box calls for
 // each button and for the back key.
-[Collection("Engine")]
 public class ScreenRuleTests
 {
 	static StringFilter Filter()
