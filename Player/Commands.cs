@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -550,23 +551,9 @@ public class Commands
 	static List<string> Words(string s)
 	{
 		List<string> ret = new List<string>();
-		int i = 0;
-		while (i < s.Length)
+		foreach (Match m in Regex.Matches(s, "\"([^\"]*)\"|(\\S+)"))
 		{
-			if (s[i] == ' ') { i++; continue; }
-			int end;
-			if (s[i] == '"')
-			{
-				end = s.IndexOf('"', i + 1);
-				if (end < 0) end = s.Length;
-				ret.Add(s.Substring(i + 1, end - i - 1));
-				i = end + 1;
-				continue;
-			}
-			end = s.IndexOf(' ', i);
-			if (end < 0) end = s.Length;
-			ret.Add(s.Substring(i, end - i));
-			i = end;
+			ret.Add(m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value);
 		}
 		return ret;
 	}
