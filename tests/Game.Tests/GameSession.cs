@@ -1,0 +1,160 @@
+extern alias server;
+
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using StandInServer = server::GameServer.StandInServer;
+
+/// <summary>
+/// What a test drives: a player's typed commands and the screen they show. Deadlines are in real seconds: frames
+/// run unpaced in-process, paced in a Player process.
+/// </summary>
+public abstract class Driver
+{
+	public const double TIMEOUT = 30;
+
+	/// <summary>Runs a typed command and returns what it printed; a command that fails fails the test.</summary>
+	public abstract string Run(string line);
+
+	/// <summary>Runs frames until `show` holds the text; returns that screen.</summary>
+	public string Until(string text, double seconds = TIMEOUT)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (clock.Elapsed.TotalSeconds < seconds)
+		{
+			string screen = Run("show");
+			if (screen.Contains(text))
+				return screen;
+			Run("wait 0.1");
+			Thread.Sleep(5);
+		}
+		throw new Exception("never shown: " + text + "\n" + Run("show"));
+	}
+
+	/// <summary>From the program's start to the main menu: a new visitor names the player and skips the tutorial.</summary>
+	public string EnterMainMenu(string nick)
+	{
+		Until("Tap to start");
+		Run("call CoverUI.OnCoverClicked");
+		Until("UserSetInfoUI");
+		Run("type UserSetInfoUI.inputUsername " + nick);
+		Run("call UserSetInfoUI.OnSelectId 1");
+		Run("call UserSetInfoUI.OnBtnOk");
+		Until("PopUI");
+		Run("tap PopUI.btn2");
+		return Until("MainMenuUI");
+	}
+}
+
+/// <summary>
+/// The program as a person uses it, in-process: the server stand-in on free loopback ports, the scene the Player
+/// builds, and the Player's typed commands.
+/// </summary>
+public class GameSession : Driver, IDisposable
+{
+	public StandInServer Server;
+	public Commands Player;
+	public string Url;
+	public string DataPath;
+
+	public GameSession(StandInServer server = null, string deviceId = null, string dataPath = null)
+	{
+		EngineHost.Reset();
+		Server = server ?? StandInServer.Start(FreePorts(), null);
+		Server.MatchWaitSeconds = 1;
+		Url = "http://127.0.0.1:" + Server.Port + "/initGame.php";
+		DataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
+		EngineHost.DeviceId = deviceId ?? "t-" + Guid.NewGuid().ToString("N");
+		EngineHost.PersistentDataPath = DataPath;
+		Player = new Commands(Scene.Build(Url));
+	}
+
+	public override string Run(string line)
+	{
+		string said = Player.Run(line);
+		if (said.StartsWith("error:"))
+			throw new Exception(line + " -> " + said + "\n" + Player.Run("show"));
+		return said;
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Server.Stop();
+	}
+
+	/// <summary>The first of four free consecutive loopback ports (HTTP, login, game, match).</summary>
+	public static int FreePorts()
+	{
+		System.Random random = new System.Random();
+		for (int tries = 0; ; tries++)
+		{
+			int port = random.Next(20000, 60000);
+			bool free = true;
+			for (int i = 0; i < 4 && free; i++)
+			{
+				try
+				{
+					TcpListener probe = new TcpListener(IPAddress.Loopback, port + i);
+					probe.Start();
+					probe.Stop();
+				}
+				catch (SocketException)
+				{
+					free = false;
+				}
+			}
+			if (free || tries > 50)
+				return port;
+		}
+	}
+}
+
+/// <summary>A second player: the Player program in its own process (the engine is one per process).</summary>
+public class RemotePlayer : Driver, IDisposable
+{
+	Process iProcess;
+
+	public RemotePlayer(string url, string deviceId = null)
+	{
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll") + " " + url);
+		start.RedirectStandardInput = true;
+		start.RedirectStandardOutput = true;
+		start.RedirectStandardError = true;
+		start.Environment["GAME_DEVICE_ID"] = deviceId ?? "r-" + Guid.NewGuid().ToString("N");
+		start.Environment["GAME_DATA"] = Directory.CreateTempSubdirectory("game-remote").FullName;
+		iProcess = Process.Start(start);
+		iProcess.ErrorDataReceived += (s, e) => { };
+		iProcess.BeginErrorReadLine();
+	}
+
+	public override string Run(string line)
+	{
+		iProcess.StandardInput.WriteLine(line);
+		iProcess.StandardInput.Flush();
+		System.Text.StringBuilder said = new System.Text.StringBuilder();
+		for (string l = iProcess.StandardOutput.ReadLine(); l != null && l != ">"; l = iProcess.StandardOutput.ReadLine())
+			said.AppendLine(l);
+		if (said.ToString().StartsWith("error:"))
+			throw new Exception(line + " -> " + said);
+		return said.ToString();
+	}
+
+	public void Dispose()
+	{
+		try
+		{
+			iProcess.StandardInput.WriteLine("quit");
+			iProcess.StandardInput.Close();
+			if (!iProcess.WaitForExit(5000))
+				iProcess.Kill();
+		}
+		catch (Exception)
+		{
+		}
+	}
+}
