@@ -13,8 +13,8 @@ namespace UnityEngine
 		internal bool iActiveSelf = true;
 		internal bool iLive;
 		internal int iLayer;
-		// Depth below the root of a placeholder prefab (see Resources), -1 for an ordinary object.
-		internal int iPlaceholder = -1;
+		// The placeholder prefab whose tree holds this object (see Resources), null for an ordinary object.
+		internal Placeholder iPlaceholder;
 		Transform iTransform;
 
 		public GameObject() : this("New Game Object") { }
@@ -86,7 +86,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.iGameObject = this;
 			iComponents.Add(c);
-			if (iPlaceholder >= 0) Placeholders.Fill(c);
+			if (iPlaceholder != null) Placeholders.Fill(c);
 			if (iLive) EngineHost.Added(c);
 			return c;
 		}
@@ -104,7 +104,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && iPlaceholder >= 0 && Placeholders.CanAdd(type)) c = AddComponent(type);
+			if (c == null && iPlaceholder != null && Placeholders.CanAdd(type)) c = AddComponent(type);
 			return c;
 		}
 		public Component GetComponent(string type)

@@ -1,6 +1,12 @@
-// Stand-in for the Unity engine: Resources and the asset types. Prefabs are placeholders (Resources/Prefabs/X.prefab
-// names the script classes the missing prefab carried); textures, sprites, audio, materials are blank; text assets
-// are read from Resources/<path>.txt.
+// Stand-in for the Unity engine: Resources and the asset types. Prefabs are placeholders: Resources/<path>.prefab
+// names the script classes the missing prefab carried, one a line; the null serialized fields of each script added in
+// its tree get blank children (kMaxDepth levels below the object a script is added to; a component type an ancestor
+// in the tree carries is that ancestor's, the prefab's back-reference). A line `Class.field VALUE` says what the
+// prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
+// List (children field0.. carrying the element type, or bare for GameObject/Transform), `inactive` = the filled child
+// starts inactive, `none` = the field stays null, a component class = the concrete type to fill (the field's or the
+// elements'). Lines starting with '#' are comments. Textures, sprites, audio, materials are blank; text assets are
+// read from Resources/<path>.txt.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,27 +146,73 @@ namespace UnityEngine
 		internal static void ClearCache() { sCache.Clear(); }
 	}
 
+	// One placeholder prefab's `Class.field VALUE` lines, shared by the objects of its tree and their copies.
+	sealed class Placeholder
+	{
+		internal readonly Dictionary<string, FieldLine> iLines = new Dictionary<string, FieldLine>();
+
+		// The line for a field of a script, under the script's class name or the name of a base class.
+		internal FieldLine Line(Type type, FieldInfo f)
+		{
+			FieldLine ret;
+			for (Type t = type; t != null && t != f.DeclaringType.BaseType; t = t.BaseType)
+			{
+				if (iLines.TryGetValue(t.Name + "." + f.Name, out ret)) return ret;
+			}
+			return null;
+		}
+	}
+
+	sealed class FieldLine
+	{
+		internal int iCount = -1;
+		internal bool iInactive;
+		internal bool iNone;
+		internal Type iType;
+	}
+
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
 	static class Placeholders
 	{
 		const int kMaxDepth = 3;
 		static readonly Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
+		static int sLevel;
 
 		internal static GameObject LoadPrefab(string path)
 		{
 			string file = Path.Combine(EngineHost.ResourcesPath, path + ".prefab");
 			if (!File.Exists(file)) return null;
 			GameObject go = new GameObject(Path.GetFileName(path), false);
-			go.iPlaceholder = 0;
+			go.iPlaceholder = new Placeholder();
+			List<string> scripts = new List<string>();
 			foreach (string line in File.ReadAllLines(file))
 			{
-				string name = line.Trim();
-				if (name.Length == 0 || name.StartsWith("#")) continue;
+				string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0 || words[0].StartsWith("#")) continue;
+				if (words.Length == 1) scripts.Add(words[0]);
+				else AddLine(go.iPlaceholder, words[0], words[1], path);
+			}
+			int was = sLevel;
+			sLevel = 0;
+			foreach (string name in scripts)
+			{
 				Type t = FindType(name);
 				if (t == null) Debug.LogWarning("Prefab " + path + ": no component class " + name);
 				else if (go.FindComponent(t) == null) go.AddComponent(t);
 			}
+			sLevel = was;
 			return go;
+		}
+
+		static void AddLine(Placeholder prefab, string key, string value, string path)
+		{
+			FieldLine line;
+			if (!prefab.iLines.TryGetValue(key, out line)) prefab.iLines[key] = line = new FieldLine();
+			int count;
+			if (int.TryParse(value, out count)) line.iCount = count;
+			else if (value == "inactive") line.iInactive = true;
+			else if (value == "none") line.iNone = true;
+			else if ((line.iType = FindType(value)) == null || !CanAdd(line.iType)) Debug.LogWarning("Prefab " + path + ": no component class " + value);
 		}
 
 		static Type FindType(string name)
@@ -191,29 +243,68 @@ namespace UnityEngine
 			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && t != typeof(Transform) && !t.ContainsGenericParameters;
 		}
 
-		// Fills the null serialized fields of a script just added to a placeholder object, as prefab data would.
+		// Fills the null serialized fields of a script just added to a placeholder object, as prefab data would: at most
+		// kMaxDepth levels of blank children below the object src added a script to (what the scripts added on the way
+		// wake up to add counts as part of the same fill).
 		internal static void Fill(Component c)
 		{
 			GameObject go = c.gameObject;
-			if (go.iPlaceholder >= kMaxDepth) return;
+			int level = sLevel;
+			if (level >= kMaxDepth) return;
 			foreach (FieldInfo f in Serialized.Fields(c.GetType()))
 			{
-				// NGUI's own fields keep their nulls: there a null reference means "none".
-				if (f.GetValue(c) != null || f.DeclaringType.Assembly.GetName().Name == "NGUI") continue;
+				FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
+				// NGUI's own fields keep their nulls, unless a line says otherwise: there a null reference means "none".
+				if (f.GetValue(c) != null || (line == null && f.DeclaringType.Assembly.GetName().Name == "NGUI")) continue;
+				if (line != null && line.iNone) continue;
 				Type t = f.FieldType;
-				if (t == typeof(GameObject) || t == typeof(Transform) || CanAdd(t))
+				Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+				if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
 				{
-					GameObject child = new GameObject(f.Name, go.iLive);
-					child.iPlaceholder = go.iPlaceholder + 1;
-					child.iLayer = go.iLayer;
-					child.transform.SetParentRaw(go.transform);
-					if (t == typeof(GameObject)) f.SetValue(c, child);
-					else if (t == typeof(Transform)) f.SetValue(c, child.transform);
-					else f.SetValue(c, child.AddComponent(t));
+					IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
+					for (int i = 0; i < line.iCount; i++)
+					{
+						object v = Blank(go, f.Name + i, line.iType ?? e, level, line);
+						if (t.IsArray) list[i] = v;
+						else list.Add(v);
+					}
+					f.SetValue(c, list);
 				}
-				else if (t == typeof(string)) f.SetValue(c, "");
-				else f.SetValue(c, NewValue(t, 0));
+				else if (e == null && line != null && line.iType != null) f.SetValue(c, Blank(go, f.Name, line.iType, level, line));
+				else if (e == null && typeof(Component).IsAssignableFrom(t) && (line == null || !line.iInactive) && Carried(go, t) != null) f.SetValue(c, Carried(go, t));
+				else f.SetValue(c, Blank(go, f.Name, t, level, line));
 			}
+		}
+
+		// The prefab's back-reference: the component of that type an ancestor in the same placeholder tree carries.
+		static Component Carried(GameObject go, Type t)
+		{
+			for (Transform p = go.transform.parent; p != null && p.gameObject.iPlaceholder == go.iPlaceholder; p = p.parent)
+			{
+				Component ret = p.gameObject.FindComponent(t);
+				if (ret != null) return ret;
+			}
+			return null;
+		}
+
+		// A blank child named name under go for a GameObject, Transform or component; else a blank value.
+		static object Blank(GameObject go, string name, Type t, int level, FieldLine line)
+		{
+			if (t == typeof(GameObject) || t == typeof(Transform) || CanAdd(t))
+			{
+				GameObject child = new GameObject(name, go.iLive);
+				child.iPlaceholder = go.iPlaceholder;
+				child.iLayer = go.iLayer;
+				if (line != null && line.iInactive) child.iActiveSelf = false;
+				child.transform.SetParentRaw(go.transform);
+				if (t == typeof(GameObject)) return child;
+				if (t == typeof(Transform)) return child.transform;
+				sLevel = level + 1;
+				try { return child.AddComponent(t); }
+				finally { sLevel = level; }
+			}
+			if (t == typeof(string)) return "";
+			return NewValue(t, 0);
 		}
 
 		// Empty arrays and lists, and new instances of plain [Serializable] classes (their fields filled alike).

@@ -304,11 +304,6 @@ public class MatchTests
 		ui.SetActive(false);
 		MatchUIMain main = ui.GetComponent<MatchUIMain>();
 		FillArrays(main, 10, 2);
-		foreach (MatchUIHandsSlot slot in main.deckSlots)
-		{
-			UnityEngine.Object.Destroy(slot.mainUI.gameObject);
-			slot.mainUI = main;
-		}
 		MatchUICard cardTemplate = main.cardPrefab.GetComponent<MatchUICard>();
 		FillArrays(cardTemplate, 10, 1);
 		main.cardPrefab.SetActive(false);
