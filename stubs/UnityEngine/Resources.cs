@@ -3,10 +3,10 @@
 // its tree get blank children (kMaxDepth levels below the object a script is added to; a component type an ancestor
 // in the tree carries is that ancestor's, the prefab's back-reference). A line `Class.field VALUE` says what the
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
-// List (children field0.. carrying the element type, or bare for GameObject/Transform), `inactive` = the filled child
-// starts inactive, `none` = the field stays null, a component class = the concrete type to fill (the field's or the
-// elements'). Lines starting with '#' are comments. Textures, sprites, audio, materials are blank; text assets are
-// read from Resources/<path>.txt.
+// List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
+// the like), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
+// concrete type to fill (the field's or the elements'). Lines starting with '#' are comments. Textures, sprites,
+// audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -129,7 +129,7 @@ namespace UnityEngine
 			return t;
 		}
 
-		static Object Blank(Type type)
+		internal static Object Blank(Type type)
 		{
 			if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(2, 2);
 			if (type == typeof(Sprite)) { Sprite s = new Sprite(); s.texture = new Texture2D(2, 2); return s; }
@@ -264,7 +264,7 @@ namespace UnityEngine
 					IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
 					for (int i = 0; i < line.iCount; i++)
 					{
-						object v = Blank(go, f.Name + i, line.iType ?? e, level, line);
+						object v = Resources.Blank(e) ?? Blank(go, f.Name + i, line.iType ?? e, level, line);
 						if (t.IsArray) list[i] = v;
 						else list.Add(v);
 					}
