@@ -174,7 +174,7 @@ namespace UnityEngine
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
 	static class Placeholders
 	{
-		const int kMaxDepth = 3;
+		const int kMaxDepth = 4;
 		static readonly Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
 		static int sLevel;
 
