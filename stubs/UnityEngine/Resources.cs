@@ -259,6 +259,7 @@ namespace UnityEngine
 				if (line != null && line.iNone) continue;
 				Type t = f.FieldType;
 				Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+				Component back = line == null && e == null ? Carried(go, t) : null;
 				if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
 				{
 					IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
@@ -270,19 +271,21 @@ namespace UnityEngine
 					}
 					f.SetValue(c, list);
 				}
-				else if (e == null && line != null && line.iType != null) f.SetValue(c, Blank(go, f.Name, line.iType, level, line));
-				else if (e == null && typeof(Component).IsAssignableFrom(t) && (line == null || !line.iInactive) && Carried(go, t) != null) f.SetValue(c, Carried(go, t));
-				else f.SetValue(c, Blank(go, f.Name, t, level, line));
+				else if (back != null) f.SetValue(c, back);
+				else f.SetValue(c, Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line));
 			}
 		}
 
-		// The prefab's back-reference: the component of that type an ancestor in the same placeholder tree carries.
+		// The prefab's back-reference: the component of just that type an ancestor in the same placeholder tree carries.
 		static Component Carried(GameObject go, Type t)
 		{
+			if (t == typeof(Transform)) return null;
 			for (Transform p = go.transform.parent; p != null && p.gameObject.iPlaceholder == go.iPlaceholder; p = p.parent)
 			{
-				Component ret = p.gameObject.FindComponent(t);
-				if (ret != null) return ret;
+				foreach (Component ret in p.gameObject.iComponents)
+				{
+					if (ret.GetType() == t && !ret.iDestroyed) return ret;
+				}
 			}
 			return null;
 		}
