@@ -7,9 +7,11 @@ public class EntryTests
 	{
 		using (GameSession game = new GameSession())
 		{
-			string screen = game.EnterMainMenu("Bob");
-			Assert.Contains("lblMoney: \"1000\"", screen);
+			game.EnterMainMenu("Bob");
+			string screen = game.Until("lblMoney: \"1000\"");
 			Assert.Contains("lblGold: \"100\"", screen);
+			game.Run("call PlayerInfoBar.ButtonClick");
+			game.Until("\"Bob\"");
 		}
 	}
 }
