@@ -43,6 +43,9 @@ public static class Scene
 		AddButtons(bar, bar.goChild1, "OnPVE", "OnMarket", "OnSocial", "OnTownHall");
 		AddButtons(bar, bar.goChild2, "OnSystem", "OnClaim");
 		bar.btnMain.onClick.Add(new EventDelegate(bar, "OnMain"));
+		// The loading screen's cancel button (LoadUI shows it after a wait while matchmaking).
+		LoadUI load = overlays[1].GetComponent<LoadUI>();
+		load.btnCancel.AddComponent<UIButton>().onClick.Add(new EventDelegate(load, "OnBtnCancel"));
 
 		// The placeholder gave the engine's fields blank objects; the scene wired them to its own.
 		for (int i = controller.transform.childCount - 1; i >= 0; i--)
