@@ -5,8 +5,9 @@
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
 // List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
 // the like), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
-// concrete type to fill (the field's or the elements'). Lines starting with '#' are comments. Textures, sprites,
-// audio, materials are blank; text assets are read from Resources/<path>.txt.
+// concrete type to fill (the field's or the elements'; for a GameObject, the component its object carries).
+// `Class.field.member VALUE` sets a plain member of the filled component(s) (e.g. `UIToggle.group`). Lines starting
+// with '#' are comments. Textures, sprites, audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -169,6 +170,7 @@ namespace UnityEngine
 		internal bool iInactive;
 		internal bool iNone;
 		internal Type iType;
+		internal readonly Dictionary<string, string> iValues = new Dictionary<string, string>();
 	}
 
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
@@ -207,6 +209,15 @@ namespace UnityEngine
 		static void AddLine(Placeholder prefab, string key, string value, string path)
 		{
 			FieldLine line;
+			string[] parts = key.Split('.');
+			if (parts.Length == 3)
+			{
+				// `Class.field.member VALUE`: a plain value the prefab held on the filled component(s), e.g. a toggle group.
+				key = parts[0] + "." + parts[1];
+				if (!prefab.iLines.TryGetValue(key, out line)) prefab.iLines[key] = line = new FieldLine();
+				line.iValues[parts[2]] = value;
+				return;
+			}
 			if (!prefab.iLines.TryGetValue(key, out line)) prefab.iLines[key] = line = new FieldLine();
 			int count;
 			if (int.TryParse(value, out count)) line.iCount = count;
@@ -265,15 +276,21 @@ namespace UnityEngine
 					IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
 					for (int i = 0; i < line.iCount; i++)
 					{
-						object v = Resources.Blank(e) ?? Blank(go, f.Name + i, line.iType ?? e, level, line);
+						object v = Resources.Blank(e) ?? Fit(Blank(go, f.Name + i, line.iType ?? e, level, line), e);
 						if (t.IsArray) list[i] = v;
 						else list.Add(v);
 					}
 					f.SetValue(c, list);
 				}
 				else if (back != null) f.SetValue(c, back);
-				else f.SetValue(c, Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line));
+				else f.SetValue(c, Fit(Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line), t));
 			}
+		}
+
+		// A GameObject field given a component class holds the object that carries it.
+		static object Fit(object v, Type field)
+		{
+			return field == typeof(GameObject) && v is Component ? ((Component)v).gameObject : v;
 		}
 
 		// The prefab's back-reference: the component of just that type an ancestor in the same placeholder tree carries.
@@ -303,11 +320,24 @@ namespace UnityEngine
 				if (t == typeof(GameObject)) return child;
 				if (t == typeof(Transform)) return child.transform;
 				sLevel = level + 1;
-				try { return child.AddComponent(t); }
+				Component ret;
+				try { ret = child.AddComponent(t); }
 				finally { sLevel = level; }
+				if (line != null) SetValues(ret, line);
+				return ret;
 			}
 			if (t == typeof(string)) return "";
 			return NewValue(t, 0);
+		}
+
+		static void SetValues(Component c, FieldLine line)
+		{
+			foreach (KeyValuePair<string, string> kv in line.iValues)
+			{
+				FieldInfo f = c.GetType().GetField(kv.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f == null) Debug.LogWarning("Prefab line: no field " + kv.Key + " in " + c.GetType().Name);
+				else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv.Value) : Convert.ChangeType(kv.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			}
 		}
 
 		// Empty arrays and lists, and new instances of plain [Serializable] classes (their fields filled alike).
