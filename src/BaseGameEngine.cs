@@ -257,7 +257,7 @@ public abstract class BaseGameEngine : UnityEngine.MonoBehaviour {
 	}
 	
 	public enum PlayerState {
-		GamingSocial = 2,
+		GamingSocial = 1,
 	}
 	
 	// ShowPop back_func: 0 a message without buttons, 1 one button, 2 two buttons

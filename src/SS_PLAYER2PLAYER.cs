@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SS_PLAYER2PLAYER : BaseServerPacket
 {
-        public const int opCode = 1019;
+        public const int opCode = 1042;
         public const string opCommand = "loadFriendApply";
 
         public int succ;
