@@ -95,7 +95,7 @@ namespace GameServer
 				case 1020: ApplyAccept(link, p, m); break;
 				case 1021: ApplyRefuse(link, p, m); break;
 				case 1023: FriendDelete(link, p, m); break;
-				case 1026: FriendTalk(p, m); break;
+				case 1026: FriendTalk(link, p, m); break;
 				case 1027: FriendCardSet(link, p, m); break;
 				case 1028: FriendCardGet(link, p); break;
 				case 1047: TownHallReward(link, p, m); break;
@@ -111,7 +111,7 @@ namespace GameServer
 				case 1063: link.Send(Msg(1063, AccountRelease(m.p_string_1, m.p_string_2))); break;
 				case 1059: DownloadPackage(link, p); break;
 				case 1067: p.Attraction = m.p_int_1; break;
-				case 1042:
+				case 1042: PlayerToPlayer(p, m); break;
 				case 1065:
 				case 1073:
 					break;
@@ -594,8 +594,9 @@ namespace GameServer
 			Push(f, push);
 		}
 
-		/// <summary>Pushed to the friend when online, else kept for their next CS_READFRIENDMESSAGE. No echo to the sender.</summary>
-		private void FriendTalk(Player p, Message m)
+		/// <summary>Pushed to the friend when online, else kept for their next CS_READFRIENDMESSAGE; echoed to the sender,
+		/// whose chat shows its own line from that echo (FriendUI.ViewTalk adds none itself).</summary>
+		private void FriendTalk(Link link, Player p, Message m)
 		{
 			Player f;
 			if (!p.IsFriend(m.receiver) || !iPlayers.TryGetValue(m.receiver, out f) || string.IsNullOrEmpty(m.p_string_1))
@@ -609,21 +610,39 @@ namespace GameServer
 			fm.Body = m.p_string_1;
 			fm.Time = Now();
 			f.Messages.Add(fm);
+			Message push = Msg(1026, 0);
+			push.uid = f.Uid;
+			push.sender = p.Uid;
+			push.receiver = f.Uid;
+			push.p_string_1 = fm.Body;
+			push.p_string_2 = fm.Name;
+			push.p_ll_1 = fm.Time;
 			if (f.Lobby != null && !f.Lobby.IsClosed)
 			{
-				Message push = Msg(1026, 0);
-				push.uid = f.Uid;
-				push.sender = p.Uid;
-				push.receiver = f.Uid;
-				push.p_string_1 = fm.Body;
-				push.p_string_2 = fm.Name;
-				push.p_ll_1 = fm.Time;
 				f.Lobby.Send(push);
 			}
 			else
 			{
 				f.PendingMessages.Add(fm);
 			}
+			push.uid = p.Uid;
+			link.Send(push);
+		}
+
+		/// <summary>CS_PLAYER2PLAYER: handed on to the friend in the lobby as SS_PLAYER2PLAYER from this player (request flag, screen); no reply.</summary>
+		private void PlayerToPlayer(Player p, Message m)
+		{
+			Player f;
+			if (!p.IsFriend(m.p_ll_1) || !iPlayers.TryGetValue(m.p_ll_1, out f) || f.Lobby == null || f.Lobby.IsClosed)
+			{
+				return;
+			}
+			Message push = Msg(1042, 0);
+			push.uid = f.Uid;
+			push.p_ll_1 = p.Uid;
+			push.p_int_2 = m.p_int_2;
+			push.p_int_3 = m.p_int_3;
+			f.Lobby.Send(push);
 		}
 
 		private void FriendCardSet(Link link, Player p, Message m)
