@@ -5,7 +5,8 @@
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
 // List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
 // the like), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
-// concrete type to fill (the field's or the elements'). Lines starting with '#' are comments. Textures, sprites,
+// concrete type to fill (the field's or the elements'), `in:other` = the filled child sits under the object the script's
+// field `other` holds (a page of the prefab and its widgets). Lines starting with '#' are comments. Textures, sprites,
 // audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
 using System.Collections;
@@ -169,6 +170,7 @@ namespace UnityEngine
 		internal bool iInactive;
 		internal bool iNone;
 		internal Type iType;
+		internal string iParent;
 	}
 
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
@@ -212,6 +214,7 @@ namespace UnityEngine
 			if (int.TryParse(value, out count)) line.iCount = count;
 			else if (value == "inactive") line.iInactive = true;
 			else if (value == "none") line.iNone = true;
+			else if (value.StartsWith("in:")) line.iParent = value.Substring(3);
 			else if ((line.iType = FindType(value)) == null || !CanAdd(line.iType)) Debug.LogWarning("Prefab " + path + ": no component class " + value);
 		}
 
@@ -274,6 +277,22 @@ namespace UnityEngine
 				else if (back != null) f.SetValue(c, back);
 				else f.SetValue(c, Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line));
 			}
+			foreach (FieldInfo f in Serialized.Fields(c.GetType()))
+			{
+				FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
+				if (line == null || line.iParent == null) continue;
+				Transform child = TransformOf(f.GetValue(c));
+				FieldInfo other = Serialized.Fields(c.GetType()).Find(o => o.Name == line.iParent);
+				Transform parent = other != null ? TransformOf(other.GetValue(c)) : null;
+				if (child != null && parent != null && child.parent == go.transform && child != parent) child.SetParent(parent, false);
+			}
+		}
+
+		static Transform TransformOf(object v)
+		{
+			GameObject g = v as GameObject;
+			Component c = v as Component;
+			return g != null ? g.transform : (c != null ? c.transform : null);
 		}
 
 		// The prefab's back-reference: the component of just that type an ancestor in the same placeholder tree carries.
