@@ -44,6 +44,14 @@ public static class Scene
 		AddButtons(bar, bar.goChild2, "OnSystem", "OnClaim");
 		bar.btnMain.onClick.Add(new EventDelegate(bar, "OnMain"));
 
+		// The settings page's toggles, wired to the system menu's handlers.
+		SystemUI system = overlays[6].GetComponent<SystemUI>();
+		system.tglSound.onChange.Add(new EventDelegate(system, "OnTglSound"));
+		system.tglMusic.onChange.Add(new EventDelegate(system, "OnTglMusic"));
+		system.tglCardOrder.onChange.Add(new EventDelegate(system, "OnTglCOrder"));
+		system.tglVibration.onChange.Add(new EventDelegate(system, "OnTglVibration"));
+		system.tglAttraction.onChange.Add(new EventDelegate(system, "OnTglAttraction"));
+
 		// The placeholder gave the engine's fields blank objects; the scene wired them to its own.
 		for (int i = controller.transform.childCount - 1; i >= 0; i--)
 		{

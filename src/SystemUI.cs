@@ -296,6 +296,7 @@ public class SystemUI : BaseContainerUI {
       // Setting a toggle's value fires its handler. iIsCardOrder must be loaded before this line
       // so OnTglCOrder sees no change and skips the write.
       tglCardOrder.value = (MatchUIMain.iIsCardOrder != 0);
+      tglVibration.value = (PlayerPrefs.GetInt("vibration", 1) != 0);
       GameObject tGObj = new GameObject();
       BaseTweenTransition tTTS = tGObj.AddComponent<BaseTweenTransition>();
       tTTS.TransitionOut = new GameObject[] { systemUI };
