@@ -8,7 +8,8 @@
 // listens on 127.0.0.1 only: HTTP on <port>, login on <port>+1, game on <port>+2, match on
 // <port>+3. Settings: GAME_RESOURCES (the Resources folder), GAME_GIFT_CODES
 // (`CODE:type,sub,amount|...;CODE2:...`), GAME_MATCH_WAIT (seconds a PvP seat waits for a second
-// player before it gets the plain opponent).
+// player before it gets the plain opponent), GAME_EXTRA_BUNDLES (how many extra resource bundles
+// Android/Resources lists, which makes the game offer its extra download; default none).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,6 +63,8 @@ namespace GameServer
 		/// <summary>What CS_DOWNLOADPACKAGE grants (Csv/Rewards `download`) and the first bind of a third-party account (`bind`).</summary>
 		public List<Reward> DownloadRewards = new List<Reward>();
 		public List<Reward> BindRewards = new List<Reward>();
+		/// <summary>Resource bundles beyond the built-in five that Android/Resources lists (the extra package the game offers).</summary>
+		public int ExtraBundles;
 
 		private object iLock = new object();
 		private Random iRandom = new Random();
@@ -94,6 +97,7 @@ namespace GameServer
 			{
 				s.MatchWaitSeconds = wait;
 			}
+			int.TryParse(Environment.GetEnvironmentVariable("GAME_EXTRA_BUNDLES"), out s.ExtraBundles);
 			s.StartWeb();
 			s.iListeners.Add(Link.Listen(port + 1, "login", s.iLock, s.OnLoginMessage, s.OnLinkClosed, s.OnLinkOpened));
 			s.iListeners.Add(Link.Listen(port + 2, "game", s.iLock, s.OnGameMessage, s.OnLinkClosed, s.OnLinkOpened));

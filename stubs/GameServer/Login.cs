@@ -20,6 +20,9 @@ namespace GameServer
 		public const int ERR_BIND_UNKNOWN = 2081;
 		public const int ERR_RELEASED = 2094;
 
+		/// <summary>The client's third-party name suffixes by platform (AccountManager.THIRD_PART_ADD_STRS).</summary>
+		private static readonly string[] THIRD_PARTY_SUFFIXES = { "guest", "google", "facebook", "twitter", "gamecenter" };
+
 		private void OnLoginMessage(Link link, Message m)
 		{
 			switch (m.cmd)
@@ -157,6 +160,10 @@ namespace GameServer
 			{
 				return ERR_BIND_UNKNOWN;
 			}
+			if (platform == 0)
+			{
+				return SwitchDevice(name, pass, bind_name, bind_pass);
+			}
 			Account a = FindAccount(name);
 			Account b;
 			iAccounts.TryGetValue(bind_name, out b);
@@ -206,6 +213,43 @@ namespace GameServer
 				d.IsDevice = true;
 				iDevices[name] = d;
 			}
+			return 0;
+		}
+
+		/// <summary>
+		/// The account switch (SystemUI): platform 0 binds the device id `device` to the player of the
+		/// third-party account `name` (`id@suffix`, password the suffix), which a first use registers
+		/// with a new player, as a third-party login would.
+		/// </summary>
+		private int SwitchDevice(string name, string pass, string device, string device_pass)
+		{
+			Account a;
+			iAccounts.TryGetValue(name ?? "", out a);
+			if (a == null)
+			{
+				int platform = Array.IndexOf(THIRD_PARTY_SUFFIXES, pass);
+				if (string.IsNullOrEmpty(name) || platform <= 0 || !name.EndsWith("@" + pass, StringComparison.Ordinal))
+				{
+					return ERR_BIND_UNKNOWN;
+				}
+				a = new Account();
+				a.Name = name;
+				a.Password = pass;
+				a.Uid = NewPlayer().Uid;
+				a.Platform = platform;
+				iAccounts[name] = a;
+			}
+			Account d;
+			if (iDevices.TryGetValue(device, out d))
+			{
+				return d.Uid == a.Uid ? 0 : ERR_BIND_TAKEN;
+			}
+			d = new Account();
+			d.Name = device;
+			d.Password = device_pass;
+			d.Uid = a.Uid;
+			d.IsDevice = true;
+			iDevices[device] = d;
 			return 0;
 		}
 

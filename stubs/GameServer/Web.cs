@@ -95,6 +95,10 @@ namespace GameServer
 				type = "application/json";
 				body = Encoding.UTF8.GetBytes("{\"succ\":" + succ + "}");
 			}
+			else if (path.Equals("Android/Resources.csv", StringComparison.OrdinalIgnoreCase) && ExtraBundles > 0)
+			{
+				body = Encoding.UTF8.GetBytes(ExtraResources());
+			}
 			else if (path.StartsWith("Android/", StringComparison.OrdinalIgnoreCase) && path.EndsWith(".unity3d", StringComparison.OrdinalIgnoreCase))
 			{
 				type = "application/octet-stream";
@@ -129,6 +133,21 @@ namespace GameServer
 			string http = "http://" + HOST + ":" + Port + "/";
 			return "name,state,prohibitTime,configAddress,loginAddress,billAddress,resourceAddress,versionLimit,newVewsionAddress\n"
 				+ "Stand-in,0,0," + http + "," + HOST + ":" + (Port + 1) + "," + http + "pay/," + http + ",1.0.7," + http + "\n";
+		}
+
+		/// <summary>
+		/// ResourceManager's EXTRA list, `asset,bundle` rows without a header: one asset in each bundle
+		/// after the five built in (data006.unity3d, ...), which the game then offers to download.
+		/// </summary>
+		private string ExtraResources()
+		{
+			StringBuilder sb = new StringBuilder();
+			for (int i = 1; i <= ExtraBundles; i++)
+			{
+				int bundle = 5 + i;
+				sb.Append("data").Append(bundle.ToString("D3")).Append(',').Append(bundle).Append('\n');
+			}
+			return sb.ToString();
 		}
 
 		/// <summary>succ 0 grants the code's rewards into the player's stored state (seen on the next CS_READUSER).</summary>
