@@ -5,7 +5,8 @@
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
 // List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
 // the like), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
-// concrete type to fill (the field's or the elements'; for a GameObject, the component its object carries).
+// concrete type to fill (the field's or the elements'; for a GameObject, the component its object carries), `in:other` =
+// the filled child sits under the object the script's field `other` holds (a page of the prefab and its widgets).
 // `Class.field.member VALUE` sets a plain member of the filled component(s) (e.g. `UIToggle.group`). Lines starting
 // with '#' are comments. Textures, sprites, audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
@@ -171,6 +172,7 @@ namespace UnityEngine
 		internal bool iNone;
 		internal Type iType;
 		internal readonly Dictionary<string, string> iValues = new Dictionary<string, string>();
+		internal string iParent;
 	}
 
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
@@ -223,6 +225,7 @@ namespace UnityEngine
 			if (int.TryParse(value, out count)) line.iCount = count;
 			else if (value == "inactive") line.iInactive = true;
 			else if (value == "none") line.iNone = true;
+			else if (value.StartsWith("in:")) line.iParent = value.Substring(3);
 			else if ((line.iType = FindType(value)) == null || !CanAdd(line.iType)) Debug.LogWarning("Prefab " + path + ": no component class " + value);
 		}
 
@@ -285,6 +288,22 @@ namespace UnityEngine
 				else if (back != null) f.SetValue(c, back);
 				else f.SetValue(c, Fit(Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line), t));
 			}
+			foreach (FieldInfo f in Serialized.Fields(c.GetType()))
+			{
+				FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
+				if (line == null || line.iParent == null) continue;
+				Transform child = TransformOf(f.GetValue(c));
+				FieldInfo other = Serialized.Fields(c.GetType()).Find(o => o.Name == line.iParent);
+				Transform parent = other != null ? TransformOf(other.GetValue(c)) : null;
+				if (child != null && parent != null && child.parent == go.transform && child != parent) child.SetParent(parent, false);
+			}
+		}
+
+		static Transform TransformOf(object v)
+		{
+			GameObject g = v as GameObject;
+			Component c = v as Component;
+			return g != null ? g.transform : (c != null ? c.transform : null);
 		}
 
 		// A GameObject field given a component class holds the object that carries it.
