@@ -259,6 +259,14 @@ namespace UnityEngine
 				if (line != null && line.iNone) continue;
 				Type t = f.FieldType;
 				Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+				if (e == null && line != null && line.iType != null && !t.IsAssignableFrom(line.iType))
+				{
+					// A component class that is not the field's type: one more component the field's object carries (a label's tween).
+					object v = Blank(go, f.Name, t, level, line);
+					(v as GameObject ?? ((Component)v).gameObject).AddComponent(line.iType);
+					f.SetValue(c, v);
+					continue;
+				}
 				Component back = line == null && e == null ? Carried(go, t) : null;
 				if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
 				{
