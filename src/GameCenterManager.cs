@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Game Center sign-in, over Unity's Social local user. The callbacks may be null, as the login
-/// screen passes them.
+/// Game Center sign-in, over Unity's Social local user. The login screen passes no callbacks: its
+/// Game Center button only sets the platform (4) before calling login, and its Google/Facebook
+/// handlers are the ones that name the account after that platform and register it when unknown,
+/// so null callbacks hand the answer to the open login screen's handlers.
 /// </summary>
 public class GameCenterManager
 {
@@ -23,6 +25,18 @@ public class GameCenterManager
 
 	public void login(GCLoginSucced succ, GCLoginFailed failed)
 	{
+		NewGameUI screen = Object.FindObjectOfType<NewGameUI>();
+		if (screen != null)
+		{
+			if (succ == null)
+			{
+				succ = screen.OnGoogleLoginSucc;
+			}
+			if (failed == null)
+			{
+				failed = screen.OnGoogleLoginFailed;
+			}
+		}
 		Social.localUser.Authenticate((bool ok) => {
 			if (ok && Social.localUser.authenticated)
 			{
