@@ -87,7 +87,8 @@ public abstract class UITweener : MonoBehaviour
 			List<EventDelegate> running = onFinished;
 			onFinished = new List<EventDelegate>();
 			EventDelegate.Execute(running);
-			for (int i = 0; i < running.Count; i++)
+			// A callback may set onFinished to null (as NGUI allows: nothing is kept then).
+			for (int i = 0; running != null && onFinished != null && i < running.Count; i++)
 			{
 				if (running[i] != null && !running[i].oneShot && !onFinished.Contains(running[i]))
 				{

@@ -5,7 +5,9 @@
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
 // List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
 // the like), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
-// concrete type to fill (the field's or the elements'). Lines starting with '#' are comments. Textures, sprites,
+// concrete type to fill (the field's or the elements'); `Class.field under other` = the filled child sits under the
+// object of Class.other (filled first), as the prefab nested them; `Class.field with Other` = the filled child also
+// carries an Other component; `Class.field at X Y` = the filled child's local position (where the prefab laid it out). Lines starting with '#' are comments. Textures, sprites,
 // audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
 using System.Collections;
@@ -169,6 +171,9 @@ namespace UnityEngine
 		internal bool iInactive;
 		internal bool iNone;
 		internal Type iType;
+		internal string iUnder;
+		internal Type iWith;
+		internal Vector3 iAt;
 	}
 
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
@@ -190,6 +195,9 @@ namespace UnityEngine
 				string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0 || words[0].StartsWith("#")) continue;
 				if (words.Length == 1) scripts.Add(words[0]);
+				else if (words.Length == 3 && words[1] == "under") Line(go.iPlaceholder, words[0]).iUnder = words[2];
+				else if (words.Length == 3 && words[1] == "with") Line(go.iPlaceholder, words[0]).iWith = FindType(words[2]);
+				else if (words.Length == 4 && words[1] == "at") Line(go.iPlaceholder, words[0]).iAt = new Vector3(float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture), 0f);
 				else AddLine(go.iPlaceholder, words[0], words[1], path);
 			}
 			int was = sLevel;
@@ -204,10 +212,16 @@ namespace UnityEngine
 			return go;
 		}
 
-		static void AddLine(Placeholder prefab, string key, string value, string path)
+		static FieldLine Line(Placeholder prefab, string key)
 		{
 			FieldLine line;
 			if (!prefab.iLines.TryGetValue(key, out line)) prefab.iLines[key] = line = new FieldLine();
+			return line;
+		}
+
+		static void AddLine(Placeholder prefab, string key, string value, string path)
+		{
+			FieldLine line = Line(prefab, key);
 			int count;
 			if (int.TryParse(value, out count)) line.iCount = count;
 			else if (value == "inactive") line.iInactive = true;
@@ -248,32 +262,48 @@ namespace UnityEngine
 		// wake up to add counts as part of the same fill).
 		internal static void Fill(Component c)
 		{
-			GameObject go = c.gameObject;
-			int level = sLevel;
-			if (level >= kMaxDepth) return;
+			if (sLevel >= kMaxDepth) return;
 			foreach (FieldInfo f in Serialized.Fields(c.GetType()))
 			{
-				FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
-				// NGUI's own fields keep their nulls, unless a line says otherwise: there a null reference means "none".
-				if (f.GetValue(c) != null || (line == null && f.DeclaringType.Assembly.GetName().Name == "NGUI")) continue;
-				if (line != null && line.iNone) continue;
-				Type t = f.FieldType;
-				Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
-				Component back = line == null && e == null ? Carried(go, t) : null;
-				if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
-				{
-					IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
-					for (int i = 0; i < line.iCount; i++)
-					{
-						object v = Resources.Blank(e) ?? Blank(go, f.Name + i, line.iType ?? e, level, line);
-						if (t.IsArray) list[i] = v;
-						else list.Add(v);
-					}
-					f.SetValue(c, list);
-				}
-				else if (back != null) f.SetValue(c, back);
-				else f.SetValue(c, Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line));
+				FillField(c, f, sLevel);
 			}
+		}
+
+		static void FillField(Component c, FieldInfo f, int level)
+		{
+			GameObject go = c.gameObject;
+			FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
+			// NGUI's own fields keep their nulls, unless a line says otherwise: there a null reference means "none".
+			if (f.GetValue(c) != null || (line == null && f.DeclaringType.Assembly.GetName().Name == "NGUI")) return;
+			if (line != null && line.iNone) return;
+			GameObject parent = Under(c, line, level) ?? go;
+			Type t = f.FieldType;
+			Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+			Component back = line == null && e == null ? Carried(go, t) : null;
+			if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
+			{
+				IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
+				for (int i = 0; i < line.iCount; i++)
+				{
+					object v = Resources.Blank(e) ?? Blank(parent, f.Name + i, line.iType ?? e, level, line);
+					if (t.IsArray) list[i] = v;
+					else list.Add(v);
+				}
+				f.SetValue(c, list);
+			}
+			else if (back != null) f.SetValue(c, back);
+			else f.SetValue(c, Blank(parent, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line));
+		}
+
+		// The object of the field a line puts this one under, filled first when it is not yet.
+		static GameObject Under(Component c, FieldLine line, int level)
+		{
+			FieldInfo f = line != null && line.iUnder != null ? c.GetType().GetField(line.iUnder, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+			if (f == null) return null;
+			FillField(c, f, level);
+			Object o = f.GetValue(c) as Object;
+			if (o == null) return null;
+			return o is Component ? ((Component)o).gameObject : o as GameObject;
 		}
 
 		// The prefab's back-reference: the component of just that type an ancestor in the same placeholder tree carries.
@@ -300,10 +330,16 @@ namespace UnityEngine
 				child.iLayer = go.iLayer;
 				if (line != null && line.iInactive) child.iActiveSelf = false;
 				child.transform.SetParentRaw(go.transform);
+				if (line != null) child.transform.localPosition = line.iAt;
 				if (t == typeof(GameObject)) return child;
 				if (t == typeof(Transform)) return child.transform;
 				sLevel = level + 1;
-				try { return child.AddComponent(t); }
+				try
+				{
+					Component ret = child.AddComponent(t);
+					if (line != null && line.iWith != null && CanAdd(line.iWith)) child.AddComponent(line.iWith);
+					return ret;
+				}
 				finally { sLevel = level; }
 			}
 			if (t == typeof(string)) return "";
