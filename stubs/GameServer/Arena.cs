@@ -404,7 +404,8 @@ namespace GameServer
 			s.Hero = t.Hero;
 			s.Skill = t.Skill;
 			s.CardBack = p.CardBack;
-			s.LadderLevel = p.Ladder.Level;
+			// The match screen shows it as the ladder grade (its grade sprite TTlv_x_N, as the prepare screen).
+			s.LadderLevel = p.Ladder.Grade;
 			s.DeckIndex = t.DeckIndex;
 			s.Session = t.Session;
 			s.DeckCards.AddRange(t.Cards);
