@@ -356,6 +356,9 @@ public class Commands
 	{
 		UIButton button = Get<UIButton>(go);
 		if (button != null && !button.isEnabled) throw new CommandException(Name(go) + " is disabled");
+		// NGUI's touches reach an object through its collider: one switched off takes none.
+		Collider collider = Get<Collider>(go);
+		if (collider != null && !collider.enabled) throw new CommandException(Name(go) + " takes no touch");
 		UICamera.MouseOrTouch touch = Press(go);
 		RunFrame();
 		Send(go, "OnPress", false);
