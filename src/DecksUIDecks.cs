@@ -504,12 +504,12 @@ public class DecksUIDecks : MonoBehaviour
         iDeckUI.SetBaseFilter(0, iHero, iDeckList);
     }
     /// <summary>
-    /// Any saved card count other than MAX_CARD_COUNT asks for confirmation first; OK in the popup
+    /// Any card count other than MAX_CARD_COUNT asks for confirmation first; OK in the popup
     /// continues with SaveDeck.
     /// </summary>
     public void OnBtnSave()
     {
-        if (iDeck.cards.Count != MAX_CARD_COUNT)
+        if (iCount != MAX_CARD_COUNT)
         {
             BaseGameEngine.ShowPop(Localization.Get("S000006"), 2, Localization.Get("OK"), SaveDeck, Localization.Get("CANCEL"), null);
         }

@@ -429,7 +429,7 @@ namespace GameServer
 			}
 			for (int i = 0; i < sorted.Length; i++)
 			{
-				if (sorted[i].Quality == 0 && p.CardCount(sorted[i].Id) == 0)
+				if (sorted[i].Quality <= 1 && p.CardCount(sorted[i].Id) == 0)
 				{
 					p.AddCard(sorted[i].Id, 1);
 				}

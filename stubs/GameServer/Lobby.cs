@@ -1099,7 +1099,7 @@ namespace GameServer
 
 		private static int PackWeight(CardRow c)
 		{
-			int w = 5 - Math.Min(4, Math.Max(0, c.Quality));
+			int w = 6 - Math.Min(5, Math.Max(1, c.Quality));
 			return w * w;
 		}
 

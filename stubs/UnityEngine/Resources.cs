@@ -331,13 +331,13 @@ namespace UnityEngine
 				if (line != null && line.iInactive) child.iActiveSelf = false;
 				child.transform.SetParentRaw(go.transform);
 				if (line != null) child.transform.localPosition = line.iAt;
-				if (t == typeof(GameObject)) return child;
-				if (t == typeof(Transform)) return child.transform;
 				sLevel = level + 1;
 				try
 				{
-					Component ret = child.AddComponent(t);
+					Component ret = CanAdd(t) ? child.AddComponent(t) : null;
 					if (line != null && line.iWith != null && CanAdd(line.iWith)) child.AddComponent(line.iWith);
+					if (t == typeof(GameObject)) return child;
+					if (t == typeof(Transform)) return child.transform;
 					return ret;
 				}
 				finally { sLevel = level; }
