@@ -25,6 +25,11 @@ public class SS_FRIENDCARDGET : BaseServerPacket
 			BaseGameEngine.GetController().playerData.friendCard.cardPointDaily = message.friend_card_info.card_point_today;
 			BaseGameEngine.GetController().playerData.friendCard.resetTime = message.friend_card_info.next_available_reset_time;
 			BaseGameEngine.GetController().playerData.friendCard.serviceTime = message.friend_card_info.server_time_stamp;
+			GameReward gameReward = new GameReward();
+			gameReward.rewardType = 3;
+			gameReward.rewardSubtype = getCardID;
+			gameReward.rewardAmount = getCount;
+			BaseGameEngine.GetController().OnResourceChange(gameReward);
 		}
 	}
 

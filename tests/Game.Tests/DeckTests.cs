@@ -441,6 +441,14 @@ public class DeckTests
 			{
 				Assert.Equal(ORDER_SQUIRE, Stored(game).FriendCard);
 			}
+
+			// The claimed copy is in the collection the screen opens with next time.
+			game.Run("call DecksUI.OnBtnBack");
+			While(game, sc => !sc.Contains("MainMenuUI") || sc.Contains("DecksUI"));
+			game.Run("call MainMenuUI.OnItemClicked 3");
+			game.Run("call MainMenuUI.OnItemClicked 3");
+			screen = game.Until("DecksUI.cardsScroLabel");
+			Assert.Contains(Card(screen, "Order Cleric") + ".cardNum: \"" + (clerics + 1) + "\"", screen);
 		}
 	}
 }
