@@ -5,9 +5,12 @@
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
 // List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
 // the like), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
-// concrete type to fill (the field's or the elements'); `Class.field under other` = the filled child sits under the
-// object of Class.other (filled first), as the prefab nested them; `Class.field with Other` = the filled child also
-// carries an Other component; `Class.field at X Y` = the filled child's local position (where the prefab laid it out). Lines starting with '#' are comments. Textures, sprites,
+// concrete type to fill (the field's or the elements'; for a GameObject field, the component its object carries; a
+// class that is not of the field's type is one more component the filled child carries, as `with` says);
+// `Class.field under other` (or `in:other`) = the filled child sits under the object of Class.other (filled first), as
+// the prefab nested them; `Class.field with Other` = the filled child also carries an Other component; `Class.field at
+// X Y` = the filled child's local position (where the prefab laid it out); `Class.field.member VALUE` sets a plain
+// member of the filled component(s) (e.g. `UIToggle.group`). Lines starting with '#' are comments. Textures, sprites,
 // audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
 using System.Collections;
@@ -174,6 +177,7 @@ namespace UnityEngine
 		internal string iUnder;
 		internal Type iWith;
 		internal Vector3 iAt;
+		internal readonly Dictionary<string, string> iValues = new Dictionary<string, string>();
 	}
 
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
@@ -221,11 +225,19 @@ namespace UnityEngine
 
 		static void AddLine(Placeholder prefab, string key, string value, string path)
 		{
+			string[] parts = key.Split('.');
+			if (parts.Length == 3)
+			{
+				// `Class.field.member VALUE`: a plain value the prefab held on the filled component(s), e.g. a toggle group.
+				Line(prefab, parts[0] + "." + parts[1]).iValues[parts[2]] = value;
+				return;
+			}
 			FieldLine line = Line(prefab, key);
 			int count;
 			if (int.TryParse(value, out count)) line.iCount = count;
 			else if (value == "inactive") line.iInactive = true;
 			else if (value == "none") line.iNone = true;
+			else if (value.StartsWith("in:")) line.iUnder = value.Substring(3);
 			else if ((line.iType = FindType(value)) == null || !CanAdd(line.iType)) Debug.LogWarning("Prefab " + path + ": no component class " + value);
 		}
 
@@ -279,20 +291,32 @@ namespace UnityEngine
 			GameObject parent = Under(c, line, level) ?? go;
 			Type t = f.FieldType;
 			Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+			if (e == null && line != null && line.iType != null && !t.IsAssignableFrom(line.iType) && !(t == typeof(GameObject)))
+			{
+				// A component class that is not the field's type: one more component the field's object carries (a label's tween).
+				line.iWith = line.iType;
+				line.iType = null;
+			}
 			Component back = line == null && e == null ? Carried(go, t) : null;
 			if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
 			{
 				IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
 				for (int i = 0; i < line.iCount; i++)
 				{
-					object v = Resources.Blank(e) ?? Blank(parent, f.Name + i, line.iType ?? e, level, line);
+					object v = Resources.Blank(e) ?? Fit(Blank(parent, f.Name + i, line.iType ?? e, level, line), e);
 					if (t.IsArray) list[i] = v;
 					else list.Add(v);
 				}
 				f.SetValue(c, list);
 			}
 			else if (back != null) f.SetValue(c, back);
-			else f.SetValue(c, Blank(parent, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line));
+			else f.SetValue(c, Fit(Blank(parent, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line), t));
+		}
+
+		// A GameObject field given a component class holds the object that carries it.
+		static object Fit(object v, Type field)
+		{
+			return field == typeof(GameObject) && v is Component ? ((Component)v).gameObject : v;
 		}
 
 		// The object of the field a line puts this one under, filled first when it is not yet.
@@ -331,19 +355,30 @@ namespace UnityEngine
 				if (line != null && line.iInactive) child.iActiveSelf = false;
 				child.transform.SetParentRaw(go.transform);
 				if (line != null) child.transform.localPosition = line.iAt;
+				if (t == typeof(GameObject)) return child;
+				if (t == typeof(Transform)) return child.transform;
 				sLevel = level + 1;
 				try
 				{
-					Component ret = CanAdd(t) ? child.AddComponent(t) : null;
+					Component ret = child.AddComponent(t);
 					if (line != null && line.iWith != null && CanAdd(line.iWith)) child.AddComponent(line.iWith);
-					if (t == typeof(GameObject)) return child;
-					if (t == typeof(Transform)) return child.transform;
+					if (line != null) SetValues(ret, line);
 					return ret;
 				}
 				finally { sLevel = level; }
 			}
 			if (t == typeof(string)) return "";
 			return NewValue(t, 0);
+		}
+
+		static void SetValues(Component c, FieldLine line)
+		{
+			foreach (KeyValuePair<string, string> kv in line.iValues)
+			{
+				FieldInfo f = c.GetType().GetField(kv.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f == null) Debug.LogWarning("Prefab line: no field " + kv.Key + " in " + c.GetType().Name);
+				else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv.Value) : Convert.ChangeType(kv.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			}
 		}
 
 		// Empty arrays and lists, and new instances of plain [Serializable] classes (their fields filled alike).
