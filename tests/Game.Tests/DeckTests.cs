@@ -182,6 +182,9 @@ public class DeckTests
 			string screen = OpenDecks(game, "Cal", p => { p.Cards[ORDER_SQUIRE] = 2; p.Cards[KING_ALDRIC] = 2; });
 			game.Run("tap GameUIDeck[1]");
 			game.Until("DecksUIDecks.profSel[0]: toggle off");
+			game.Run("tap DecksUIDecks.profSel[1]");
+			game.Run("call DecksUIDecks.OnProfSelChanged");
+			game.Until("DecksUIDecks.profTitle: \"Sage\"");
 			game.Run("tap DecksUIDecks.profSel[0]");
 			game.Run("call DecksUIDecks.OnProfSelChanged");
 			game.Until("DecksUIDecks.profTitle: \"Knight\"");
