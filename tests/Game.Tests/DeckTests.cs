@@ -328,6 +328,8 @@ public class DeckTests
 			game.Until("A material card is in a deck. Forge anyway?");
 			game.Run("tap PopUI.btn1");
 			screen = game.Until(king + ".cardNum: \"1\"");
+			// A legendary card offers a share.
+			game.Until("ShareItemUI.lblInfo: \"I forged King Aldric!\"");
 			Assert.Contains("PlayerInfoBar.lblMoney: \"100\"", screen);
 			Assert.Contains("PlayerInfoBar.lblResourse[3]: \"80\"", screen);
 			// The deck is saved again without them.
