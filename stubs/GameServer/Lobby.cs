@@ -234,6 +234,19 @@ namespace GameServer
 			return i;
 		}
 
+		/// <summary>Hero 0, the account's totals the profile shows: the wins and the highest hero level.</summary>
+		private protoHeroInfo AccountHeroInfo(Player p)
+		{
+			protoHeroInfo i = new protoHeroInfo();
+			i.hero_id = 0;
+			i.win_count = p.Wins;
+			for (int h = 0; h < p.Heroes.Count; h++)
+			{
+				i.hero_level = Math.Max(i.hero_level, p.Heroes[h].Level);
+			}
+			return i;
+		}
+
 		private void ReadUser(Link link, Player p)
 		{
 			Message r = Msg(1003, 0);
@@ -259,6 +272,7 @@ namespace GameServer
 			{
 				r.hero_info.Add(HeroInfo(p.Heroes[i]));
 			}
+			r.hero_info.Add(AccountHeroInfo(p));
 			for (int i = 0; i < p.Packs.Length; i++)
 			{
 				if (p.Packs[i] > 0)
@@ -401,6 +415,7 @@ namespace GameServer
 			{
 				r.hero_info.Add(HeroInfo(p.Heroes[i]));
 			}
+			r.hero_info.Add(AccountHeroInfo(p));
 			link.Send(r);
 		}
 
