@@ -5,8 +5,12 @@
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
 // List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
 // the like), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
-// concrete type to fill (the field's or the elements'), `in:other` = the filled child sits under the object the script's
-// field `other` holds (a page of the prefab and its widgets). Lines starting with '#' are comments. Textures, sprites,
+// concrete type to fill (the field's or the elements'; for a GameObject field, the component its object carries; a
+// class that is not of the field's type is one more component the filled child carries, as `with` says);
+// `Class.field under other` (or `in:other`) = the filled child sits under the object of Class.other (filled first), as
+// the prefab nested them; `Class.field with Other` = the filled child also carries an Other component; `Class.field at
+// X Y` = the filled child's local position (where the prefab laid it out); `Class.field.member VALUE` sets a plain
+// member of the filled component(s) (e.g. `UIToggle.group`). Lines starting with '#' are comments. Textures, sprites,
 // audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
 using System.Collections;
@@ -170,7 +174,10 @@ namespace UnityEngine
 		internal bool iInactive;
 		internal bool iNone;
 		internal Type iType;
-		internal string iParent;
+		internal string iUnder;
+		internal Type iWith;
+		internal Vector3 iAt;
+		internal readonly Dictionary<string, string> iValues = new Dictionary<string, string>();
 	}
 
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
@@ -192,6 +199,9 @@ namespace UnityEngine
 				string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0 || words[0].StartsWith("#")) continue;
 				if (words.Length == 1) scripts.Add(words[0]);
+				else if (words.Length == 3 && words[1] == "under") Line(go.iPlaceholder, words[0]).iUnder = words[2];
+				else if (words.Length == 3 && words[1] == "with") Line(go.iPlaceholder, words[0]).iWith = FindType(words[2]);
+				else if (words.Length == 4 && words[1] == "at") Line(go.iPlaceholder, words[0]).iAt = new Vector3(float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture), 0f);
 				else AddLine(go.iPlaceholder, words[0], words[1], path);
 			}
 			int was = sLevel;
@@ -206,15 +216,28 @@ namespace UnityEngine
 			return go;
 		}
 
-		static void AddLine(Placeholder prefab, string key, string value, string path)
+		static FieldLine Line(Placeholder prefab, string key)
 		{
 			FieldLine line;
 			if (!prefab.iLines.TryGetValue(key, out line)) prefab.iLines[key] = line = new FieldLine();
+			return line;
+		}
+
+		static void AddLine(Placeholder prefab, string key, string value, string path)
+		{
+			string[] parts = key.Split('.');
+			if (parts.Length == 3)
+			{
+				// `Class.field.member VALUE`: a plain value the prefab held on the filled component(s), e.g. a toggle group.
+				Line(prefab, parts[0] + "." + parts[1]).iValues[parts[2]] = value;
+				return;
+			}
+			FieldLine line = Line(prefab, key);
 			int count;
 			if (int.TryParse(value, out count)) line.iCount = count;
 			else if (value == "inactive") line.iInactive = true;
 			else if (value == "none") line.iNone = true;
-			else if (value.StartsWith("in:")) line.iParent = value.Substring(3);
+			else if (value.StartsWith("in:")) line.iUnder = value.Substring(3);
 			else if ((line.iType = FindType(value)) == null || !CanAdd(line.iType)) Debug.LogWarning("Prefab " + path + ": no component class " + value);
 		}
 
@@ -251,48 +274,60 @@ namespace UnityEngine
 		// wake up to add counts as part of the same fill).
 		internal static void Fill(Component c)
 		{
-			GameObject go = c.gameObject;
-			int level = sLevel;
-			if (level >= kMaxDepth) return;
+			if (sLevel >= kMaxDepth) return;
 			foreach (FieldInfo f in Serialized.Fields(c.GetType()))
 			{
-				FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
-				// NGUI's own fields keep their nulls, unless a line says otherwise: there a null reference means "none".
-				if (f.GetValue(c) != null || (line == null && f.DeclaringType.Assembly.GetName().Name == "NGUI")) continue;
-				if (line != null && line.iNone) continue;
-				Type t = f.FieldType;
-				Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
-				Component back = line == null && e == null ? Carried(go, t) : null;
-				if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
-				{
-					IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
-					for (int i = 0; i < line.iCount; i++)
-					{
-						object v = Resources.Blank(e) ?? Blank(go, f.Name + i, line.iType ?? e, level, line);
-						if (t.IsArray) list[i] = v;
-						else list.Add(v);
-					}
-					f.SetValue(c, list);
-				}
-				else if (back != null) f.SetValue(c, back);
-				else f.SetValue(c, Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line));
-			}
-			foreach (FieldInfo f in Serialized.Fields(c.GetType()))
-			{
-				FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
-				if (line == null || line.iParent == null) continue;
-				Transform child = TransformOf(f.GetValue(c));
-				FieldInfo other = Serialized.Fields(c.GetType()).Find(o => o.Name == line.iParent);
-				Transform parent = other != null ? TransformOf(other.GetValue(c)) : null;
-				if (child != null && parent != null && child.parent == go.transform && child != parent) child.SetParent(parent, false);
+				FillField(c, f, sLevel);
 			}
 		}
 
-		static Transform TransformOf(object v)
+		static void FillField(Component c, FieldInfo f, int level)
 		{
-			GameObject g = v as GameObject;
-			Component c = v as Component;
-			return g != null ? g.transform : (c != null ? c.transform : null);
+			GameObject go = c.gameObject;
+			FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
+			// NGUI's own fields keep their nulls, unless a line says otherwise: there a null reference means "none".
+			if (f.GetValue(c) != null || (line == null && f.DeclaringType.Assembly.GetName().Name == "NGUI")) return;
+			if (line != null && line.iNone) return;
+			GameObject parent = Under(c, line, level) ?? go;
+			Type t = f.FieldType;
+			Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+			if (e == null && line != null && line.iType != null && !t.IsAssignableFrom(line.iType) && !(t == typeof(GameObject)))
+			{
+				// A component class that is not the field's type: one more component the field's object carries (a label's tween).
+				line.iWith = line.iType;
+				line.iType = null;
+			}
+			Component back = line == null && e == null ? Carried(go, t) : null;
+			if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
+			{
+				IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
+				for (int i = 0; i < line.iCount; i++)
+				{
+					object v = Resources.Blank(e) ?? Fit(Blank(parent, f.Name + i, line.iType ?? e, level, line), e);
+					if (t.IsArray) list[i] = v;
+					else list.Add(v);
+				}
+				f.SetValue(c, list);
+			}
+			else if (back != null) f.SetValue(c, back);
+			else f.SetValue(c, Fit(Blank(parent, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line), t));
+		}
+
+		// A GameObject field given a component class holds the object that carries it.
+		static object Fit(object v, Type field)
+		{
+			return field == typeof(GameObject) && v is Component ? ((Component)v).gameObject : v;
+		}
+
+		// The object of the field a line puts this one under, filled first when it is not yet.
+		static GameObject Under(Component c, FieldLine line, int level)
+		{
+			FieldInfo f = line != null && line.iUnder != null ? c.GetType().GetField(line.iUnder, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+			if (f == null) return null;
+			FillField(c, f, level);
+			Object o = f.GetValue(c) as Object;
+			if (o == null) return null;
+			return o is Component ? ((Component)o).gameObject : o as GameObject;
 		}
 
 		// The prefab's back-reference: the component of just that type an ancestor in the same placeholder tree carries.
@@ -319,14 +354,31 @@ namespace UnityEngine
 				child.iLayer = go.iLayer;
 				if (line != null && line.iInactive) child.iActiveSelf = false;
 				child.transform.SetParentRaw(go.transform);
+				if (line != null) child.transform.localPosition = line.iAt;
 				if (t == typeof(GameObject)) return child;
 				if (t == typeof(Transform)) return child.transform;
 				sLevel = level + 1;
-				try { return child.AddComponent(t); }
+				try
+				{
+					Component ret = child.AddComponent(t);
+					if (line != null && line.iWith != null && CanAdd(line.iWith)) child.AddComponent(line.iWith);
+					if (line != null) SetValues(ret, line);
+					return ret;
+				}
 				finally { sLevel = level; }
 			}
 			if (t == typeof(string)) return "";
 			return NewValue(t, 0);
+		}
+
+		static void SetValues(Component c, FieldLine line)
+		{
+			foreach (KeyValuePair<string, string> kv in line.iValues)
+			{
+				FieldInfo f = c.GetType().GetField(kv.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f == null) Debug.LogWarning("Prefab line: no field " + kv.Key + " in " + c.GetType().Name);
+				else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv.Value) : Convert.ChangeType(kv.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			}
 		}
 
 		// Empty arrays and lists, and new instances of plain [Serializable] classes (their fields filled alike).
