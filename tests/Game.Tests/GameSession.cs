@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using StandInServer = server::GameServer.StandInServer;
@@ -64,6 +65,7 @@ public class GameSession : Driver, IDisposable
 	public GameSession(StandInServer server = null, string deviceId = null, string dataPath = null)
 	{
 		EngineHost.Reset();
+		DropStaticHandlers();
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
 		Url = "http://127.0.0.1:" + Server.Port + "/initGame.php";
@@ -84,7 +86,26 @@ public class GameSession : Driver, IDisposable
 	public void Dispose()
 	{
 		EngineHost.Reset();
+		DropStaticHandlers();
 		Server.Stop();
+	}
+
+	/// <summary>
+	/// A program starts with nothing on the game's static events. EngineHost.Reset destroys a scene's screens
+	/// without their DestroyUI, so what they subscribed (AccountManager's login events, the billing results)
+	/// would still answer in the next scene.
+	/// </summary>
+	public static void DropStaticHandlers()
+	{
+		foreach (Type t in typeof(BaseGameEngine).Assembly.GetTypes())
+		{
+			foreach (EventInfo e in t.GetEvents(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				FieldInfo f = t.GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic);
+				if (f != null)
+					f.SetValue(null, null);
+			}
+		}
 	}
 
 	/// <summary>The first of four free consecutive loopback ports (HTTP, login, game, match).</summary>

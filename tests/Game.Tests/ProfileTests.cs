@@ -35,6 +35,7 @@ public class ProfileTests
 	static void Restart(GameSession game)
 	{
 		EngineHost.Reset();
+		GameSession.DropStaticHandlers();
 		game.Player = new Commands(Scene.Build(game.Url));
 		game.Until("Tap to start");
 		game.Run("call CoverUI.OnCoverClicked");
