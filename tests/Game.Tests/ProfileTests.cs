@@ -108,6 +108,7 @@ public class ProfileTests
 			game.Run("call PlayerInfoBar.ButtonClick");
 			string screen = game.Until("PlayerInfo.lblCardBackDesc: \"Classic card back. (card back)\"");
 			Assert.DoesNotContain("leftChoseBtn_CardBack", screen);
+			Assert.DoesNotContain("carBackChooseBtn", screen);
 			// At the first back there is nothing further left.
 			game.Run("call PlayerInfo.selectCardBack_Left");
 			Assert.Contains("PlayerInfo.lblCardBackDesc: \"Classic card back. (card back)\"", game.Run("show"));
@@ -116,8 +117,10 @@ public class ProfileTests
 			screen = game.Run("show");
 			Assert.Contains("PlayerInfo.lblCardBackDesc: \"Crimson card back. (card back)\"", screen);
 			Assert.DoesNotContain("rightChoseBtn_CardBack", screen);
+			Assert.Contains("PlayerInfo.carBackChooseBtn: button on", screen);
 			game.Run("call PlayerInfo.selectCardBack");
-			game.Until("PopUI.lblDesc: \"Card back selected.\"");
+			screen = game.Until("PopUI.lblDesc: \"Card back selected.\"");
+			Assert.DoesNotContain("carBackChooseBtn", screen);
 			lock (game.Server.SyncRoot)
 			{
 				Assert.Equal(new List<int> { 1, 12 }, DevicePlayer(game).CardBacks);
