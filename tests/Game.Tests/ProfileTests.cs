@@ -481,7 +481,7 @@ public class ProfileTests
 	}
 
 	[Fact]
-	public void ACardPackScreenIsSharedWithItsScreenshot()
+	public void TheCardPacksAndADeckCardAreSharedWithAScreenshot()
 	{
 		using (GameSession game = new GameSession())
 		{
@@ -495,12 +495,26 @@ public class ProfileTests
 			string screen = game.Until("ShareItemUI.lblInfo: \"Look what I found in a pack!\"");
 			Assert.Contains("ShareItemUI.lblTitle: \"Share\"", screen);
 			Assert.NotNull(Open<ShareItemUI>().texShot.mainTexture);
+			// Leaving the vault closes the share.
+			game.Run("call OpenCardsUI.OnBtnBack");
+			game.Until("GameSetUI");
+			game.Run("wait 0.5");
+			Assert.DoesNotContain("ReceptionUI", game.Run("show"));
 
+			game.Run("call GameSetUI.OnBtnBack");
+			game.Until("MainMenuUI");
+			game.Run("call MainMenuUI.OnItemClicked 3");
+			game.Run("call MainMenuUI.OnItemClicked 3");
+			game.Until("DecksUI.cardsScroLabel");
+			game.Run("tap GameUIDeck[0]");
+			game.Until("DeckUIEditCard[0].lblCardName");
+			game.Run("call DeckUIEditCard[0].OnShare");
+			game.Until("ShareItemUI.lblInfo: \"Look at this card!\"");
 			game.Run("call ShareItemUI.Close");
 			game.Run("wait 0.5");
 			screen = game.Run("show");
 			Assert.DoesNotContain("ReceptionUI", screen);
-			Assert.Contains("OpenCardsUI", screen);
+			Assert.Contains("DeckUIEditCard[0].lblCardName", screen);
 		}
 	}
 }
