@@ -44,6 +44,23 @@ public static class Scene
 		AddButtons(bar, bar.goChild2, "OnSystem", "OnClaim");
 		bar.btnMain.onClick.Add(new EventDelegate(bar, "OnMain"));
 
+		// The info bar's button: its handler, and the slides of the info panel (shown for it, hidden once it slid
+		// back, as the back key needs) and of the bar's border, whose tweens wait to be played.
+		PlayerInfoBar info = overlays[2].GetComponent<PlayerInfoBar>();
+		GameObject infoButton = new GameObject("btnInfo");
+		infoButton.transform.parent = info.transform;
+		infoButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(info, "ButtonClick"));
+		UIPlayTween panelSlide = infoButton.AddComponent<UIPlayTween>();
+		panelSlide.tweenTarget = info.playerInfo.gameObject;
+		panelSlide.playDirection = AnimationOrTween.Direction.Toggle;
+		panelSlide.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
+		panelSlide.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
+		UIPlayTween borderSlide = infoButton.AddComponent<UIPlayTween>();
+		borderSlide.tweenTarget = info.border;
+		borderSlide.playDirection = AnimationOrTween.Direction.Toggle;
+		info.playerInfo.GetComponent<TweenPosition>().enabled = false;
+		info.border.GetComponent<TweenPosition>().enabled = false;
+
 		// The settings page's toggles, wired to the system menu's handlers.
 		SystemUI system = overlays[6].GetComponent<SystemUI>();
 		system.tglSound.onChange.Add(new EventDelegate(system, "OnTglSound"));

@@ -184,6 +184,22 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Turns it round: forward from its start, else the other way from the way it plays.
+	/// </summary>
+	public void Toggle()
+	{
+		Play(!(iFactor > 0f) || iDirection < 0f);
+	}
+
+	/// <summary>
+	/// The way it plays, or last played.
+	/// </summary>
+	public AnimationOrTween.Direction direction
+	{
+		get { return iDirection < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; }
+	}
+
+	/// <summary>
 	/// Goes back to the start of the current direction (from, or to in reverse) and restarts the delay.
 	/// </summary>
 	public void ResetToBeginning()

@@ -10,7 +10,7 @@ public class EntryTests
 			game.EnterMainMenu("Bob");
 			string screen = game.Until("lblMoney: \"1000\"");
 			Assert.Contains("lblGold: \"100\"", screen);
-			game.Run("call PlayerInfoBar.ButtonClick");
+			game.Run("tap PlayerInfoBar.btnInfo");
 			game.Until("\"Bob\"");
 		}
 	}

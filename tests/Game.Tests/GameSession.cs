@@ -66,6 +66,8 @@ public class GameSession : Driver, IDisposable
 	{
 		EngineHost.Reset();
 		DropStaticHandlers();
+		// Nor with a tutorial panel shown: the last scene's would keep blocking the guides and the back key.
+		GuildUI.shownedUI = false;
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
 		Url = "http://127.0.0.1:" + Server.Port + "/initGame.php";

@@ -60,7 +60,7 @@ public class ProfileTests
 		using (GameSession game = new GameSession())
 		{
 			game.EnterMainMenu("Bob");
-			game.Run("call PlayerInfoBar.ButtonClick");
+			game.Run("tap PlayerInfoBar.btnInfo");
 			string screen = game.Until("PlayerInfo.lblPlayerName: \"Bob\"");
 			Assert.Contains("PlayerInfo.lblUID: \"( UID: " + DevicePlayer(game).Uid + " )\"", screen);
 			Assert.Contains("PlayerInfo.lblTicketNum: \"5/10\"", screen);
@@ -105,7 +105,7 @@ public class ProfileTests
 			game.Until("Purchase complete!");
 			game.Run("call ReceptionUI.OnBtnClose");
 
-			game.Run("call PlayerInfoBar.ButtonClick");
+			game.Run("tap PlayerInfoBar.btnInfo");
 			string screen = game.Until("PlayerInfo.lblCardBackDesc: \"Classic card back. (card back)\"");
 			Assert.DoesNotContain("leftChoseBtn_CardBack", screen);
 			Assert.DoesNotContain("carBackChooseBtn", screen);
@@ -321,7 +321,7 @@ public class ProfileTests
 			game.Until("SystemUI.switchFBBtn: button on");
 			game.Run("call SystemUI.OnSwitchFacebook");
 			game.Until("PlayerInfoBar.lblGold: \"150\"");
-			game.Run("call PlayerInfoBar.ButtonClick");
+			game.Run("tap PlayerInfoBar.btnInfo");
 			game.Until("PlayerInfo.lblPlayerName: \"Bob\"");
 			lock (game.Server.SyncRoot)
 			{
