@@ -66,7 +66,7 @@ public class GameSession : Driver, IDisposable
 	{
 		EngineHost.Reset();
 		DropStaticHandlers();
-		// Nor with a tutorial panel shown: the last scene's would keep blocking the guides and the back key.
+		// A program starts with no tutorial panel shown: the last scene's flag would block the guides and the back key.
 		GuildUI.shownedUI = false;
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
