@@ -119,6 +119,8 @@ public class Commands
 		UILabel label = Get<UILabel>(go);
 		if (label != null && label.text.Length > 0) parts.Add(Quote(label.text));
 		if (parts.Count > 0) sb.Append("  ").Append(Name(go)).Append(": ").Append(string.Join(" ", parts)).Append('\n');
+		string slot = Slot(go);
+		if (slot != null) sb.Append("  ").Append(Label(Script(go))).Append(": in ").Append(slot).Append('\n');
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
 			GameObject child = go.transform.GetChild(i).gameObject;
@@ -165,6 +167,27 @@ public class Commands
 		Transform parent = go.transform.parent;
 		if (parent == null || parent == iEngine.uiLayer || parent == iEngine.teachLayer || parent == iEngine.transform.parent) return go.name;
 		return Name(parent.gameObject) + "." + go.name;
+	}
+
+	// Where a scripted object sits when its holder is an entry of a script's array and holds no reference to it: a card
+	// in a player's hand or on the board (MatchUIMain.handCardTrans[0]), which its place on the screen showed.
+	string Slot(GameObject go)
+	{
+		Transform parent = go.transform.parent;
+		if (parent == null || Script(go) == null) return null;
+		foreach (MonoBehaviour mb in parent.gameObject.GetComponents<MonoBehaviour>())
+		{
+			if (FieldTo(mb, go) != null) return null;
+		}
+		for (Transform t = parent.parent; t != null; t = t.parent)
+		{
+			foreach (MonoBehaviour mb in t.gameObject.GetComponents<MonoBehaviour>())
+			{
+				string field = FieldTo(mb, parent.gameObject);
+				if (field != null) return field.EndsWith("]") ? Label(mb) + "." + field : null;
+			}
+		}
+		return null;
 	}
 
 	// The object's own game script: the first one no other script on it requires.

@@ -133,7 +133,9 @@ public class MatchUIPSkill : BaseMatchUISlot
 
     void OnDragOut()
     {
-        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_POINTED)
+        // The release sends OnDragOut to the object under the touch too; only a move to another
+        // object leaves it, as for a card.
+        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_POINTED && UICamera.currentTouch.last != UICamera.currentTouch.current)
         {
             UI_MAIN.OnDragOutTarget(this);
         }

@@ -4,7 +4,9 @@
 // in the tree carries is that ancestor's, the prefab's back-reference). A line `Class.field VALUE` says what the
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
 // List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
-// the like), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
+// the like), or of bare children field0.. under a single GameObject/Transform field (slots read by child index),
+// `x,y` or `x,y|x,y|..` = the local position of the filled child, or of each filled entry (where the layout matters:
+// a drag's distance), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
 // concrete type to fill (the field's or the elements'). Lines starting with '#' are comments. Textures, sprites,
 // audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
@@ -169,6 +171,7 @@ namespace UnityEngine
 		internal bool iInactive;
 		internal bool iNone;
 		internal Type iType;
+		internal Vector3[] iPositions;
 	}
 
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
@@ -212,7 +215,27 @@ namespace UnityEngine
 			if (int.TryParse(value, out count)) line.iCount = count;
 			else if (value == "inactive") line.iInactive = true;
 			else if (value == "none") line.iNone = true;
+			else if (value.Contains(",")) line.iPositions = Positions(value, path);
 			else if ((line.iType = FindType(value)) == null || !CanAdd(line.iType)) Debug.LogWarning("Prefab " + path + ": no component class " + value);
+		}
+
+		static Vector3[] Positions(string value, string path)
+		{
+			string[] points = value.Split('|');
+			Vector3[] ret = new Vector3[points.Length];
+			for (int i = 0; i < points.Length; i++)
+			{
+				string[] xy = points[i].Split(',');
+				float x, y;
+				if (xy.Length != 2 || !float.TryParse(xy[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
+					|| !float.TryParse(xy[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+				{
+					Debug.LogWarning("Prefab " + path + ": no position " + points[i]);
+					continue;
+				}
+				ret[i] = new Vector3(x, y, 0f);
+			}
+			return ret;
 		}
 
 		static Type FindType(string name)
@@ -266,13 +289,25 @@ namespace UnityEngine
 					for (int i = 0; i < line.iCount; i++)
 					{
 						object v = Resources.Blank(e) ?? Blank(go, f.Name + i, line.iType ?? e, level, line);
+						Place(v, line, i);
 						if (t.IsArray) list[i] = v;
 						else list.Add(v);
 					}
 					f.SetValue(c, list);
 				}
 				else if (back != null) f.SetValue(c, back);
-				else f.SetValue(c, Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line));
+				else
+				{
+					object v = Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line);
+					f.SetValue(c, v);
+					Place(v, line, 0);
+					// A count on a container (GameObject/Transform): that many bare children, slots the code reads by index.
+					GameObject box = v as GameObject ?? (v is Transform ? ((Transform)v).gameObject : null);
+					for (int i = 0; box != null && line != null && i < line.iCount; i++)
+					{
+						Blank(box, f.Name + i, typeof(GameObject), level, null);
+					}
+				}
 			}
 		}
 
@@ -288,6 +323,14 @@ namespace UnityEngine
 				}
 			}
 			return null;
+		}
+
+		// The position a line gives the filled child of entry i.
+		static void Place(object v, FieldLine line, int i)
+		{
+			Component c = v as Component;
+			GameObject go = c != null ? c.gameObject : v as GameObject;
+			if (go != null && line != null && line.iPositions != null && i < line.iPositions.Length) go.transform.localPosition = line.iPositions[i];
 		}
 
 		// A blank child named name under go for a GameObject, Transform or component; else a blank value.
