@@ -4,7 +4,8 @@
 // in the tree carries is that ancestor's, the prefab's back-reference). A line `Class.field VALUE` says what the
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
 // List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
-// the like), or of bare children field0.. under a single GameObject/Transform field (slots read by child index),
+// the like), or of bare children field0.. under a single GameObject/Transform field (slots read by child index);
+// `N/M` = N entries, each holding M bare children (a grid's template slot),
 // `x,y` or `x,y|x,y|..` = the local position of the filled child, or of each filled entry (where the layout matters:
 // a drag's distance), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
 // concrete type to fill (the field's or the elements'). Lines starting with '#' are comments. Textures, sprites,
@@ -172,6 +173,7 @@ namespace UnityEngine
 		internal bool iNone;
 		internal Type iType;
 		internal Vector3[] iPositions;
+		internal int iChildren;
 	}
 
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
@@ -212,7 +214,14 @@ namespace UnityEngine
 			FieldLine line;
 			if (!prefab.iLines.TryGetValue(key, out line)) prefab.iLines[key] = line = new FieldLine();
 			int count;
+			string[] counts = value.Split('/');
+			int children;
 			if (int.TryParse(value, out count)) line.iCount = count;
+			else if (counts.Length == 2 && int.TryParse(counts[0], out count) && int.TryParse(counts[1], out children))
+			{
+				line.iCount = count;
+				line.iChildren = children;
+			}
 			else if (value == "inactive") line.iInactive = true;
 			else if (value == "none") line.iNone = true;
 			else if (value.Contains(",")) line.iPositions = Positions(value, path);
@@ -290,6 +299,7 @@ namespace UnityEngine
 					{
 						object v = Resources.Blank(e) ?? Blank(go, f.Name + i, line.iType ?? e, level, line);
 						Place(v, line, i);
+						Slots(v, f.Name + i, line.iChildren, level);
 						if (t.IsArray) list[i] = v;
 						else list.Add(v);
 					}
@@ -302,11 +312,7 @@ namespace UnityEngine
 					f.SetValue(c, v);
 					Place(v, line, 0);
 					// A count on a container (GameObject/Transform): that many bare children, slots the code reads by index.
-					GameObject box = v as GameObject ?? (v is Transform ? ((Transform)v).gameObject : null);
-					for (int i = 0; box != null && line != null && i < line.iCount; i++)
-					{
-						Blank(box, f.Name + i, typeof(GameObject), level, null);
-					}
+					if (line != null && (t == typeof(GameObject) || t == typeof(Transform))) Slots(v, f.Name, line.iCount, level);
 				}
 			}
 		}
@@ -323,6 +329,17 @@ namespace UnityEngine
 				}
 			}
 			return null;
+		}
+
+		// n bare children field0.. under a filled object.
+		static void Slots(object v, string name, int n, int level)
+		{
+			Component c = v as Component;
+			GameObject box = c != null ? c.gameObject : v as GameObject;
+			for (int i = 0; box != null && i < n; i++)
+			{
+				Blank(box, name + i, typeof(GameObject), level, null);
+			}
 		}
 
 		// The position a line gives the filled child of entry i.
