@@ -4,11 +4,14 @@
 // in the tree carries is that ancestor's, the prefab's back-reference). A line `Class.field VALUE` says what the
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
 // List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
-// the like), or of bare children field0.. under a single GameObject/Transform field (slots read by child index);
-// `N/M` = N entries, each holding M bare children (a grid's template slot),
-// `x,y` or `x,y|x,y|..` = the local position of the filled child, or of each filled entry (where the layout matters:
-// a drag's distance), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
-// concrete type to fill (the field's or the elements'). Lines starting with '#' are comments. Textures, sprites,
+// the like), or, on a single GameObject/Transform field, that many bare children field0.. (slots the code reads by
+// child index); `N/M` = N entries, each holding M bare children (a grid's template slot); `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
+// concrete type to fill (the field's or the elements'; for a GameObject field, the component its object carries; a
+// class that is not of the field's type is one more component the filled child carries, as `with` says);
+// `Class.field under other` (or `in:other`) = the filled child sits under the object of Class.other (filled first), as
+// the prefab nested them; `Class.field with Other` = the filled child also carries an Other component; `Class.field at
+// X Y` = the filled child's local position (where the prefab laid it out; `at X1 Y1 X2 Y2 ..` one for each entry); `Class.field.member VALUE` sets a plain
+// member of the filled component(s) (e.g. `UIToggle.group`). Lines starting with '#' are comments. Textures, sprites,
 // audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
 using System.Collections;
@@ -172,8 +175,12 @@ namespace UnityEngine
 		internal bool iInactive;
 		internal bool iNone;
 		internal Type iType;
-		internal Vector3[] iPositions;
+		internal string iUnder;
+		internal Type iWith;
+		internal Vector3 iAt;
+		internal Vector3[] iAts;
 		internal int iChildren;
+		internal readonly Dictionary<string, string> iValues = new Dictionary<string, string>();
 	}
 
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
@@ -195,6 +202,9 @@ namespace UnityEngine
 				string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0 || words[0].StartsWith("#")) continue;
 				if (words.Length == 1) scripts.Add(words[0]);
+				else if (words.Length == 3 && words[1] == "under") Line(go.iPlaceholder, words[0]).iUnder = words[2];
+				else if (words.Length == 3 && words[1] == "with") Line(go.iPlaceholder, words[0]).iWith = FindType(words[2]);
+				else if (words.Length >= 4 && words.Length % 2 == 0 && words[1] == "at") At(Line(go.iPlaceholder, words[0]), words);
 				else AddLine(go.iPlaceholder, words[0], words[1], path);
 			}
 			int was = sLevel;
@@ -209,13 +219,37 @@ namespace UnityEngine
 			return go;
 		}
 
-		static void AddLine(Placeholder prefab, string key, string value, string path)
+		static FieldLine Line(Placeholder prefab, string key)
 		{
 			FieldLine line;
 			if (!prefab.iLines.TryGetValue(key, out line)) prefab.iLines[key] = line = new FieldLine();
+			return line;
+		}
+
+		// `at X Y` or, for the entries of an array, `at X1 Y1 X2 Y2 ..`.
+		static void At(FieldLine line, string[] words)
+		{
+			line.iAts = new Vector3[(words.Length - 2) / 2];
+			for (int i = 0; i < line.iAts.Length; i++)
+			{
+				line.iAts[i] = new Vector3(float.Parse(words[2 + 2 * i], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3 + 2 * i], System.Globalization.CultureInfo.InvariantCulture), 0f);
+			}
+			line.iAt = line.iAts[0];
+		}
+
+		static void AddLine(Placeholder prefab, string key, string value, string path)
+		{
+			string[] parts = key.Split('.');
+			if (parts.Length == 3)
+			{
+				// `Class.field.member VALUE`: a plain value the prefab held on the filled component(s), e.g. a toggle group.
+				Line(prefab, parts[0] + "." + parts[1]).iValues[parts[2]] = value;
+				return;
+			}
+			FieldLine line = Line(prefab, key);
 			int count;
-			string[] counts = value.Split('/');
 			int children;
+			string[] counts = value.Split('/');
 			if (int.TryParse(value, out count)) line.iCount = count;
 			else if (counts.Length == 2 && int.TryParse(counts[0], out count) && int.TryParse(counts[1], out children))
 			{
@@ -224,27 +258,8 @@ namespace UnityEngine
 			}
 			else if (value == "inactive") line.iInactive = true;
 			else if (value == "none") line.iNone = true;
-			else if (value.Contains(",")) line.iPositions = Positions(value, path);
+			else if (value.StartsWith("in:")) line.iUnder = value.Substring(3);
 			else if ((line.iType = FindType(value)) == null || !CanAdd(line.iType)) Debug.LogWarning("Prefab " + path + ": no component class " + value);
-		}
-
-		static Vector3[] Positions(string value, string path)
-		{
-			string[] points = value.Split('|');
-			Vector3[] ret = new Vector3[points.Length];
-			for (int i = 0; i < points.Length; i++)
-			{
-				string[] xy = points[i].Split(',');
-				float x, y;
-				if (xy.Length != 2 || !float.TryParse(xy[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
-					|| !float.TryParse(xy[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
-				{
-					Debug.LogWarning("Prefab " + path + ": no position " + points[i]);
-					continue;
-				}
-				ret[i] = new Vector3(x, y, 0f);
-			}
-			return ret;
 		}
 
 		static Type FindType(string name)
@@ -280,41 +295,83 @@ namespace UnityEngine
 		// wake up to add counts as part of the same fill).
 		internal static void Fill(Component c)
 		{
-			GameObject go = c.gameObject;
-			int level = sLevel;
-			if (level >= kMaxDepth) return;
+			if (sLevel >= kMaxDepth) return;
 			foreach (FieldInfo f in Serialized.Fields(c.GetType()))
 			{
-				FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
-				// NGUI's own fields keep their nulls, unless a line says otherwise: there a null reference means "none".
-				if (f.GetValue(c) != null || (line == null && f.DeclaringType.Assembly.GetName().Name == "NGUI")) continue;
-				if (line != null && line.iNone) continue;
-				Type t = f.FieldType;
-				Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
-				Component back = line == null && e == null ? Carried(go, t) : null;
-				if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
-				{
-					IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
-					for (int i = 0; i < line.iCount; i++)
-					{
-						object v = Resources.Blank(e) ?? Blank(go, f.Name + i, line.iType ?? e, level, line);
-						Place(v, line, i);
-						Slots(v, f.Name + i, line.iChildren, level);
-						if (t.IsArray) list[i] = v;
-						else list.Add(v);
-					}
-					f.SetValue(c, list);
-				}
-				else if (back != null) f.SetValue(c, back);
-				else
-				{
-					object v = Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line);
-					f.SetValue(c, v);
-					Place(v, line, 0);
-					// A count on a container (GameObject/Transform): that many bare children, slots the code reads by index.
-					if (line != null && (t == typeof(GameObject) || t == typeof(Transform))) Slots(v, f.Name, line.iCount, level);
-				}
+				FillField(c, f, sLevel);
 			}
+		}
+
+		static void FillField(Component c, FieldInfo f, int level)
+		{
+			GameObject go = c.gameObject;
+			FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
+			// NGUI's own fields keep their nulls, unless a line says otherwise: there a null reference means "none".
+			if (f.GetValue(c) != null || (line == null && f.DeclaringType.Assembly.GetName().Name == "NGUI")) return;
+			if (line != null && line.iNone) return;
+			GameObject parent = Under(c, line, level) ?? go;
+			Type t = f.FieldType;
+			Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+			if (e == null && line != null && line.iType != null && !t.IsAssignableFrom(line.iType) && !(t == typeof(GameObject)))
+			{
+				// A component class that is not the field's type: one more component the field's object carries (a label's tween).
+				line.iWith = line.iType;
+				line.iType = null;
+			}
+			Component back = line == null && e == null ? Carried(go, t) : null;
+			if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
+			{
+				IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
+				for (int i = 0; i < line.iCount; i++)
+				{
+					object v = Resources.Blank(e) ?? Fit(Blank(parent, f.Name + i, line.iType ?? e, level, line), e);
+					Slots(v, f.Name + i, line.iChildren, level);
+					if (line.iAts != null && i < line.iAts.Length && v is Object) Holder(v).transform.localPosition = line.iAts[i];
+					if (t.IsArray) list[i] = v;
+					else list.Add(v);
+				}
+				f.SetValue(c, list);
+			}
+			else if (back != null) f.SetValue(c, back);
+			else
+			{
+				object v = Fit(Blank(parent, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line), t);
+				f.SetValue(c, v);
+				// A count on a container (GameObject/Transform): that many bare children, slots the code reads by index.
+				if (line != null && e == null && (t == typeof(GameObject) || t == typeof(Transform))) Slots(v, f.Name, line.iCount, level);
+			}
+		}
+
+		static GameObject Holder(object v)
+		{
+			return v is Component ? ((Component)v).gameObject : v as GameObject;
+		}
+
+		// n bare children name0.. under a filled object.
+		static void Slots(object v, string name, int n, int level)
+		{
+			GameObject box = v is Object ? Holder(v) : null;
+			for (int i = 0; box != null && i < n; i++)
+			{
+				Blank(box, name + i, typeof(GameObject), level, null);
+			}
+		}
+
+		// A GameObject field given a component class holds the object that carries it.
+		static object Fit(object v, Type field)
+		{
+			return field == typeof(GameObject) && v is Component ? ((Component)v).gameObject : v;
+		}
+
+		// The object of the field a line puts this one under, filled first when it is not yet.
+		static GameObject Under(Component c, FieldLine line, int level)
+		{
+			FieldInfo f = line != null && line.iUnder != null ? c.GetType().GetField(line.iUnder, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+			if (f == null) return null;
+			FillField(c, f, level);
+			Object o = f.GetValue(c) as Object;
+			if (o == null) return null;
+			return o is Component ? ((Component)o).gameObject : o as GameObject;
 		}
 
 		// The prefab's back-reference: the component of just that type an ancestor in the same placeholder tree carries.
@@ -331,25 +388,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		// n bare children field0.. under a filled object.
-		static void Slots(object v, string name, int n, int level)
-		{
-			Component c = v as Component;
-			GameObject box = c != null ? c.gameObject : v as GameObject;
-			for (int i = 0; box != null && i < n; i++)
-			{
-				Blank(box, name + i, typeof(GameObject), level, null);
-			}
-		}
-
-		// The position a line gives the filled child of entry i.
-		static void Place(object v, FieldLine line, int i)
-		{
-			Component c = v as Component;
-			GameObject go = c != null ? c.gameObject : v as GameObject;
-			if (go != null && line != null && line.iPositions != null && i < line.iPositions.Length) go.transform.localPosition = line.iPositions[i];
-		}
-
 		// A blank child named name under go for a GameObject, Transform or component; else a blank value.
 		static object Blank(GameObject go, string name, Type t, int level, FieldLine line)
 		{
@@ -360,14 +398,31 @@ namespace UnityEngine
 				child.iLayer = go.iLayer;
 				if (line != null && line.iInactive) child.iActiveSelf = false;
 				child.transform.SetParentRaw(go.transform);
+				if (line != null) child.transform.localPosition = line.iAt;
 				if (t == typeof(GameObject)) return child;
 				if (t == typeof(Transform)) return child.transform;
 				sLevel = level + 1;
-				try { return child.AddComponent(t); }
+				try
+				{
+					Component ret = child.AddComponent(t);
+					if (line != null && line.iWith != null && CanAdd(line.iWith)) child.AddComponent(line.iWith);
+					if (line != null) SetValues(ret, line);
+					return ret;
+				}
 				finally { sLevel = level; }
 			}
 			if (t == typeof(string)) return "";
 			return NewValue(t, 0);
+		}
+
+		static void SetValues(Component c, FieldLine line)
+		{
+			foreach (KeyValuePair<string, string> kv in line.iValues)
+			{
+				FieldInfo f = c.GetType().GetField(kv.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f == null) Debug.LogWarning("Prefab line: no field " + kv.Key + " in " + c.GetType().Name);
+				else f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv.Value) : Convert.ChangeType(kv.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			}
 		}
 
 		// Empty arrays and lists, and new instances of plain [Serializable] classes (their fields filled alike).
