@@ -420,6 +420,7 @@ namespace GameServer
 			s.Name = h != null && h.Name.Length > 0 ? h.Name : "Opponent";
 			s.Avatar = 1;
 			s.CardBack = 1;
+			s.Hp = s.MaxHp = PlainLife;
 			s.DeckCards.AddRange(DealDeck(s.Hero));
 			return s;
 		}

@@ -60,12 +60,14 @@ namespace GameServer
 	/// <summary>
 	/// One duel of two seats, played by protocol.md section 5: enter, duel start, mulligan, turns
 	/// with mana and draws; casts and attacks are applied with the card stats of Csv/Cards (no card
-	/// skill is run). A plain seat draws and passes. It ends on a hero's death or a surrender.
+	/// skill is run). A plain seat draws, plays the creatures it can pay for and passes. It ends on a
+	/// hero's death or a surrender.
 	/// </summary>
 	public class Duel
 	{
 		public const int HAND_MAX = 10;
-		public const int BOARD_MAX = 7;
+		// As the client's MatchCard.CanCast: at most 5 creatures on a board.
+		public const int BOARD_MAX = 5;
 		// Cast/attack refusals, shown by the client as the text of "EB%04d".
 		public const int EB_NOT_YOUR_TURN = 1;
 		public const int EB_MANA = 2;
@@ -344,7 +346,7 @@ namespace GameServer
 			BeginTurn(Seats[0]);
 		}
 
-		/// <summary>Phase 1, turn start, mana, phase 2, a draw, phase 3; a plain seat then passes at once.</summary>
+		/// <summary>Phase 1, turn start, mana, phase 2, a draw, phase 3; a plain seat then plays its creatures and passes.</summary>
 		private void BeginTurn(Seat s)
 		{
 			Turn = s.Index;
@@ -384,6 +386,14 @@ namespace GameServer
 			SendAll(p3);
 			if (!s.Human)
 			{
+				for (int i = s.Hand.Count - 1; i >= 0 && !Ended; i--)
+				{
+					DuelCard c = s.Hand[i];
+					if (c.Row.BaseType == 0 && c.Row.Price <= s.Mana && s.Board.Count < BOARD_MAX)
+					{
+						Cast(s, c.MatchId, 0x10000000);
+					}
+				}
 				EndTurn(s);
 			}
 		}

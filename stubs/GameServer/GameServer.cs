@@ -9,7 +9,8 @@
 // <port>+3. Settings: GAME_RESOURCES (the Resources folder), GAME_GIFT_CODES
 // (`CODE:type,sub,amount|...;CODE2:...`), GAME_MATCH_WAIT (seconds a PvP seat waits for a second
 // player before it gets the plain opponent), GAME_EXTRA_BUNDLES (how many extra resource bundles
-// Android/Resources lists, which makes the game offer its extra download; default none).
+// Android/Resources lists, which makes the game offer its extra download; default none), GAME_PLAIN_LIFE
+// (hit points of the plain opponent's hero; default 30).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,6 +57,8 @@ namespace GameServer
 		public double MatchWaitSeconds = 20;
 		/// <summary>Seconds a friend-challenge seat waits for the challenged friend.</summary>
 		public double ChallengeWaitSeconds = 60;
+		/// <summary>Hit points of a plain opponent's hero (a player's hero has 30).</summary>
+		public int PlainLife = 30;
 		public int StartMoney = 1000;
 		public int StartGold = 100;
 		public List<string[]> Notices = new List<string[]>();
@@ -98,6 +101,11 @@ namespace GameServer
 				s.MatchWaitSeconds = wait;
 			}
 			int.TryParse(Environment.GetEnvironmentVariable("GAME_EXTRA_BUNDLES"), out s.ExtraBundles);
+			int life;
+			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_PLAIN_LIFE"), out life) && life > 0)
+			{
+				s.PlainLife = life;
+			}
 			s.StartWeb();
 			s.iListeners.Add(Link.Listen(port + 1, "login", s.iLock, s.OnLoginMessage, s.OnLinkClosed, s.OnLinkOpened));
 			s.iListeners.Add(Link.Listen(port + 2, "game", s.iLock, s.OnGameMessage, s.OnLinkClosed, s.OnLinkOpened));
