@@ -22,6 +22,7 @@ public class Commands
 
 	readonly NetGameEngine iEngine;
 	readonly Dictionary<Type, List<Component>> iInstances = new Dictionary<Type, List<Component>>();
+	readonly Dictionary<MonoBehaviour, Dictionary<GameObject, string>> iPointers = new Dictionary<MonoBehaviour, Dictionary<GameObject, string>>();
 	static readonly Dictionary<Type, List<FieldInfo>> sRefs = new Dictionary<Type, List<FieldInfo>>();
 
 	/// <summary>
@@ -42,6 +43,7 @@ public class Commands
 	public string Run(string line)
 	{
 		iInstances.Clear();
+		iPointers.Clear();
 		string rest = line.Trim();
 		string verb = Cut(ref rest);
 		try
@@ -216,19 +218,37 @@ public class Commands
 		return all.Count > 1 ? c.GetType().Name + "[" + all.IndexOf(c) + "]" : c.GetType().Name;
 	}
 
-	static string FieldTo(MonoBehaviour mb, GameObject go)
+	// The first field (or list entry) of the script that points at the object; what each script points at is read
+	// once a command (a match screen's scripts hold lists of dozens of cards).
+	string FieldTo(MonoBehaviour mb, GameObject go)
 	{
-		foreach (FieldInfo f in Refs(mb.GetType()))
+		Dictionary<GameObject, string> pointed;
+		if (!iPointers.TryGetValue(mb, out pointed))
 		{
-			object v = f.GetValue(mb);
-			if (Is(v, go)) return f.Name;
-			IList list = v as IList;
-			for (int i = 0; list != null && i < list.Count; i++)
+			pointed = new Dictionary<GameObject, string>();
+			foreach (FieldInfo f in Refs(mb.GetType()))
 			{
-				if (Is(list[i], go)) return f.Name + "[" + i + "]";
+				object v = f.GetValue(mb);
+				Point(pointed, v, f.Name);
+				IList list = v as IList;
+				for (int i = 0; list != null && i < list.Count; i++)
+				{
+					Point(pointed, list[i], f.Name + "[" + i + "]");
+				}
 			}
+			iPointers[mb] = pointed;
 		}
-		return null;
+		string ret;
+		return pointed.TryGetValue(go, out ret) ? ret : null;
+	}
+
+	static void Point(Dictionary<GameObject, string> pointed, object v, string name)
+	{
+		Object o = v as Object;
+		if (o == null) return;
+		Component c = o as Component;
+		GameObject go = c != null ? c.gameObject : o as GameObject;
+		if (go != null && !pointed.ContainsKey(go)) pointed[go] = name;
 	}
 
 	// The instance fields of a script that can point at objects: of an Object type, or arrays and lists of one.
@@ -249,14 +269,6 @@ public class Commands
 		}
 		sRefs[type] = ret;
 		return ret;
-	}
-
-	static bool Is(object v, GameObject go)
-	{
-		Object o = v as Object;
-		if (o == null) return false;
-		Component c = o as Component;
-		return c != null ? c.gameObject == go : o == go;
 	}
 
 	// The shown objects carrying type in show's order, then the other live ones (the controller's scripts).

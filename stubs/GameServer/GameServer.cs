@@ -145,6 +145,15 @@ namespace GameServer
 			get { return iLock; }
 		}
 
+		/// <summary>Makes the deals and shuffles repeatable from here on (the same seed, the same decks and draws).</summary>
+		public void Seed(int seed)
+		{
+			lock (iLock)
+			{
+				iRandom = new Random(seed);
+			}
+		}
+
 		public Player FindPlayer(long uid)
 		{
 			lock (iLock)

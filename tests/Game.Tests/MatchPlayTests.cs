@@ -1,0 +1,337 @@
+extern alias server;
+
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+using CardRow = server::GameServer.CardRow;
+using Seat = server::GameServer.Seat;
+using ServerPlayer = server::GameServer.Player;
+using StandInServer = server::GameServer.StandInServer;
+
+// Issue 13: a story match with a friend's assist card and its plots (J15), a trial with its free deck (J16), the match
+// itself (J18) and its end (J19), against the server stand-in's plain opponent (it plays the creatures it can pay for
+// and passes) or a second player.
+public class MatchPlayTests
+{
+	// The server's deals and shuffles, the same each run.
+	const int SEED = 13;
+
+	// The opening hand is shown large (the mulligan's choice) before it goes to the hand.
+	const string OPENING = "shownCardTrans[0]", HAND = "handCardTrans[0]", BOARD = "creatureCardTrans[0]", FOE_BOARD = "creatureCardTrans[1]";
+
+	// Main menu item 1 (a first tap selects, the second opens), the first area of the map, its first open stage.
+	static void OpenStage(Driver d)
+	{
+		d.Run("call MainMenuUI.OnItemClicked 1");
+		d.Run("call MainMenuUI.OnItemClicked 1");
+		Await(d, "StoryUI");
+		d.Run("tap StoryMenuUI[0]");
+		Await(d, "StoryListUI.lblItemName: \"The Road North\"");
+		d.Run("call StoryListUI.OnBtnEnter");
+		Await(d, "MatchPrepareUI");
+	}
+
+	// The plot shown over the screen: its lines one at a time, then it closes.
+	static void ReadPlot(Driver d, params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Await(d, "PlotTextUI.mTalkShow: \"" + line + "\"");
+			d.Run("call PlotUI.Next");
+		}
+	}
+
+	// From the loading screen to the player's first turn, keeping the opening hand.
+	static string FirstTurn(Driver d)
+	{
+		Await(d, "in MatchUIMain." + OPENING);
+		d.Run("call MatchUIMain.OnBtnRedrawConfirm");
+		return OwnTurn(d);
+	}
+
+	// Until the end-turn button is on, and the cards have settled.
+	static string OwnTurn(Driver d)
+	{
+		Await(d, "MatchUIMain.btnEndTurn: button on");
+		d.Run("wait 2");
+		return d.Run("show");
+	}
+
+	static string EndTurn(Driver d)
+	{
+		d.Run("call MatchUIMain.OnBtnEndTurn");
+		Await(d, "MatchUIMain.btnEndTurn: button off");
+		return OwnTurn(d);
+	}
+
+	// The cards shown in a zone of the match screen, by show name, with the card names (empty for a hidden card).
+	static List<KeyValuePair<string, string>> Zone(string screen, string zone)
+	{
+		List<KeyValuePair<string, string>> ret = new List<KeyValuePair<string, string>>();
+		foreach (Match m in Regex.Matches(screen, @"(MatchUICard(?:\[\d+\])?): in MatchUIMain\." + Regex.Escape(zone) + @"\n(?:\s+\1\.cardName: ""([^""]*)"")?"))
+		{
+			ret.Add(new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Value));
+		}
+		return ret;
+	}
+
+	static string Where(Driver d, string name)
+	{
+		foreach (string zone in new string[] { HAND, BOARD })
+		{
+			foreach (KeyValuePair<string, string> c in Zone(d.Run("show"), zone))
+			{
+				if (c.Value == name) return zone;
+			}
+		}
+		return null;
+	}
+
+	static int Shown(string screen, string label)
+	{
+		return int.Parse(Regex.Match(screen, Regex.Escape(label) + @": ""(-?\d+)""").Groups[1].Value);
+	}
+
+	static int Mana(string screen)
+	{
+		return Shown(screen, "MatchUIMPAttrib[0].lblValue");
+	}
+
+	// The foe's hero's hit points: the first value under its name (its attack shows only with a weapon).
+	static int FoeLife(string screen)
+	{
+		return int.Parse(Regex.Match(screen, @"MatchUIPlayer\[1\]\.lblName: ""[^""]*""\n\s+MatchUIAttrib(?:\[\d+\])?\.lblValue: ""(-?\d+)""").Groups[1].Value);
+	}
+
+	static CardRow Row(GameSession g, string name)
+	{
+		foreach (CardRow r in g.Server.Data.CardById.Values)
+		{
+			if (r.Name == name) return r;
+		}
+		throw new Exception("no card " + name);
+	}
+
+	static Seat MySeat(GameSession g, long uid)
+	{
+		lock (g.Server.SyncRoot)
+		{
+			return g.Server.FindPlayer(uid).Duel.SeatOf(uid);
+		}
+	}
+
+	static long Uid(GameSession g)
+	{
+		lock (g.Server.SyncRoot)
+		{
+			return g.Server.FindPlayerByAccount(EngineHost.DeviceId).Uid;
+		}
+	}
+
+	// Frames until the screen holds the condition; half a second of the game between looks (a match screen is a
+	// long one to write out).
+	static string UntilShown(Driver d, Func<string, bool> holds, string what)
+	{
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		while (clock.Elapsed.TotalSeconds < 60)
+		{
+			string screen = d.Run("show");
+			if (holds(screen)) return screen;
+			d.Run("wait 0.5");
+		}
+		throw new Exception("never shown: " + what + "\n" + d.Run("show"));
+	}
+
+	static string Await(Driver d, string text)
+	{
+		return UntilShown(d, s => s.Contains(text), text);
+	}
+
+	// The first card in the hand the mana pays for that is still to be cast: a creature (again while the board is empty
+	// and attacks are to come), an equipment, a spell.
+	static KeyValuePair<string, string> Wanted(GameSession g, string screen, List<string> tried, bool creature, bool equipment, bool spell, bool attacked)
+	{
+		foreach (KeyValuePair<string, string> card in Zone(screen, HAND))
+		{
+			if (tried.Contains(card.Value)) continue;
+			CardRow row = Row(g, card.Value);
+			bool wanted = row.BaseType == 0 ? !creature || !attacked && Zone(screen, BOARD).Count == 0 : row.BaseType == 1 ? !equipment : !spell;
+			if (wanted && row.Price <= Mana(screen)) return card;
+		}
+		return new KeyValuePair<string, string>();
+	}
+
+	static int InHand(GameSession g, long uid, string name)
+	{
+		lock (g.Server.SyncRoot)
+		{
+			return g.Server.FindPlayer(uid).Duel.SeatOf(uid).Hand.FindAll(c => c.Row.Name == name).Count;
+		}
+	}
+
+	// A few seconds of the game for the server to have applied a move; false when it did not (a refused drop).
+	static bool Served(Driver d, Func<bool> applied)
+	{
+		for (int i = 0; i < 6; i++)
+		{
+			if (applied()) return true;
+			d.Run("wait 0.5");
+		}
+		return applied();
+	}
+
+	// The server applied an attack on the foe's creature of that name: it lost hit points or died.
+	static bool Attacked(GameSession g, long uid, string name, int hp)
+	{
+		lock (g.Server.SyncRoot)
+		{
+			Seat foe = g.Server.FindPlayer(uid).Duel.Seats[1];
+			return foe.Grave.Exists(c => c.Row.Name == name) || foe.Board.Exists(c => c.Row.Name == name && c.Hp < hp);
+		}
+	}
+
+	[Fact]
+	public void TheMatchTakesAMulliganCastsAttacksTheHeroSkillTheGraveyardTheSettingsAndASurrender()
+	{
+		using (GameSession g = new GameSession())
+		{
+			g.Server.Seed(SEED);
+			g.EnterMainMenu("Jim");
+			long uid = Uid(g);
+			OpenStage(g);
+			g.Run("call MatchPrepareUI.OnBtnStartBattle");
+			ReadPlot(g, "Scout: The road north is not safe.", "Hero: Then we go carefully.");
+
+			// The mulligan: the whole opening hand goes back for a new one, once; then the hand is kept.
+			Await(g, "in MatchUIMain." + OPENING);
+			g.Run("wait 2");
+			Assert.Equal(3, Zone(g.Run("show"), OPENING).Count);
+			g.Run("call MatchUIMain.OnBtnRedraw");
+			UntilShown(g, s => MySeat(g, uid).Redraws == 0 && Zone(s, OPENING).Count == 3, "a new opening hand of three");
+			string screen = FirstTurn(g);
+			Assert.Equal(4, Zone(screen, HAND).Count);
+			Assert.Equal(1, Mana(screen));
+
+			bool creature = false, equipment = false, spell = false, skill = false, hitCreature = false, hitHero = false;
+			List<string> awake = new List<string>();
+			for (int turn = 0; turn < 12 && !(creature && equipment && spell && skill && hitCreature && hitHero); turn++)
+			{
+				// The creatures on the board since the last turn attack: the foe's hero (while no creature of its defends
+				// it: one that kept its attack through its turn), else a creature of its (until the hero is open).
+				foreach (KeyValuePair<string, string> mine in Zone(screen, BOARD))
+				{
+					if (!awake.Contains(mine.Value)) continue;
+					List<KeyValuePair<string, string>> foes = Zone(screen, FOE_BOARD);
+					if (!hitHero)
+					{
+						int life = FoeLife(screen);
+						g.Run("drag " + mine.Key + " MatchUIPlayer[1]");
+						g.Run("wait 3");
+						screen = g.Run("show");
+						if (FoeLife(screen) < life)
+						{
+							hitHero = true;
+							lock (g.Server.SyncRoot)
+							{
+								Assert.Equal(FoeLife(screen), g.Server.FindPlayer(uid).Duel.Seats[1].Hp);
+							}
+							continue;
+						}
+					}
+					if ((!hitCreature || !hitHero) && foes.Count > 0)
+					{
+						string foe = foes[0].Value;
+						int foeHp = Row(g, foe).Hp;
+						g.Run("drag " + mine.Key + " " + foes[0].Key);
+						// The foe's creature took the blow (or died of it).
+						if (!Served(g, () => Attacked(g, uid, foe, foeHp))) continue;
+						hitCreature = true;
+						g.Run("wait 2");
+						screen = g.Run("show");
+					}
+				}
+				// Then a creature, an equipment and a spell, each once, as the mana pays for them.
+				List<string> tried = new List<string>();
+				for (KeyValuePair<string, string> card = Wanted(g, screen, tried, creature, equipment, spell, hitCreature && hitHero); card.Key != null; card = Wanted(g, screen = g.Run("show"), tried, creature, equipment, spell, hitCreature && hitHero))
+				{
+					CardRow row = Row(g, card.Value);
+					tried.Add(card.Value);
+					// A spell goes where it may: at the foe's creature or hero (damage), the own hero (healing), the board.
+					List<string> targets = new List<string>();
+					if (row.BaseType == 2)
+					{
+						foreach (KeyValuePair<string, string> foe in Zone(screen, FOE_BOARD)) targets.Add(foe.Key);
+						targets.Add("MatchUIPlayer[1]");
+						targets.Add("MatchUIPlayer[0]");
+					}
+					targets.Add("MatchUIMain.uiMainSelect");
+					int held = InHand(g, uid, card.Value);
+					foreach (string target in targets)
+					{
+						g.Run("drag " + card.Key + " " + target);
+						if (Served(g, () => InHand(g, uid, card.Value) < held)) break;
+					}
+					if (InHand(g, uid, card.Value) == held) continue;
+					// The mana shown is what the server left.
+					UntilShown(g, s => Mana(s) == MySeat(g, uid).Mana, "the mana paid for " + card.Value);
+					// The creature stands on the board, the equipment is worn, the spell went to the grave.
+					lock (g.Server.SyncRoot)
+					{
+						Seat me = g.Server.FindPlayer(uid).Duel.SeatOf(uid);
+						if (row.BaseType == 0) Assert.Contains(me.Board, c => c.Row.Name == card.Value);
+						else if (row.BaseType == 1) Assert.True(me.Weapon != null && me.Weapon.Row.Name == card.Value || me.Armor != null && me.Armor.Row.Name == card.Value);
+						else Assert.Contains(me.Grave, c => c.Row.Name == card.Value);
+					}
+					if (row.BaseType == 0) UntilShown(g, s => Where(g, card.Value) == BOARD, card.Value + " on the board");
+					if (row.BaseType == 0) creature = true;
+					else if (row.BaseType == 1) equipment = true;
+					else spell = true;
+					g.Run("wait 2");
+				}
+				// The hero skill (Strike, 2 mana) at the foe's hero.
+				if (!skill && Mana(screen) >= 2)
+				{
+					int mana = Mana(screen);
+					g.Run("drag MatchUIPSkill[0] MatchUIPlayer[1]");
+					Assert.True(Served(g, () => MySeat(g, uid).SkillCooldown == 1), "the hero skill used");
+					screen = UntilShown(g, s => Mana(s) == mana - 2 && Mana(s) == MySeat(g, uid).Mana, "the mana paid for the hero skill");
+					skill = true;
+				}
+				awake.Clear();
+				foreach (KeyValuePair<string, string> mine in Zone(screen, BOARD)) awake.Add(mine.Value);
+				screen = EndTurn(g);
+			}
+			Assert.True(creature && equipment && spell && skill && hitCreature && hitHero, "creature " + creature + " equipment " + equipment + " spell " + spell + " skill " + skill + " hit creature " + hitCreature + " hit hero " + hitHero);
+
+			// The graveyard: the spell is counted under its player.
+			g.Run("call MatchUIMain.OnGravyardBtn");
+			Assert.NotEqual("0", Regex.Match(Await(g, "MatchUIGravyard.lblGSkills[0]"), @"MatchUIGravyard\.lblGSkills\[0\]: ""(\d+)""").Groups[1].Value);
+			g.Run("call MatchUIMain.OnExitGraveUI");
+
+			// The settings: the toggles show the stored choices; the sound goes off and stays off.
+			g.Run("call MatchUIMain.OnBtnSystem");
+			g.Run("call MatchUIMain.OnBtnSystemSetting");
+			Await(g, "MatchUIMain.tglSound: toggle on");
+			g.Run("tap MatchUIMain.tglSound");
+			g.Run("call MatchUIMain.OnTglSound");
+			Assert.Equal(0, PlayerPrefs.GetInt("sound", 1));
+			g.Run("call MatchUIMain.OnBtnSystemBack");
+			g.Run("call MatchUIMain.OnBtnSystemSetting");
+			Await(g, "MatchUIMain.tglSound: toggle off");
+			g.Run("call MatchUIMain.OnBtnSystemBack");
+
+			// The surrender ends the match as a loss.
+			g.Run("call MatchUIMain.OnBtnSurrender");
+			Await(g, "MatchResultUI.lblMoney: \"X5\"");
+			lock (g.Server.SyncRoot)
+			{
+				ServerPlayer p = g.Server.FindPlayer(uid);
+				Assert.Null(p.Duel);
+				Assert.Equal(1, p.Matches);
+				Assert.Equal(0, p.Wins);
+			}
+		}
+	}
+}
