@@ -60,8 +60,8 @@ namespace GameServer
 	/// <summary>
 	/// One duel of two seats, played by protocol.md section 5: enter, duel start, mulligan, turns
 	/// with mana and draws; casts and attacks are applied with the card stats of Csv/Cards (no card
-	/// skill is run). A plain seat draws, plays the creatures it can pay for and passes. It ends on a
-	/// hero's death or a surrender.
+	/// skill is run). A plain seat draws, attacks the other hero with its creatures, plays the creatures
+	/// it can pay for and passes. It ends on a hero's death or a surrender.
 	/// </summary>
 	public class Duel
 	{
@@ -346,7 +346,7 @@ namespace GameServer
 			BeginTurn(Seats[0]);
 		}
 
-		/// <summary>Phase 1, turn start, mana, phase 2, a draw, phase 3; a plain seat then plays its creatures and passes.</summary>
+		/// <summary>Phase 1, turn start, mana, phase 2, a draw, phase 3; a plain seat then attacks, plays its creatures and passes.</summary>
 		private void BeginTurn(Seat s)
 		{
 			Turn = s.Index;
@@ -386,6 +386,14 @@ namespace GameServer
 			SendAll(p3);
 			if (!s.Human)
 			{
+				// Its creatures that can attack hit the other hero (so none stays back to defend it), then it casts.
+				for (int i = s.Board.Count - 1; i >= 0 && !Ended; i--)
+				{
+					if (i < s.Board.Count && s.Board[i].Acts > 0 && s.Board[i].Att > 0)
+					{
+						Attack(s, s.Board[i].MatchId, Other(s).HeroId);
+					}
+				}
 				for (int i = s.Hand.Count - 1; i >= 0 && !Ended; i--)
 				{
 					DuelCard c = s.Hand[i];

@@ -334,4 +334,122 @@ public class MatchPlayTests
 			}
 		}
 	}
+
+	// The result screen's continue, once its tally has played (a tap before that does nothing), until the text shows.
+	static string Continue(Driver d, string text)
+	{
+		return UntilShown(d, s =>
+		{
+			if (s.Contains(text)) return true;
+			d.Run("call MatchResultUI.OnClick");
+			return false;
+		}, text);
+	}
+
+	static bool Over(GameSession g, long uid)
+	{
+		lock (g.Server.SyncRoot)
+		{
+			return g.Server.FindPlayer(uid).Duel == null;
+		}
+	}
+
+	// Until the player's creatures have been on the board a turn and hit the foe's hero: a win against a foe of one hit
+	// point. Each turn the first creature the mana pays for is cast.
+	static string WinByAttack(GameSession g, long uid)
+	{
+		string screen = FirstTurn(g);
+		for (int turn = 0; turn < 10; turn++)
+		{
+			// Each creature hits the foe's hero, or, while the foe's creatures defend it, one of them.
+			foreach (KeyValuePair<string, string> mine in Zone(screen, BOARD))
+			{
+				g.Run("drag " + mine.Key + " MatchUIPlayer[1]");
+				if (Served(g, () => Over(g, uid))) return Await(g, "MatchResultUI");
+				List<KeyValuePair<string, string>> foes = Zone(g.Run("show"), FOE_BOARD);
+				if (foes.Count > 0)
+				{
+					g.Run("drag " + mine.Key + " " + foes[0].Key);
+					g.Run("wait 3");
+				}
+			}
+			foreach (KeyValuePair<string, string> card in Zone(screen, HAND))
+			{
+				CardRow row = Row(g, card.Value);
+				if (row.BaseType == 0 && row.Price <= Mana(screen))
+				{
+					int held = InHand(g, uid, card.Value);
+					g.Run("drag " + card.Key + " MatchUIMain.uiMainSelect");
+					Assert.True(Served(g, () => InHand(g, uid, card.Value) < held), card.Value + " cast");
+					break;
+				}
+			}
+			screen = EndTurn(g);
+		}
+		throw new Exception("no win in ten turns\n" + g.Run("show"));
+	}
+
+	[Fact]
+	public void AStoryStageWithAFriendsAssistCardShowsItsPlotsAndAWinOpensTheNextStage()
+	{
+		using (GameSession first = new GameSession())
+		{
+			StandInServer srv = first.Server;
+			srv.Seed(SEED);
+			srv.PlainLife = 1;
+			// Ann lends Swift Scout to her friends; Jim is her friend and starts the game again.
+			first.EnterMainMenu("Ann");
+			long ann = Uid(first);
+			GameSession jim = new GameSession(srv, "jim-" + Guid.NewGuid().ToString("N"));
+			jim.EnterMainMenu("Jim");
+			long uid = Uid(jim);
+			lock (srv.SyncRoot)
+			{
+				srv.FindPlayer(ann).FriendCard = 105;
+				srv.FindPlayer(ann).Friends.Add(uid);
+				srv.FindPlayer(uid).Friends.Add(ann);
+			}
+			GameSession g = new GameSession(srv, EngineHost.DeviceId, jim.DataPath);
+			Await(g, "Tap to start");
+			g.Run("call CoverUI.OnCoverClicked");
+			Await(g, "MainMenuUI");
+
+			// The stage list: the first stage open, the next not yet.
+			OpenStage(g);
+			Assert.DoesNotContain("Wolf Tracks", g.Run("show"));
+			g.Run("call MatchPrepareUI.OnBtnStartBattle");
+			// The first press opens the friends' assist cards: Ann's Swift Scout, taken with a tap.
+			Await(g, "PrepareFriendCardUI.lblFriendName: \"Ann\"");
+			Assert.Contains("PrepareFriendCardUI.lblCardName: \"Swift Scout\"", g.Run("show"));
+			g.Run("tap PrepareFriendCardUI");
+			g.Run("call MatchPrepareUI.OnBtnStartBattle");
+			ReadPlot(g, "Scout: The road north is not safe.", "Hero: Then we go carefully.");
+			// The borrowed card: used for today, a point for its owner.
+			Assert.True(Served(g, () => { lock (srv.SyncRoot) { return srv.FindPlayer(uid).FriendCardsUsedToday.Contains(ann); } }), "the assist card used");
+			lock (srv.SyncRoot)
+			{
+				Assert.Equal(1, srv.FindPlayer(ann).FriendCardPoint);
+			}
+
+			// A win: the stage's first-clear rewards, then the plot after it, then the list with the next stage open.
+			WinByAttack(g, uid);
+			string result = Await(g, "MatchResultUI.lblMoney: \"X100\"");
+			Assert.Contains("MatchResultUI.lblResourse[0]: \"X5\"", result);
+			Continue(g, "PlotTextUI");
+			ReadPlot(g, "Scout: The bandits are gone. The road is open.", "Hero: Then we follow the wolf tracks.");
+			Await(g, "StoryItemUI[1].nameStory: \"Wolf Tracks\"");
+			lock (srv.SyncRoot)
+			{
+				Assert.Contains(1001, srv.FindPlayer(uid).StoryRecord);
+			}
+			// The money shown is what the server stored (the win's 20, the stage's 100, what goals the win met gave).
+			long money;
+			lock (srv.SyncRoot)
+			{
+				money = srv.FindPlayer(uid).Money;
+			}
+			Assert.True(money >= 1120);
+			Await(g, "PlayerInfoBar.lblMoney: \"" + money + "\"");
+		}
+	}
 }
