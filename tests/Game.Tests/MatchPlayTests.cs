@@ -452,4 +452,59 @@ public class MatchPlayTests
 			Await(g, "PlayerInfoBar.lblMoney: \"" + money + "\"");
 		}
 	}
+
+	// Main menu item 0 (the bar fight) and its start.
+	static void BarFight(Driver d)
+	{
+		d.Run("call MainMenuUI.OnItemClicked 0");
+		d.Run("call MainMenuUI.OnItemClicked 0");
+		d.Until("MatchPrepareUI.btnBattle: button on");
+		d.Run("call MatchPrepareUI.OnBtnStartBattle");
+	}
+
+	[Fact]
+	public void AFinishedMatchShowsItsRewardsTakesTheOpponentAsAFriendAndGoesOnToTheNextBattleOrTheSocialScreen()
+	{
+		using (GameSession g = new GameSession())
+		{
+			// A bar fight between two players: the seat waits for the second one rather than a plain opponent.
+			g.Server.MatchWaitSeconds = 60;
+			g.EnterMainMenu("Jim");
+			long uid = Uid(g);
+			using (RemotePlayer ann = new RemotePlayer(g.Url))
+			{
+				ann.EnterMainMenu("Ann");
+				long annUid = 0;
+				lock (g.Server.SyncRoot)
+				{
+					annUid = g.Server.AllPlayers().Find(p => p.Name == "Ann").Uid;
+				}
+				BarFight(g);
+				BarFight(ann);
+				Await(g, "MatchUIPlayer[1].lblName: \"Ann\"");
+				ann.Until("MatchUIPlayer[1].lblName: \"Jim\"");
+				ann.Run("call MatchUIMain.OnBtnSurrender");
+
+				// Jim's win and Ann's loss: their rewards and the opponent's name. Back in the lobby, Jim asks Ann to be
+				// friends, then goes on to the next battle's preparation.
+				string result = Await(g, "MatchResultUI.lblOppName: \"Ann\"");
+				Assert.Contains("MatchResultUI.lblMoney: \"X20\"", result);
+				Assert.Contains("MatchResultUI.lblOppName: \"Jim\"", ann.Until("MatchResultUI.lblMoney: \"X5\""));
+				g.Run("call MatchResultUI.AddFriLastFighter");
+				Assert.True(Served(g, () => { lock (g.Server.SyncRoot) { return g.Server.FindPlayer(annUid).Applies.Exists(a => a.From == uid); } }), "the friend request stored");
+				Continue(g, "MatchPrepareUI.btnBattle: button on");
+				lock (g.Server.SyncRoot)
+				{
+					Assert.Equal(1, g.Server.FindPlayer(uid).Wins);
+				}
+
+				// Ann goes to the social screen: Jim among her recent opponents, his request waiting.
+				ann.Run("call MatchResultUI.EnterFriend");
+				ann.Until("FriendUI.tglType[1]: toggle on");
+				ann.Run("call FriendUI.OnToggleChanged");
+				ann.Until("RecentItemUI[2].Name: \"Jim\"");
+				ann.Until("FriendUI.tglInfo[2]: \"1\"");
+			}
+		}
+	}
 }
