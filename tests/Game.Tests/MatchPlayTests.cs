@@ -507,4 +507,73 @@ public class MatchPlayTests
 			}
 		}
 	}
+
+	[Fact]
+	public void ATrialIsFoughtWithItsFreeDeckAndAWinMovesItToTheNextChampion()
+	{
+		using (GameSession g = new GameSession())
+		{
+			g.Server.Seed(SEED);
+			g.Server.PlainLife = 1;
+			g.EnterMainMenu("Jim");
+			long uid = Uid(g);
+
+			// The bottom bar's trials: the Titan's three champions; the empty slot beside it can't be entered.
+			g.Run("tap SysBarUI.goChild1.PVE");
+			Await(g, "StorySpecialItemUI[0].title: \"Trial of the Titan\"");
+			Assert.Contains("StorySpecialItemUI[0].count: \"3\"", g.Run("show"));
+			g.Run("call StorySpecialUI.OnSelected StorySpecialItemUI[1]");
+			Await(g, "StorySpecialUI.btnEnter: button off");
+			g.Run("call StorySpecialUI.OnSelected StorySpecialItemUI[0]");
+			Await(g, "StorySpecialUI.btnEnter: button on");
+
+			// The free deck's preparation: the deck and its hero skill, then the fight with that deck.
+			g.Run("call StorySpecialUI.OnBtnEnter");
+			Await(g, "MatchPrepareFreeUI.selName: \"Starter\"");
+			g.Run("call MatchPrepareFreeUI.OnBtnStartBattle");
+			Await(g, "in MatchUIMain." + OPENING);
+			lock (g.Server.SyncRoot)
+			{
+				server::GameServer.Duel duel = g.Server.FindPlayer(uid).Duel;
+				Assert.Equal(5101, duel.Story);
+				Assert.Equal(40, duel.SeatOf(uid).DeckCards.Count + duel.SeatOf(uid).Hand.Count);
+			}
+			WinByAttack(g, uid);
+
+			// The win's rewards, then back to the trials with the next champion to beat.
+			Await(g, "MatchResultUI.lblMoney: \"X50\"");
+			Continue(g, "StorySpecialItemUI[0].count: \"2\"");
+			lock (g.Server.SyncRoot)
+			{
+				Assert.Equal(1, g.Server.FindPlayer(uid).SpecialProgress[5001]);
+			}
+		}
+	}
+
+	[Fact]
+	public void ACardTheManaDoesNotPayForStaysInTheHandAndTheManaIsKept()
+	{
+		using (GameSession g = new GameSession())
+		{
+			g.Server.Seed(SEED);
+			g.EnterMainMenu("Jim");
+			long uid = Uid(g);
+			OpenStage(g);
+			g.Run("call MatchPrepareUI.OnBtnStartBattle");
+			ReadPlot(g, "Scout: The road north is not safe.", "Hero: Then we go carefully.");
+			string screen = FirstTurn(g);
+			Assert.Equal(1, Mana(screen));
+			KeyValuePair<string, string> dear = Zone(screen, HAND).Find(c => Row(g, c.Value).Price > 1);
+			Assert.NotNull(dear.Key);
+
+			// Dropped on the board, the card goes back to the hand: nothing is cast, nothing paid.
+			int held = InHand(g, uid, dear.Value);
+			g.Run("drag " + dear.Key + " MatchUIMain.uiMainSelect");
+			Assert.False(Served(g, () => InHand(g, uid, dear.Value) < held), dear.Value + " cast");
+			screen = g.Run("show");
+			Assert.Equal(HAND, Where(g, dear.Value));
+			Assert.Equal(1, Mana(screen));
+			Assert.Equal(1, MySeat(g, uid).Mana);
+		}
+	}
 }
