@@ -4,12 +4,13 @@
 // in the tree carries is that ancestor's, the prefab's back-reference). A line `Class.field VALUE` says what the
 // prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
 // List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
-// the like), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
+// the like), or, on a single GameObject/Transform field, that many bare children field0.. (slots the code reads by
+// child index); `N/M` = N entries, each holding M bare children (a grid's template slot); `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
 // concrete type to fill (the field's or the elements'; for a GameObject field, the component its object carries; a
 // class that is not of the field's type is one more component the filled child carries, as `with` says);
 // `Class.field under other` (or `in:other`) = the filled child sits under the object of Class.other (filled first), as
 // the prefab nested them; `Class.field with Other` = the filled child also carries an Other component; `Class.field at
-// X Y` = the filled child's local position (where the prefab laid it out); `Class.field.member VALUE` sets a plain
+// X Y` = the filled child's local position (where the prefab laid it out; `at X1 Y1 X2 Y2 ..` one for each entry); `Class.field.member VALUE` sets a plain
 // member of the filled component(s) (e.g. `UIToggle.group`). Lines starting with '#' are comments. Textures, sprites,
 // audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
@@ -177,6 +178,8 @@ namespace UnityEngine
 		internal string iUnder;
 		internal Type iWith;
 		internal Vector3 iAt;
+		internal Vector3[] iAts;
+		internal int iChildren;
 		internal readonly Dictionary<string, string> iValues = new Dictionary<string, string>();
 	}
 
@@ -201,7 +204,7 @@ namespace UnityEngine
 				if (words.Length == 1) scripts.Add(words[0]);
 				else if (words.Length == 3 && words[1] == "under") Line(go.iPlaceholder, words[0]).iUnder = words[2];
 				else if (words.Length == 3 && words[1] == "with") Line(go.iPlaceholder, words[0]).iWith = FindType(words[2]);
-				else if (words.Length == 4 && words[1] == "at") Line(go.iPlaceholder, words[0]).iAt = new Vector3(float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture), 0f);
+				else if (words.Length >= 4 && words.Length % 2 == 0 && words[1] == "at") At(Line(go.iPlaceholder, words[0]), words);
 				else AddLine(go.iPlaceholder, words[0], words[1], path);
 			}
 			int was = sLevel;
@@ -223,6 +226,17 @@ namespace UnityEngine
 			return line;
 		}
 
+		// `at X Y` or, for the entries of an array, `at X1 Y1 X2 Y2 ..`.
+		static void At(FieldLine line, string[] words)
+		{
+			line.iAts = new Vector3[(words.Length - 2) / 2];
+			for (int i = 0; i < line.iAts.Length; i++)
+			{
+				line.iAts[i] = new Vector3(float.Parse(words[2 + 2 * i], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3 + 2 * i], System.Globalization.CultureInfo.InvariantCulture), 0f);
+			}
+			line.iAt = line.iAts[0];
+		}
+
 		static void AddLine(Placeholder prefab, string key, string value, string path)
 		{
 			string[] parts = key.Split('.');
@@ -234,7 +248,14 @@ namespace UnityEngine
 			}
 			FieldLine line = Line(prefab, key);
 			int count;
+			int children;
+			string[] counts = value.Split('/');
 			if (int.TryParse(value, out count)) line.iCount = count;
+			else if (counts.Length == 2 && int.TryParse(counts[0], out count) && int.TryParse(counts[1], out children))
+			{
+				line.iCount = count;
+				line.iChildren = children;
+			}
 			else if (value == "inactive") line.iInactive = true;
 			else if (value == "none") line.iNone = true;
 			else if (value.StartsWith("in:")) line.iUnder = value.Substring(3);
@@ -304,13 +325,36 @@ namespace UnityEngine
 				for (int i = 0; i < line.iCount; i++)
 				{
 					object v = Resources.Blank(e) ?? Fit(Blank(parent, f.Name + i, line.iType ?? e, level, line), e);
+					Slots(v, f.Name + i, line.iChildren, level);
+					if (line.iAts != null && i < line.iAts.Length && v is Object) Holder(v).transform.localPosition = line.iAts[i];
 					if (t.IsArray) list[i] = v;
 					else list.Add(v);
 				}
 				f.SetValue(c, list);
 			}
 			else if (back != null) f.SetValue(c, back);
-			else f.SetValue(c, Fit(Blank(parent, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line), t));
+			else
+			{
+				object v = Fit(Blank(parent, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line), t);
+				f.SetValue(c, v);
+				// A count on a container (GameObject/Transform): that many bare children, slots the code reads by index.
+				if (line != null && e == null && (t == typeof(GameObject) || t == typeof(Transform))) Slots(v, f.Name, line.iCount, level);
+			}
+		}
+
+		static GameObject Holder(object v)
+		{
+			return v is Component ? ((Component)v).gameObject : v as GameObject;
+		}
+
+		// n bare children name0.. under a filled object.
+		static void Slots(object v, string name, int n, int level)
+		{
+			GameObject box = v is Object ? Holder(v) : null;
+			for (int i = 0; box != null && i < n; i++)
+			{
+				Blank(box, name + i, typeof(GameObject), level, null);
+			}
 		}
 
 		// A GameObject field given a component class holds the object that carries it.
