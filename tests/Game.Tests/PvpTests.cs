@@ -1,0 +1,280 @@
+extern alias server;
+
+using System;
+using System.Collections.Generic;
+using Xunit;
+using Duel = server::GameServer.Duel;
+using HeroState = server::GameServer.HeroState;
+using PlayerDeck = server::GameServer.PlayerDeck;
+using ServerPlayer = server::GameServer.Player;
+using StandInServer = server::GameServer.StandInServer;
+
+// Issue 13, the PvP part: bar fights and ladder matches from the main menu (J11, J12), the bar-fight invitation
+// (J13) and cancelling matchmaking (J14). A second player is a RemotePlayer process.
+public class PvpTests
+{
+	// The main menu's battle item: a first tap selects it, a second opens the bar-fight prepare screen.
+	static void OpenBarFight(Driver d)
+	{
+		d.Run("call MainMenuUI.OnItemClicked 0");
+		d.Run("call MainMenuUI.OnItemClicked 0");
+		d.Until("MatchPrepareUI");
+	}
+
+	// The prepare screen's ladder toggle (the two mode toggles are one group; the prefab wired their change).
+	static void ChooseLadder(Driver d)
+	{
+		d.Run("tap MatchPrepareUI.tglType[0]");
+		d.Run("call MatchPrepareUI.OnToggleChanged");
+	}
+
+	// The in-match menu's surrender.
+	static void Surrender(Driver d)
+	{
+		d.Run("call MatchUIMain.OnBtnSystem");
+		d.Run("call MatchUIMain.OnBtnSurrender");
+	}
+
+	// Taps the result screen until it answers (it takes taps once its rewards have shown) with the text.
+	static string TapResultUntil(Driver d, string text)
+	{
+		for (int i = 0; i < 100; i++)
+		{
+			string screen = d.Run("show");
+			if (screen.Contains(text))
+				return screen;
+			d.Run("call MatchResultUI.OnClick");
+			d.Run("wait 0.2");
+		}
+		return d.Until(text, 1);
+	}
+
+	// The same device starting the program again on the same server: tap the cover, the main menu.
+	static GameSession Restart(GameSession s, string device)
+	{
+		GameSession again = new GameSession(s.Server, device, s.DataPath);
+		again.Until("Tap to start");
+		again.Run("call CoverUI.OnCoverClicked");
+		again.Until("MainMenuUI");
+		return again;
+	}
+
+	[Fact]
+	public void ABarFightWithAChosenDeckAndHeroSkillIsPlayedToItsResult()
+	{
+		string device = "t-" + Guid.NewGuid().ToString("N");
+		using (GameSession first = new GameSession(null, device))
+		{
+			StandInServer srv = first.Server;
+			first.EnterMainMenu("Ann");
+			// Arranged: a second valid deck "Sage" (hero 2, the starter's cards) in slot 1, and hero 2 at level 3,
+			// which unlocks its second skill (22) beside its first (21); the third (23) stays locked.
+			ServerPlayer p = srv.FindPlayerByAccount(device);
+			lock (srv.SyncRoot)
+			{
+				PlayerDeck d = p.Decks[1];
+				d.Name = "Sage";
+				d.Hero = 2;
+				d.Cards.AddRange(p.Decks[0].Cards);
+				d.Empty = false;
+				HeroState h = p.FindHero(2);
+				h.Level = 3;
+				h.Skills.Add(22);
+			}
+			GameSession game = Restart(first, device);
+			OpenBarFight(game);
+			game.Until("PrepareDeckUI[1].nameDeck: \"Sage\"");
+			game.Run("tap PrepareDeckUI[1]");
+			game.Until("MatchPrepareUI.selName: \"Sage\"");
+			// The second skill; then the locked third, which a tap does not select.
+			game.Run("tap PrepareSkillUI[1]");
+			game.Run("tap PrepareSkillUI[2]");
+			game.Run("call MatchPrepareUI.OnBtnStartBattle");
+			game.Until("Looking for an opponent...");
+			game.Until("MatchUIPlayer[1].lblName");
+			List<Duel> duels = srv.Duels();
+			Assert.Single(duels);
+			string opponent;
+			lock (srv.SyncRoot)
+			{
+				Assert.Equal(StandInServer.KIND_BAR, duels[0].Kind);
+				Assert.Equal(1, duels[0].Seats[0].DeckIndex);
+				Assert.Equal(2, duels[0].Seats[0].Hero);
+				Assert.Equal(22, duels[0].Seats[0].Skill);
+				Assert.False(duels[0].Seats[1].Human);
+				opponent = duels[0].Seats[1].Name;
+			}
+			Assert.Contains("MatchUIPlayer[1].lblName: \"" + opponent + "\"", game.Run("show"));
+
+			Surrender(game);
+			game.Until("MatchResultUI.lblOppName: \"" + opponent + "\"");
+			string prepare = TapResultUntil(game, "MatchPrepareUI");
+			Assert.Contains("MatchPrepareUI.tglType[1]: toggle on", prepare);
+			lock (srv.SyncRoot)
+			{
+				Assert.Equal(1, p.FindHero(2).Losses);
+				Assert.Equal(0, p.FindHero(1).Losses);
+				Assert.Equal(1, p.Matches);
+				Assert.Empty(srv.Duels());
+			}
+		}
+	}
+
+	[Fact]
+	public void ThePrepareScreenWithoutAValidDeckKeepsTheBattleButtonOff()
+	{
+		string device = "t-" + Guid.NewGuid().ToString("N");
+		using (GameSession first = new GameSession(null, device))
+		{
+			StandInServer srv = first.Server;
+			first.EnterMainMenu("Ann");
+			// Arranged: the starter deck one card short, as a save of 39 cards leaves it.
+			lock (srv.SyncRoot)
+			{
+				PlayerDeck d = srv.FindPlayerByAccount(device).Decks[0];
+				d.Cards.RemoveAt(0);
+				d.Available = 3;
+			}
+			GameSession game = Restart(first, device);
+			OpenBarFight(game);
+			string screen = game.Until("MatchPrepareUI.btnBattle: button off");
+			Assert.DoesNotContain("MatchPrepareUI.selName", screen);
+			Assert.Contains("PrepareDeckUI[0].nameDeck: \"Starter\"", screen);
+			// The short deck takes no touch, and the battle button none.
+			Assert.Throws<Exception>(() => game.Run("tap PrepareDeckUI[0]"));
+			Assert.Throws<Exception>(() => game.Run("tap MatchPrepareUI.btnBattle"));
+			Assert.Contains("MatchPrepareUI.btnBattle: button off", game.Run("show"));
+			Assert.Empty(srv.Duels());
+		}
+	}
+
+	[Fact]
+	public void ALadderMatchFromTheToggleEndsWithTheLadderResultAndRank()
+	{
+		string device = "t-" + Guid.NewGuid().ToString("N");
+		using (GameSession first = new GameSession(null, device))
+		{
+			StandInServer srv = first.Server;
+			string bobDevice = "r-" + Guid.NewGuid().ToString("N");
+			using (RemotePlayer bob = new RemotePlayer(first.Url, bobDevice))
+			{
+				first.EnterMainMenu("Ann");
+				bob.EnterMainMenu("Bob");
+				// Arranged: both in the top grade, where places count, Bob a little ahead of Ann.
+				ServerPlayer a = srv.FindPlayerByAccount(device), b = srv.FindPlayerByAccount(bobDevice);
+				lock (srv.SyncRoot)
+				{
+					a.Ladder.Grade = 1;
+					b.Ladder.Grade = 1;
+					b.Ladder.Score = 1010;
+				}
+				GameSession ann = Restart(first, device);
+				srv.MatchWaitSeconds = 60;
+				OpenBarFight(ann);
+				ChooseLadder(ann);
+				string prepare = ann.Until("MatchPrepareUI.tglType[1]: toggle off");
+				Assert.Contains("MatchPrepareUI.tglType[0]: toggle on", prepare);
+				Assert.Contains("MatchPrepareUI.lblGrade: \"1\"", prepare);
+				ann.Run("call MatchPrepareUI.OnBtnStartBattle");
+				ann.Until("Looking for an opponent...");
+				OpenBarFight(bob);
+				ChooseLadder(bob);
+				bob.Run("call MatchPrepareUI.OnBtnStartBattle");
+				string match = ann.Until("MatchUIPlayer[1].lblName: \"Bob\"");
+				Assert.Contains("MatchUILadder[0].lblLadderGrade: \"1\"", match);
+				List<Duel> duels = srv.Duels();
+				Assert.Single(duels);
+				Assert.Equal(StandInServer.KIND_LADDER, duels[0].Kind);
+
+				// Bob gives up: Ann's win takes her past him.
+				bob.Until("MatchUIPlayer[1].lblName: \"Ann\"");
+				Surrender(bob);
+				ann.Until("MatchResultUI.lblOppName: \"Bob\"");
+				string ladder = TapResultUntil(ann, "MatchResultUI.lblRank: \"1\"");
+				Assert.Contains("MatchResultUI.lblLadderGrade: \"1\"", ladder);
+				prepare = TapResultUntil(ann, "MatchPrepareUI");
+				Assert.Contains("MatchPrepareUI.tglType[0]: toggle on", prepare);
+				lock (srv.SyncRoot)
+				{
+					Assert.Equal(1, a.Ladder.Grade);
+					Assert.Equal(1, a.Ladder.Level);
+					Assert.Equal(1025, a.Ladder.Score);
+					Assert.Equal(985, b.Ladder.Score);
+				}
+			}
+		}
+	}
+
+	[Fact]
+	public void ASecondPlayersBarFightInvitesAndTheTappedInvitationLeadsToTheirMatch()
+	{
+		using (GameSession game = new GameSession())
+		{
+			StandInServer srv = game.Server;
+			srv.MatchWaitSeconds = 60;
+			string bobDevice = "r-" + Guid.NewGuid().ToString("N");
+			using (RemotePlayer bob = new RemotePlayer(game.Url, bobDevice))
+			{
+				game.EnterMainMenu("Ann");
+				bob.EnterMainMenu("Bob");
+				// An invitation that comes while the prepare screen is open is dropped.
+				OpenBarFight(bob);
+				OpenBarFight(game);
+				game.Run("call MatchPrepareUI.OnBtnStartBattle");
+				game.Until("LoadUI.btnCancel: button on");
+				Assert.DoesNotContain("Tap to join", bob.Run("show"));
+				game.Run("tap LoadUI.btnCancel");
+				game.Until("\"Matchmaking cancelled.\"");
+				game.Run("tap PopUI.btn1");
+
+				bob.Run("call MatchPrepareUI.OnBtnBack");
+				bob.Until("MainMenuUI");
+				game.Run("call MatchPrepareUI.OnBtnStartBattle");
+				bob.Until("PlayerInfoBar.currentFMInfo: button on \"Someone wants a bar fight! Tap to join.\"");
+				bob.Run("tap PlayerInfoBar.currentFMInfo");
+				string prepare = bob.Until("MatchPrepareUI");
+				Assert.Contains("MatchPrepareUI.tglType[1]: toggle on", prepare);
+				bob.Run("call MatchPrepareUI.OnBtnStartBattle");
+				game.Until("MatchUIPlayer[1].lblName: \"Bob\"");
+				bob.Until("MatchUIPlayer[1].lblName: \"Ann\"");
+				lock (srv.SyncRoot)
+				{
+					// The second invitation was the one taken.
+					Assert.Equal(2, srv.FindPlayerByAccount(bobDevice).Attraction);
+				}
+				List<Duel> duels = srv.Duels();
+				Assert.Single(duels);
+				Assert.Equal(StandInServer.KIND_BAR, duels[0].Kind);
+			}
+		}
+	}
+
+	[Fact]
+	public void CancellingMatchmakingReturnsToThePrepareScreenWithItsMessage()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.Server.MatchWaitSeconds = 60;
+			game.EnterMainMenu("Ann");
+			OpenBarFight(game);
+			game.Run("call MatchPrepareUI.OnBtnStartBattle");
+			game.Until("Looking for an opponent...");
+			// The back key cancels only once the cancel button shows.
+			game.Run("key Escape");
+			game.Run("wait 1");
+			Assert.Contains("LoadUI", game.Run("show"));
+			game.Until("LoadUI.btnCancel: button on");
+			game.Run("tap LoadUI.btnCancel");
+			string screen = game.Until("\"Matchmaking cancelled.\"");
+			Assert.Contains("MatchPrepareUI.btnBattle: button on", screen);
+			Assert.DoesNotContain("LoadUI", screen);
+
+			// The cancelled seat left the queue: a new start meets the plain opponent in the only duel.
+			game.Server.MatchWaitSeconds = 0;
+			game.Run("tap PopUI.btn1");
+			game.Run("call MatchPrepareUI.OnBtnStartBattle");
+			game.Until("MatchUIPlayer[1].lblName");
+			Assert.Single(game.Server.Duels());
+		}
+	}
+}
