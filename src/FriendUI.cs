@@ -561,6 +561,7 @@ public class FriendUI : BaseContainerUI {
             if (listItem[i].friendData.uId == tid)
             {
                 DestroyObject(listItem[i].gameObject);
+                listItem.RemoveAt(i);
                 break;
             }
         }
