@@ -60,15 +60,24 @@ public class GameSession : Driver, IDisposable
 	public Commands Player;
 	public string Url;
 	public string DataPath;
+	public string DeviceId;
 
 	public GameSession(StandInServer server = null, string deviceId = null, string dataPath = null)
 	{
 		EngineHost.Reset();
+		// A program start: the account events hold no screen of an earlier start in this process (a screen that was
+		// open when the engine reset never unsubscribed).
+		foreach (System.Reflection.FieldInfo f in typeof(AccountManager).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+		{
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType))
+				f.SetValue(null, null);
+		}
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
 		Url = "http://127.0.0.1:" + Server.Port + "/initGame.php";
 		DataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
-		EngineHost.DeviceId = deviceId ?? "t-" + Guid.NewGuid().ToString("N");
+		DeviceId = deviceId ?? "t-" + Guid.NewGuid().ToString("N");
+		EngineHost.DeviceId = DeviceId;
 		EngineHost.PersistentDataPath = DataPath;
 		Player = new Commands(Scene.Build(Url));
 	}
