@@ -1,0 +1,284 @@
+extern alias server;
+
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+using ServerPlayer = server::GameServer.Player;
+using StandInServer = server::GameServer.StandInServer;
+
+// Issue 16: the friends screen (J29-J35) between players of one server stand-in. Other players are a RemotePlayer
+// process or earlier in-process sessions on the same server that logged out (another device, offline).
+public class FriendTests
+{
+	const string FRIENDS = "0", SEARCH = "1", INVITES = "2";
+
+	// The bottom bar's Social button, then a tab (the tab toggles are one group; the prefab wired their change).
+	static void Open(Driver d, string tab)
+	{
+		d.Run("tap SysBarUI.goChild1.Social");
+		d.Until("FriendUI");
+		Tab(d, tab);
+	}
+
+	static void Tab(Driver d, string tab)
+	{
+		d.Run("tap FriendUI.tglType[" + tab + "]");
+		d.Run("call FriendUI.OnToggleChanged");
+	}
+
+	static void Search(Driver d, string text)
+	{
+		d.Run("type FriendUI.searchInput " + text);
+		d.Run("tap FriendUI.searchButton");
+	}
+
+	// System, Logout, OK: the player goes offline (back to the login buttons).
+	static void Logout(Driver d)
+	{
+		d.Run("tap SysBarUI.goChild2.System");
+		d.Run("call SystemUI.OnBtnLogout");
+		d.Until("\"Log out?\"");
+		d.Run("tap PopUI.btn1");
+		d.Until("NewGameUI");
+	}
+
+	// A new visitor on the server that enters and logs out again: an offline account to befriend.
+	static long Offline(StandInServer srv, string nick)
+	{
+		GameSession s = new GameSession(srv);
+		s.EnterMainMenu(nick);
+		long uid = srv.FindPlayerByAccount(s.DeviceId).Uid;
+		Logout(s);
+		return uid;
+	}
+
+	// The same device starting the program again on the same server: tap the cover, the main menu.
+	static GameSession Restart(GameSession s)
+	{
+		GameSession again = new GameSession(s.Server, s.DeviceId, s.DataPath);
+		again.Until("Tap to start");
+		again.Run("call CoverUI.OnCoverClicked");
+		again.Until("MainMenuUI");
+		return again;
+	}
+
+	// The show name of the friend row (FriendItemUI or FriendItemUI[n]) that holds that name.
+	static string Row(Driver d, string name)
+	{
+		Match m = Regex.Match(d.Until("friendName: \"" + name + "\""), @"(FriendItemUI(\[\d+\])?)\.friendName: """ + name + "\"");
+		return m.Groups[1].Value;
+	}
+
+	// The show name of the request row (InivateItemUI or InivateItemUI[n]) from that player.
+	static string Request(Driver d, string name)
+	{
+		Match m = Regex.Match(d.Until("\"" + name + " wants to be your friend.\""), @"(InivateItemUI(\[\d+\])?)\.userName: """ + name + " wants");
+		return m.Groups[1].Value;
+	}
+
+	static void UntilGone(Driver d, string text)
+	{
+		d.Until("FriendUI");
+		for (int i = 0; i < 300 && d.Run("show").Contains(text); i++)
+			d.Run("wait 0.1");
+		Assert.DoesNotContain(text, d.Run("show"));
+	}
+
+	static void BeFriends(StandInServer srv, long a, long b)
+	{
+		lock (srv.SyncRoot)
+		{
+			srv.FindPlayer(a).Friends.Add(b);
+			srv.FindPlayer(b).Friends.Add(a);
+		}
+	}
+
+	[Fact]
+	public void SearchFindsPlayersByUidAndIgnoresAnEmptyOrNonNumericEntry()
+	{
+		using (GameSession first = new GameSession())
+		{
+			long cid = Offline(first.Server, "Cid");
+			GameSession ann = new GameSession(first.Server);
+			ann.EnterMainMenu("Ann");
+			long self = first.Server.FindPlayerByAccount(ann.DeviceId).Uid;
+			Open(ann, SEARCH);
+
+			Search(ann, "");
+			Search(ann, "Cid");
+			ann.Run("wait 0.5");
+			Assert.DoesNotContain("RecentItemUI[3].Name", ann.Run("show"));
+
+			Search(ann, cid.ToString());
+			ann.Until("RecentItemUI[3].Name: \"Cid\"");
+			Search(ann, self.ToString());
+			ann.Until("RecentItemUI[3].Name: \"Ann\"");
+
+			Search(ann, "99999");
+			ann.Until("No such player.");
+		}
+	}
+
+	[Fact]
+	public void AFriendRequestFromASearchResultReachesTheOtherPlayerAndIsStored()
+	{
+		using (GameSession first = new GameSession())
+		{
+			StandInServer srv = first.Server;
+			long cid = Offline(srv, "Cid");
+			string benDevice = "r-" + Guid.NewGuid().ToString("N");
+			using (RemotePlayer ben = new RemotePlayer(first.Url, benDevice))
+			{
+				ben.EnterMainMenu("Ben");
+				long benUid = srv.FindPlayerByAccount(benDevice).Uid;
+				GameSession ann = new GameSession(srv);
+				ann.EnterMainMenu("Ann");
+				long annUid = srv.FindPlayerByAccount(ann.DeviceId).Uid;
+				Open(ann, SEARCH);
+
+				Search(ann, benUid.ToString());
+				ann.Until("RecentItemUI[3].Name: \"Ben\"");
+				ann.Run("tap FriendUI.searchResult.InivateButton");
+				ann.Until("\"Friend request sent.\"");
+				ann.Run("tap PopUI.btn1");
+				ben.Until("\"You have a new friend request.\"");
+
+				// The second request goes to a player who is offline; the third is to oneself.
+				Search(ann, cid.ToString());
+				ann.Until("RecentItemUI[3].Name: \"Cid\"");
+				ann.Run("tap FriendUI.searchResult.InivateButton");
+				ann.Until("\"Friend request sent.\"");
+				ann.Run("tap PopUI.btn1");
+				Search(ann, annUid.ToString());
+				ann.Until("RecentItemUI[3].Name: \"Ann\"");
+				ann.Run("tap FriendUI.searchResult.InivateButton");
+				ann.Until("You can't add yourself.");
+
+				Open(ben, INVITES);
+				ben.Until("\"Ann wants to be your friend.\"");
+				lock (srv.SyncRoot)
+				{
+					Assert.Equal(annUid, srv.FindPlayer(benUid).Applies[0].From);
+					Assert.Equal(annUid, srv.FindPlayer(cid).Applies[0].From);
+					Assert.Empty(srv.FindPlayer(annUid).Applies);
+					Assert.Empty(srv.FindPlayer(annUid).Friends);
+				}
+			}
+		}
+	}
+
+	[Fact]
+	public void AcceptingOneRequestMakesFriendsOnBothSidesAndRefusingAnotherDropsIt()
+	{
+		using (GameSession first = new GameSession())
+		{
+			StandInServer srv = first.Server;
+			first.EnterMainMenu("Ann");
+			long ann = srv.FindPlayerByAccount(first.DeviceId).Uid;
+			Logout(first);
+			// Two requests wait for Ann while she is away: from Cid, who goes offline, and from Ben.
+			GameSession cidGame = new GameSession(srv);
+			cidGame.EnterMainMenu("Cid");
+			long cid = srv.FindPlayerByAccount(cidGame.DeviceId).Uid;
+			Open(cidGame, SEARCH);
+			Search(cidGame, ann.ToString());
+			cidGame.Until("RecentItemUI[3].Name: \"Ann\"");
+			cidGame.Run("tap FriendUI.searchResult.InivateButton");
+			cidGame.Until("\"Friend request sent.\"");
+			cidGame.Run("tap PopUI.btn1");
+			Logout(cidGame);
+			string benDevice = "r-" + Guid.NewGuid().ToString("N");
+			using (RemotePlayer ben = new RemotePlayer(first.Url, benDevice))
+			{
+				ben.EnterMainMenu("Ben");
+				long benUid = srv.FindPlayerByAccount(benDevice).Uid;
+				Open(ben, SEARCH);
+				Search(ben, ann.ToString());
+				ben.Until("RecentItemUI[3].Name: \"Ann\"");
+				ben.Run("tap FriendUI.searchResult.InivateButton");
+				ben.Until("\"Friend request sent.\"");
+				ben.Run("tap PopUI.btn1");
+				Tab(ben, FRIENDS);
+
+				GameSession annGame = Restart(first);
+				Open(annGame, FRIENDS);
+				annGame.Until("FriendUI.tglInfo[2]: \"2\"");
+				Tab(annGame, INVITES);
+				annGame.Run("tap " + Request(annGame, "Ben") + ".AcceptButton");
+				ben.Until("friendName: \"Ann\"");
+				annGame.Run("tap " + Request(annGame, "Cid") + ".RefuseButton");
+				string screen = annGame.Until("\"No friend requests.\"");
+				Assert.DoesNotContain("wants to be your friend", screen);
+
+				Tab(annGame, FRIENDS);
+				annGame.Until("friendName: \"Ben\"");
+				Assert.DoesNotContain("\"Cid\"", annGame.Run("show"));
+				lock (srv.SyncRoot)
+				{
+					Assert.Equal(new List<long> { benUid }, srv.FindPlayer(ann).Friends);
+					Assert.Equal(new List<long> { ann }, srv.FindPlayer(benUid).Friends);
+					Assert.Empty(srv.FindPlayer(cid).Friends);
+					Assert.Empty(srv.FindPlayer(ann).Applies);
+				}
+			}
+		}
+	}
+
+	[Fact]
+	public void DeletingAFriendAsksFirstAndRemovesTheFriendOnBothSides()
+	{
+		using (GameSession first = new GameSession())
+		{
+			StandInServer srv = first.Server;
+			first.EnterMainMenu("Ann");
+			long ann = srv.FindPlayerByAccount(first.DeviceId).Uid;
+			Logout(first);
+			long cid = Offline(srv, "Cid");
+			string benDevice = "r-" + Guid.NewGuid().ToString("N");
+			using (RemotePlayer ben = new RemotePlayer(first.Url, benDevice))
+			{
+				ben.EnterMainMenu("Ben");
+				long benUid = srv.FindPlayerByAccount(benDevice).Uid;
+				BeFriends(srv, ann, benUid);
+				BeFriends(srv, ann, cid);
+				GameSession annGame = Restart(first);
+				Open(ben, FRIENDS);
+				ben.Until("friendName: \"Ann\"");
+				Open(annGame, FRIENDS);
+				annGame.Until("friendName: \"Cid\"");
+
+				string row = Row(annGame, "Ben");
+				annGame.Run("tap " + row + ".bg");
+				annGame.Run("tap " + row + ".friendDeleteButton");
+				annGame.Until("\"Remove Ben from your friends?\"");
+				annGame.Run("tap PopUI.btn2");
+				annGame.Run("wait 0.5");
+				lock (srv.SyncRoot)
+				{
+					Assert.Equal(2, srv.FindPlayer(ann).Friends.Count);
+				}
+				annGame.Run("tap " + row + ".friendDeleteButton");
+				annGame.Until("\"Remove Ben from your friends?\"");
+				annGame.Run("tap PopUI.btn1");
+				UntilGone(annGame, "\"Ben\"");
+				UntilGone(ben, "\"Ann\"");
+				Assert.Contains("friendName: \"Cid\"", annGame.Run("show"));
+
+				row = Row(annGame, "Cid");
+				annGame.Run("tap " + row + ".bg");
+				annGame.Run("tap " + row + ".friendDeleteButton");
+				annGame.Until("\"Remove Cid from your friends?\"");
+				annGame.Run("tap PopUI.btn1");
+				annGame.Until("\"No friends yet.\"");
+				lock (srv.SyncRoot)
+				{
+					Assert.Empty(srv.FindPlayer(ann).Friends);
+					Assert.Empty(srv.FindPlayer(benUid).Friends);
+					Assert.Empty(srv.FindPlayer(cid).Friends);
+				}
+			}
+		}
+	}
+}
