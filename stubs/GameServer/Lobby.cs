@@ -599,7 +599,7 @@ namespace GameServer
 		private void FriendTalk(Link link, Player p, Message m)
 		{
 			Player f;
-			if (!p.IsFriend(m.receiver) || !iPlayers.TryGetValue(m.receiver, out f) || string.IsNullOrEmpty(m.p_string_1))
+			if (!p.IsFriend(m.receiver) || !iPlayers.TryGetValue(m.receiver, out f))
 			{
 				return;
 			}
