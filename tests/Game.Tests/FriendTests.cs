@@ -78,6 +78,21 @@ public class FriendTests
 		return m.Groups[1].Value;
 	}
 
+	// Ann, Ben (a RemotePlayer on device benDevice) and Cid (offline) with Ann friends with both, Ann in the main menu.
+	static GameSession AnnWithFriends(GameSession first, RemotePlayer ben, string benDevice, out long ann, out long benUid, out long cid)
+	{
+		StandInServer srv = first.Server;
+		first.EnterMainMenu("Ann");
+		ann = srv.FindPlayerByAccount(first.DeviceId).Uid;
+		Logout(first);
+		cid = Offline(srv, "Cid");
+		ben.EnterMainMenu("Ben");
+		benUid = srv.FindPlayerByAccount(benDevice).Uid;
+		BeFriends(srv, ann, benUid);
+		BeFriends(srv, ann, cid);
+		return Restart(first);
+	}
+
 	static void UntilGone(Driver d, string text)
 	{
 		d.Until("FriendUI");
@@ -232,18 +247,11 @@ public class FriendTests
 		using (GameSession first = new GameSession())
 		{
 			StandInServer srv = first.Server;
-			first.EnterMainMenu("Ann");
-			long ann = srv.FindPlayerByAccount(first.DeviceId).Uid;
-			Logout(first);
-			long cid = Offline(srv, "Cid");
 			string benDevice = "r-" + Guid.NewGuid().ToString("N");
 			using (RemotePlayer ben = new RemotePlayer(first.Url, benDevice))
 			{
-				ben.EnterMainMenu("Ben");
-				long benUid = srv.FindPlayerByAccount(benDevice).Uid;
-				BeFriends(srv, ann, benUid);
-				BeFriends(srv, ann, cid);
-				GameSession annGame = Restart(first);
+				long ann, benUid, cid;
+				GameSession annGame = AnnWithFriends(first, ben, benDevice, out ann, out benUid, out cid);
 				Open(ben, FRIENDS);
 				ben.Until("friendName: \"Ann\"");
 				Open(annGame, FRIENDS);
@@ -279,6 +287,67 @@ public class FriendTests
 					Assert.Empty(srv.FindPlayer(cid).Friends);
 				}
 			}
+		}
+	}
+
+	[Fact]
+	public void AMessageReachesTheFriendMaskedWhereFilterWordsSayAndAnEmptyOneIsNotSent()
+	{
+		using (GameSession first = new GameSession())
+		{
+			StandInServer srv = first.Server;
+			string benDevice = "r-" + Guid.NewGuid().ToString("N");
+			using (RemotePlayer ben = new RemotePlayer(first.Url, benDevice))
+			{
+				long ann, benUid, cid;
+				GameSession annGame = AnnWithFriends(first, ben, benDevice, out ann, out benUid, out cid);
+				// Each selects the other's row and opens the chat, which slides open first.
+				Open(ben, FRIENDS);
+				string row = Row(ben, "Ann");
+				ben.Run("tap " + row + ".bg");
+				ben.Run("tap " + row + ".friendChatButton");
+				Open(annGame, FRIENDS);
+				row = Row(annGame, "Ben");
+				annGame.Run("tap " + row + ".bg");
+				annGame.Run("tap " + row + ".friendChatButton");
+				annGame.Run("wait 1");
+
+				annGame.Run("tap FriendUI.talkOK");
+				annGame.Run("type FriendUI.talkInput hello Ben");
+				annGame.Run("tap FriendUI.talkOK");
+				annGame.Until("\"hello Ben\"");
+				Assert.Contains("FriendUI.talkInput: input \"\"", annGame.Run("show"));
+				ben.Until("\"hello Ben\"");
+				annGame.Run("type FriendUI.talkInput you idiot");
+				annGame.Run("tap FriendUI.talkOK");
+				ben.Until("\"you *****\"");
+				annGame.Until("\"you *****\"");
+
+				lock (srv.SyncRoot)
+				{
+					List<string> bodies = new List<string>();
+					foreach (server::GameServer.FriendMessage m in srv.FindPlayer(benUid).Messages)
+						bodies.Add(m.Body);
+					Assert.Equal(new List<string> { "hello Ben", "you *****" }, bodies);
+				}
+			}
+		}
+	}
+
+	[Fact]
+	public void InvitingFacebookFriendsSignsInAndSendsTheRequestToFacebook()
+	{
+		using (GameSession ann = new GameSession())
+		{
+			ann.EnterMainMenu("Ann");
+			Open(ann, INVITES);
+			int before = FB.SentRequests.Count;
+			ann.Run("call FriendUI.FacebookInvite");
+			ann.Run("call FriendUI.FacebookInvite");
+			Assert.True(FB.IsLoggedIn);
+			Assert.Equal(new string[] { "Invite friends: Come and play with me!", "Invite friends: Come and play with me!" },
+				FB.SentRequests.GetRange(before, FB.SentRequests.Count - before).ToArray());
+			Assert.DoesNotContain("Sign-in failed.", ann.Run("show"));
 		}
 	}
 }
