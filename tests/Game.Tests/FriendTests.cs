@@ -306,11 +306,13 @@ public class FriendTests
 				string row = Row(ben, "Ann");
 				ben.Run("tap " + row + ".bg");
 				ben.Run("tap " + row + ".friendChatButton");
+				ben.Until("FriendUI.talkInput");
 				Open(annGame, FRIENDS);
 				row = Row(annGame, "Ben");
 				annGame.Run("tap " + row + ".bg");
+				Assert.DoesNotContain("FriendUI.talkInput", annGame.Run("show"));
 				annGame.Run("tap " + row + ".friendChatButton");
-				annGame.Run("wait 1");
+				annGame.Until("FriendUI.talkInput");
 
 				annGame.Run("tap FriendUI.talkOK");
 				annGame.Run("type FriendUI.talkInput hello Ben");
