@@ -101,6 +101,38 @@ public class FriendTests
 		Assert.DoesNotContain(text, d.Run("show"));
 	}
 
+	// A new player who signs in with Facebook (and so can log out and in again).
+	static void EnterWithFacebook(Driver d, string nick)
+	{
+		d.Until("Tap to start");
+		d.Run("call CoverUI.OnBtnSwitch");
+		d.Run("call NewGameUI.FaceLogin");
+		d.Until("UserSetInfoUI");
+		d.Run("type UserSetInfoUI.inputUsername " + nick);
+		d.Run("call UserSetInfoUI.OnSelectId 1");
+		d.Run("call UserSetInfoUI.OnBtnOk");
+		d.Until("PopUI");
+		d.Run("tap PopUI.btn2");
+		d.Until("MainMenuUI");
+	}
+
+	// Frames until the game holds that online state of the friend, then a few for its screen to take the update.
+	static void UntilStatus(GameSession s, long uid, bool online)
+	{
+		for (int i = 0; i < 300; i++)
+		{
+			GameFriend f;
+			if (BaseGameEngine.GetController().playerData.friendsData.TryGetValue(uid, out f) && (f.status > 0) == online)
+			{
+				s.Run("wait 0.5");
+				return;
+			}
+			s.Run("wait 0.1");
+			System.Threading.Thread.Sleep(5);
+		}
+		throw new Exception("friend " + uid + " never " + (online ? "online" : "offline"));
+	}
+
 	static void BeFriends(StandInServer srv, long a, long b)
 	{
 		lock (srv.SyncRoot)
@@ -351,5 +383,61 @@ public class FriendTests
 				FB.SentRequests.GetRange(before, FB.SentRequests.Count - before).ToArray());
 			Assert.DoesNotContain("Sign-in failed.", ann.Run("show"));
 		}
+	}
+
+	[Fact]
+	public void TheFriendsListShowsWhoIsOnlineAndFollowsAFriendLeavingAndComingBack()
+	{
+		using (GameSession first = new GameSession())
+		{
+			StandInServer srv = first.Server;
+			first.EnterMainMenu("Ann");
+			long ann = srv.FindPlayerByAccount(first.DeviceId).Uid;
+			Logout(first);
+			long cid = Offline(srv, "Cid");
+			string benDevice = "r-" + Guid.NewGuid().ToString("N");
+			using (RemotePlayer ben = new RemotePlayer(first.Url, benDevice))
+			{
+				EnterWithFacebook(ben, "Ben");
+				long benUid = FindByName(srv, "Ben");
+				BeFriends(srv, ann, benUid);
+				BeFriends(srv, ann, cid);
+				GameSession annGame = Restart(first);
+				Open(annGame, FRIENDS);
+				string benRow = Row(annGame, "Ben");
+				string cidRow = Row(annGame, "Cid");
+
+				// Selecting a friend not heard from for two minutes asks what they are doing; only an online one answers.
+				annGame.Run("wait 121");
+				annGame.Run("tap " + benRow + ".bg");
+				annGame.Until(benRow + ".friendStatus: \"In the main menu\"");
+				Assert.Contains(benRow + ".friendDualButton: button on", annGame.Run("show"));
+				annGame.Run("tap " + cidRow + ".bg");
+				annGame.Until(cidRow + ".friendDualButton: button off");
+				Assert.Contains(cidRow + ".friendStatus: \"Away\"", annGame.Run("show"));
+
+				Logout(ben);
+				UntilStatus(annGame, benUid, false);
+				annGame.Run("tap " + benRow + ".bg");
+				annGame.Until(benRow + ".friendDualButton: button off");
+
+				ben.Run("call NewGameUI.FaceLogin");
+				ben.Until("MainMenuUI");
+				UntilStatus(annGame, benUid, true);
+				annGame.Run("tap " + benRow + ".bg");
+				annGame.Until(benRow + ".friendDualButton: button on");
+			}
+		}
+	}
+
+	// The player of that name (a Facebook account is not found by its device).
+	static long FindByName(StandInServer srv, string name)
+	{
+		foreach (ServerPlayer p in srv.AllPlayers())
+		{
+			if (p.Name == name)
+				return p.Uid;
+		}
+		return 0;
 	}
 }
