@@ -67,6 +67,8 @@ public class GameSession : Driver, IDisposable
 	{
 		EngineHost.Reset();
 		DropStaticHandlers();
+		// A program starts with no tutorial panel shown: the last scene's flag would block the guides and the back key.
+		GuildUI.shownedUI = false;
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
 		Url = "http://127.0.0.1:" + Server.Port + "/initGame.php";
