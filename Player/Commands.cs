@@ -371,6 +371,9 @@ public class Commands
 		RunFrame();
 		Send(a, "OnDragStart", null);
 		Vector2 from = ScreenPoint(a), to = ScreenPoint(b);
+		// Placeholders all sit at one point; a finger still travels from A up to B (a match card is played or aims
+		// only once pulled up 100 pixels).
+		if ((to - from).magnitude < 1f) to = from + new Vector2(0f, Screen.height / 2f);
 		for (int i = 1; i <= kDragSteps; i++)
 		{
 			Vector2 pos = Vector2.Lerp(from, to, (float)i / kDragSteps);
@@ -388,9 +391,11 @@ public class Commands
 			Send(touch.dragged, "OnDrag", touch.delta);
 			RunFrame();
 		}
-		Send(touch.last, "OnDragOut", touch.dragged);
+		// The match reads the pointed target when the press ends (MatchUIMain.OnSelectedDragEnd) and clears it on
+		// the target's OnDragOut, so the release says leaving only after the press ended.
 		Send(touch.dragged, "OnDragEnd", null);
 		Send(touch.pressed, "OnPress", false);
+		Send(touch.last, "OnDragOut", touch.dragged);
 		Send(touch.current, "OnDrop", touch.dragged);
 		touch.pressed = null;
 		touch.dragged = null;

@@ -267,7 +267,7 @@ public class NetMatchPEngine : BaseMatchEngine, INetEngine {
 	/// <summary>
 	/// A guide panel opened over the match has shown its last step.
 	/// </summary>
-	public void GuildOverCallBack(GuildUI ui){
+	public virtual void GuildOverCallBack(GuildUI ui){
 		BaseGameEngine.GetController().CloseTeach(ui);
 	}
 

@@ -36,6 +36,7 @@ namespace GameServer
 		public const int KIND_LADDER = 6;
 		public const int KIND_BAR = 7;
 		public const int ERR_MATCH_SESSION = 3028;
+		public const int GUIDE_LIFE = 10;
 
 		private Dictionary<string, Ticket> iTickets = new Dictionary<string, Ticket>();
 		private List<Ticket> iWaiting = new List<Ticket>();
@@ -430,6 +431,11 @@ namespace GameServer
 			d.Special = a.Special;
 			d.Seats.Add(SeatFor(a));
 			d.Seats.Add(b != null ? SeatFor(b) : PlainSeat());
+			if (a.Kind == KIND_GUIDE)
+			{
+				// The tutorial's opponent is short-lived: a guide battle is a lesson, won in a few turns.
+				d.Seats[1].Hp = d.Seats[1].MaxHp = GUIDE_LIFE;
+			}
 			if (a.Kind == KIND_CHALLENGE)
 			{
 				for (int i = 0; i < d.Seats.Count; i++)

@@ -60,7 +60,8 @@ namespace GameServer
 	/// <summary>
 	/// One duel of two seats, played by protocol.md section 5: enter, duel start, mulligan, turns
 	/// with mana and draws; casts and attacks are applied with the card stats of Csv/Cards (no card
-	/// skill is run). A plain seat draws and passes. It ends on a hero's death or a surrender.
+	/// skill is run). A plain seat draws and passes (in a guide battle it
+	/// first plays its creatures). It ends on a hero's death or a surrender.
 	/// </summary>
 	public class Duel
 	{
@@ -384,7 +385,35 @@ namespace GameServer
 			SendAll(p3);
 			if (!s.Human)
 			{
+				if (Kind == StandInServer.KIND_GUIDE)
+				{
+					PlayCreatures(s);
+				}
 				EndTurn(s);
+			}
+		}
+
+		/// <summary>
+		/// The tutorial's opponent puts down the creatures in its hand that its mana pays for (the guide panels show
+		/// its board), then attacks the hero with the creatures that may.
+		/// </summary>
+		private void PlayCreatures(Seat s)
+		{
+			List<DuelCard> hand = new List<DuelCard>(s.Hand);
+			for (int i = 0; i < hand.Count && !Ended; i++)
+			{
+				if (hand[i].Row.BaseType == 0 && hand[i].Row.Price <= s.Mana && s.Board.Count < BOARD_MAX)
+				{
+					Cast(s, hand[i].MatchId, 0);
+				}
+			}
+			List<DuelCard> board = new List<DuelCard>(s.Board);
+			for (int i = 0; i < board.Count && !Ended; i++)
+			{
+				if (!board[i].Sick && board[i].Acts > 0 && board[i].Att > 0 && s.Board.Contains(board[i]))
+				{
+					Attack(s, board[i].MatchId, Other(s).HeroId);
+				}
 			}
 		}
 

@@ -104,7 +104,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && iPlaceholder != null && Placeholders.CanAdd(type)) c = AddComponent(type);
+			if (c == null && iPlaceholder != null && Placeholders.CanAdd(type) && !Placeholders.OtherKind(this, type)) c = AddComponent(type);
 			return c;
 		}
 		public Component GetComponent(string type)

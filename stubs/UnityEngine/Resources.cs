@@ -243,6 +243,21 @@ namespace UnityEngine
 			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && t != typeof(Transform) && !t.ContainsGenericParameters;
 		}
 
+		// Whether go carries a game script of t's own family (another subclass of t's abstract base in the game): an object
+		// is one kind of it, so GetComponent's null there answers "not that kind" (a hero's slot, a MatchUIPlayer, is no
+		// MatchUICard). A kit's components (tweens, widgets) may sit side by side.
+		internal static bool OtherKind(GameObject go, Type t)
+		{
+			Type family = t.BaseType;
+			while (family != null && !family.IsAbstract) family = family.BaseType;
+			if (family == null || family.Assembly.GetName().Name != "Game") return false;
+			foreach (Component c in go.iComponents)
+			{
+				if (!c.iDestroyed && family.IsInstanceOfType(c)) return true;
+			}
+			return false;
+		}
+
 		// Fills the null serialized fields of a script just added to a placeholder object, as prefab data would: at most
 		// kMaxDepth levels of blank children below the object src added a script to (what the scripts added on the way
 		// wake up to add counts as part of the same fill).
@@ -266,6 +281,10 @@ namespace UnityEngine
 					for (int i = 0; i < line.iCount; i++)
 					{
 						object v = Resources.Blank(e) ?? Blank(go, f.Name + i, line.iType ?? e, level, line);
+						// Entries one above the other, as a prefab lays out its rows: the match's per-player rows (own at the
+						// bottom) must lie apart, a card flies up or down to its target and stops 400 units short.
+						Transform at = v is GameObject ? ((GameObject)v).transform : v is Component ? ((Component)v).transform : null;
+						if (at != null) at.localPosition = new Vector3(0f, i * 1000f, 0f);
 						if (t.IsArray) list[i] = v;
 						else list.Add(v);
 					}
