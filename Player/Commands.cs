@@ -100,7 +100,10 @@ public class Commands
 		StringBuilder sb = new StringBuilder();
 		foreach (GameObject screen in Screens())
 		{
-			sb.Append(Name(screen)).Append('\n');
+			sb.Append(Name(screen));
+			// Teach panels share their classes; the prefab's name says which one shows.
+			if (screen.transform.parent == iEngine.teachLayer) sb.Append(" (").Append(screen.name.Replace("(Clone)", "")).Append(')');
+			sb.Append('\n');
 			ShowWidgets(screen, sb);
 		}
 		return sb.ToString().TrimEnd('\n');

@@ -176,6 +176,17 @@ public class NetMatchTEngine : NetMatchEEngine {
 	}
 
 	/// <summary>
+	/// A panel still waiting for the player's move when the match ends goes with the match.
+	/// </summary>
+	public override void CloseEngine(){
+		base.CloseEngine();
+		if(GuildUI.shownedUI){
+			GuildUI.shownedUI = false;
+			BaseGameEngine.GetController().ClearTeach();
+		}
+	}
+
+	/// <summary>
 	/// Whether the player has a creature that was not on the board when the panel opened.
 	/// </summary>
 	private bool IsNewCreature(){

@@ -66,6 +66,8 @@ public class GameSession : Driver, IDisposable
 	{
 		EngineHost.Reset();
 		DropStaticHandlers();
+		// A new start shows no teach panel (GuildUI.shownedUI is static).
+		GuildUI.shownedUI = false;
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
 		Url = "http://127.0.0.1:" + Server.Port + "/initGame.php";

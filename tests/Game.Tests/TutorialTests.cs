@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
@@ -57,9 +58,10 @@ public class TutorialTests
 	}
 
 	// Plays the open guide battle as a person does: taps a panel through while it holds the board (its
-	// end-turn page with its button), plays what the mana pays for, attacks the enemy hero with every creature
-	// that may, ends the turn; until the result shows. Returns the panels in the order they came.
-	static List<string> PlayGuideBattle(GameSession game, bool surrender = false)
+	// end-turn page with its button), plays the creatures the mana pays for, attacks with every creature that may
+	// (the enemy's creatures while the lesson's panels still come, as they teach, then its hero), ends the turn;
+	// until the result shows. Returns the panels in the order they came.
+	static List<string> PlayGuideBattle(GameSession game, int lesson, bool surrender = false)
 	{
 		List<string> panels = new List<string>();
 		GuildUI last = null;
@@ -115,12 +117,11 @@ public class TutorialTests
 					MatchUICard ui = main.GetUICard(c.matchId);
 					if (move != null || ui.GetCommandState() != COMMAND.CHECK.Card || ui.transform.parent != main.creatureCardTrans[0])
 						continue;
-					// The first target the rules allow: a defending creature before the hero.
 					int[] targets = engine.SelectCanTarget(c);
-					if (targets.Length == 0)
+					if (targets.Length == 0 || (panels.Count < lesson && targets[0] > 5000))
 						continue;
 					string target = "MatchUIMain.uiPlayer[1]";
-					if (Array.IndexOf(targets, engine.iPlayers[1].matchId) < 0)
+					if (panels.Count < lesson || Array.IndexOf(targets, engine.iPlayers[1].matchId) < 0)
 					{
 						MatchUICard t = main.GetUICard(targets[0]);
 						if (t.transform.parent != main.creatureCardTrans[1])
@@ -163,6 +164,9 @@ public class TutorialTests
 		throw new Exception("never shown: " + a + " or " + b + "\n" + game.Run("show"));
 	}
 
+	// The steps of lGid002..lGid004, a panel each.
+	static readonly int[] LESSONS = { 11, 11, 17 };
+
 	[Fact]
 	public void TheTutorialsGuideBattlesArePlayedThroughTheirPanelsToTheMainMenu()
 	{
@@ -181,7 +185,8 @@ public class TutorialTests
 				lesson = lesson.Substring(0, lesson.IndexOf('\n'));
 				game.Run("call NewGuildUI.OnBtnStart");
 				game.Until("MatchUIMain");
-				List<string> panels = PlayGuideBattle(game);
+				int at = lessons.Contains(lesson) ? lessons.IndexOf(lesson) : lessons.Count;
+				List<string> panels = PlayGuideBattle(game, LESSONS[Math.Min(at, 2)]);
 				if (!lessons.Contains(lesson))
 				{
 					lessons.Add(lesson);
@@ -192,15 +197,136 @@ public class TutorialTests
 				screen = UntilEither(game, "NewGuildUI", "MainMenuUI");
 			}
 			Assert.Equal(3, lessons.Count);
-			Assert.Equal("GuildUIB001", seen[0][0]);
-			Assert.Contains("GuildUIB0106", seen[0]);
+			Assert.Equal(LESSONS[0], seen[0].Count);
+			Assert.All(seen[0].GetRange(0, 5), p => Assert.Equal("GuildUIB001", p));
+			Assert.Equal("GuildUIB0106", seen[0][5]);
+			Assert.All(seen[0].GetRange(6, 5), p => Assert.Equal("GuildUIB001", p));
+			Assert.Equal(LESSONS[1], seen[1].Count);
 			Assert.All(seen[1], p => Assert.Equal("GuildUIB002", p));
-			Assert.Contains("GuildUIB0312", seen[2]);
-			Assert.Equal("GuildUIB003", seen[2][0]);
+			Assert.Equal(LESSONS[2], seen[2].Count);
+			Assert.Equal("GuildUIB0312", seen[2][15]);
+			Assert.Equal("GuildUIB003", seen[2][16]);
 			lock (game.Server.SyncRoot)
 			{
 				Assert.Equal(2, game.Server.FindPlayer(BaseGameEngine.GetController().playerData.uId).Steps[0] & 0xF);
 			}
+		}
+	}
+
+	static int[] StoredSteps(GameSession game)
+	{
+		lock (game.Server.SyncRoot)
+		{
+			return (int[])game.Server.FindPlayerByAccount(EngineHost.DeviceId).Steps.Clone();
+		}
+	}
+
+	// The guide steps the server stores once the last CS_SAVESTEP (no answer) has arrived.
+	static int[] StoredSteps(GameSession game, int[] expected)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		int[] steps = StoredSteps(game);
+		while (clock.Elapsed.TotalSeconds < 5 && !((IStructuralEquatable)steps).Equals(expected, EqualityComparer<int>.Default))
+		{
+			game.Run("wait 0.1");
+			steps = StoredSteps(game);
+		}
+		return steps;
+	}
+
+	[Fact]
+	public void TheTutorialIsSkippedFromThePromptOrFromTheGuideScreen()
+	{
+		using (GameSession game = new GameSession())
+		{
+			NewPlayer(game, "Skipper");
+			game.Run("tap PopUI.btn2");
+			game.Until("MainMenuUI");
+			Assert.Equal(2, StoredSteps(game)[0] & 0xF);
+		}
+		using (GameSession game = new GameSession())
+		{
+			NewPlayer(game, "Later");
+			game.Run("tap PopUI.btn1");
+			game.Until("NewGuildUI.lblTitle");
+			game.Run("call NewGuildUI.OnSkipGuild");
+			string screen = game.Until("MainMenuUI");
+			Assert.DoesNotContain("NewGuildUI", screen);
+			Assert.Equal(new int[] { 2, 0, 0, 0 }, StoredSteps(game, new int[] { 2, 0, 0, 0 }));
+		}
+	}
+
+	[Fact]
+	public void ALostGuideBattleIsPlayedAgain()
+	{
+		using (GameSession game = new GameSession())
+		{
+			NewPlayer(game, "Loser");
+			game.Run("tap PopUI.btn1");
+			string guide = game.Until("NewGuildUI.lblTitle");
+			game.Run("call NewGuildUI.OnBtnStart");
+			game.Until("GuildUIB001");
+			PlayGuideBattle(game, LESSONS[0], true);
+			LeaveResult(game);
+			string again = game.Until("NewGuildUI.lblTitle");
+			Assert.Equal(Line(guide, "NewGuildUI.lblTitle"), Line(again, "NewGuildUI.lblTitle"));
+			// Only a won guide battle moves the tutorial on.
+			Assert.Equal(0, StoredSteps(game)[1]);
+			Assert.Equal(1, StoredSteps(game)[0] & 0xF);
+		}
+	}
+
+	static string Line(string screen, string name)
+	{
+		string line = screen.Substring(screen.IndexOf(name));
+		return line.Substring(0, line.IndexOf('\n'));
+	}
+
+	// J50: each screen's hint on its first visit after the tutorial; tapping through it is saved.
+	[Fact]
+	public void EachScreensHintShowsOnItsFirstVisitOnlyAndNotAfterLoggingInAgain()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.EnterMainMenu("Hinty");
+			game.Until("GuildUI (TMain001)");
+			// The back key leaves a hint alone.
+			game.Run("key Escape");
+			game.Run("wait 0.5");
+			string screen = game.Run("show");
+			Assert.Contains("GuildUI (TMain001)", screen);
+			Assert.DoesNotContain("PopUI", screen);
+			game.Run("call GuildUI.OnClickStep");
+			Assert.DoesNotContain("GuildUI", game.Run("show"));
+			game.Run("call MainMenuUI.OnItemClicked 3");
+			game.Run("call MainMenuUI.OnItemClicked 3");
+			game.Until("GuildUI (T05001)");
+			game.Run("call GuildUI.OnClickStep");
+			game.Run("call SysBarUI.OnMarket");
+			game.Until("GuildUI (T12001)");
+			game.Run("call GuildUI.OnClickStep");
+			game.Run("call SysBarUI.OnTownHall");
+			game.Until("GuildUI (T08001)");
+			game.Run("call GuildUI.OnClickStep");
+			Assert.DoesNotContain("GuildUI", game.Run("show"));
+			// GetGuideStep's nibbles: main menu (0) bit 0, decks (5) bit 0, shop (12) one step, town hall (18) bit 0.
+			int[] saved = { 2, 1 | (1 << 20), 1 << 16, 1 << 8 };
+			Assert.Equal(saved, StoredSteps(game, saved));
+
+			GameSession again = new GameSession(game.Server, EngineHost.DeviceId, game.DataPath);
+			again.Until("Tap to start");
+			again.Run("call CoverUI.OnCoverClicked");
+			again.Until("MainMenuUI");
+			again.Run("wait 1");
+			Assert.DoesNotContain("GuildUI", again.Run("show"));
+			again.Run("call MainMenuUI.OnItemClicked 3");
+			again.Run("call MainMenuUI.OnItemClicked 3");
+			again.Until("DecksUI");
+			again.Run("call SysBarUI.OnMarket");
+			again.Until("ShopUI");
+			again.Run("call SysBarUI.OnTownHall");
+			screen = again.Until("TownHallUI");
+			Assert.DoesNotContain("GuildUI", screen);
 		}
 	}
 }
