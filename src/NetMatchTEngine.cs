@@ -41,8 +41,9 @@ public class NetMatchTEngine : NetMatchEEngine {
 		}
 	}
 
-	// The steps open in the player's own act phase unless said otherwise; the panels' own step
-	// numbers (InitUI's step is the step's place, from 1) say which copy what.
+	// Which check opens a step is not in what the scripts left: the plainest, the player's own act
+	// phase, unless said otherwise. The panels' own step numbers (InitUI's step is the step's place,
+	// from 1) say which copy what.
 	// lGid002: the heroes at the start, the enemy's creature, summoning one (done by the summon),
 	// ending the turn, then attacking (B0106 and step 8 wait for it).
 	static readonly GuideStep[] GID002 = {

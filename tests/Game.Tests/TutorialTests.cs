@@ -196,7 +196,8 @@ public class TutorialTests
 				LeaveResult(game);
 				screen = UntilEither(game, "NewGuildUI", "MainMenuUI");
 			}
-			Assert.Equal(3, lessons.Count);
+			Assert.Equal(new string[] { "\"Lesson 1: The Basics\"", "\"Lesson 2: Your Hand\"", "\"Lesson 3: Hero Skills\"" },
+				lessons.ConvertAll(l => l.Substring(l.IndexOf('"'))).ToArray());
 			Assert.Equal(LESSONS[0], seen[0].Count);
 			Assert.All(seen[0].GetRange(0, 5), p => Assert.Equal("GuildUIB001", p));
 			Assert.Equal("GuildUIB0106", seen[0][5]);
