@@ -11,8 +11,8 @@ using ServerPlayer = server::GameServer.Player;
 using StandInServer = server::GameServer.StandInServer;
 
 // Issue 13: a story match with a friend's assist card and its plots (J15), a trial with its free deck (J16), the match
-// itself (J18) and its end (J19), against the server stand-in's plain opponent (it plays the creatures it can pay for
-// and passes) or a second player.
+// itself (J18) and its end (J19), against the server stand-in's plain opponent (it attacks with its creatures, plays
+// the creatures it can pay for and passes) or a second player.
 public class MatchPlayTests
 {
 	// The server's deals and shuffles, the same each run.
@@ -450,6 +450,130 @@ public class MatchPlayTests
 			}
 			Assert.True(money >= 1120);
 			Await(g, "PlayerInfoBar.lblMoney: \"" + money + "\"");
+		}
+	}
+
+	// Main menu item 0 (the bar fight) and its start.
+	static void BarFight(Driver d)
+	{
+		d.Run("call MainMenuUI.OnItemClicked 0");
+		d.Run("call MainMenuUI.OnItemClicked 0");
+		d.Until("MatchPrepareUI.btnBattle: button on");
+		d.Run("call MatchPrepareUI.OnBtnStartBattle");
+	}
+
+	[Fact]
+	public void AFinishedMatchShowsItsRewardsTakesTheOpponentAsAFriendAndGoesOnToTheNextBattleOrTheSocialScreen()
+	{
+		using (GameSession g = new GameSession())
+		{
+			// A bar fight between two players: the seat waits for the second one rather than a plain opponent.
+			g.Server.MatchWaitSeconds = 60;
+			g.EnterMainMenu("Jim");
+			long uid = Uid(g);
+			using (RemotePlayer ann = new RemotePlayer(g.Url))
+			{
+				ann.EnterMainMenu("Ann");
+				long annUid = 0;
+				lock (g.Server.SyncRoot)
+				{
+					annUid = g.Server.AllPlayers().Find(p => p.Name == "Ann").Uid;
+				}
+				BarFight(g);
+				BarFight(ann);
+				Await(g, "MatchUIPlayer[1].lblName: \"Ann\"");
+				ann.Until("MatchUIPlayer[1].lblName: \"Jim\"");
+				ann.Run("call MatchUIMain.OnBtnSurrender");
+
+				// Jim's win and Ann's loss: their rewards and the opponent's name. Back in the lobby, Jim asks Ann to be
+				// friends, then goes on to the next battle's preparation.
+				string result = Await(g, "MatchResultUI.lblOppName: \"Ann\"");
+				Assert.Contains("MatchResultUI.lblMoney: \"X20\"", result);
+				Assert.Contains("MatchResultUI.lblOppName: \"Jim\"", ann.Until("MatchResultUI.lblMoney: \"X5\""));
+				g.Run("call MatchResultUI.AddFriLastFighter");
+				Assert.True(Served(g, () => { lock (g.Server.SyncRoot) { return g.Server.FindPlayer(annUid).Applies.Exists(a => a.From == uid); } }), "the friend request stored");
+				Continue(g, "MatchPrepareUI.btnBattle: button on");
+				lock (g.Server.SyncRoot)
+				{
+					Assert.Equal(1, g.Server.FindPlayer(uid).Wins);
+				}
+
+				// Ann goes to the social screen: Jim among her recent opponents, his request waiting.
+				ann.Run("call MatchResultUI.EnterFriend");
+				ann.Until("FriendUI.tglType[1]: toggle on");
+				ann.Run("call FriendUI.OnToggleChanged");
+				ann.Until("RecentItemUI[2].Name: \"Jim\"");
+				ann.Until("FriendUI.tglInfo[2]: \"1\"");
+			}
+		}
+	}
+
+	[Fact]
+	public void ATrialIsFoughtWithItsFreeDeckAndAWinMovesItToTheNextChampion()
+	{
+		using (GameSession g = new GameSession())
+		{
+			g.Server.Seed(SEED);
+			g.Server.PlainLife = 1;
+			g.EnterMainMenu("Jim");
+			long uid = Uid(g);
+
+			// The bottom bar's trials: the Titan's three champions; the empty slot beside it can't be entered.
+			g.Run("tap SysBarUI.goChild1.PVE");
+			Await(g, "StorySpecialItemUI[0].title: \"Trial of the Titan\"");
+			Assert.Contains("StorySpecialItemUI[0].count: \"3\"", g.Run("show"));
+			g.Run("call StorySpecialUI.OnSelected StorySpecialItemUI[1]");
+			Await(g, "StorySpecialUI.btnEnter: button off");
+			g.Run("call StorySpecialUI.OnSelected StorySpecialItemUI[0]");
+			Await(g, "StorySpecialUI.btnEnter: button on");
+
+			// The free deck's preparation: the deck and its hero skill, then the fight with that deck.
+			g.Run("call StorySpecialUI.OnBtnEnter");
+			Await(g, "MatchPrepareFreeUI.selName: \"Starter\"");
+			g.Run("call MatchPrepareFreeUI.OnBtnStartBattle");
+			Await(g, "in MatchUIMain." + OPENING);
+			lock (g.Server.SyncRoot)
+			{
+				server::GameServer.Duel duel = g.Server.FindPlayer(uid).Duel;
+				Assert.Equal(5101, duel.Story);
+				Assert.Equal(40, duel.SeatOf(uid).DeckCards.Count + duel.SeatOf(uid).Hand.Count);
+			}
+			WinByAttack(g, uid);
+
+			// The win's rewards, then back to the trials with the next champion to beat.
+			Await(g, "MatchResultUI.lblMoney: \"X50\"");
+			Continue(g, "StorySpecialItemUI[0].count: \"2\"");
+			lock (g.Server.SyncRoot)
+			{
+				Assert.Equal(1, g.Server.FindPlayer(uid).SpecialProgress[5001]);
+			}
+		}
+	}
+
+	[Fact]
+	public void ACardTheManaDoesNotPayForStaysInTheHandAndTheManaIsKept()
+	{
+		using (GameSession g = new GameSession())
+		{
+			g.Server.Seed(SEED);
+			g.EnterMainMenu("Jim");
+			long uid = Uid(g);
+			OpenStage(g);
+			g.Run("call MatchPrepareUI.OnBtnStartBattle");
+			ReadPlot(g, "Scout: The road north is not safe.", "Hero: Then we go carefully.");
+			string screen = FirstTurn(g);
+			Assert.Equal(1, Mana(screen));
+			KeyValuePair<string, string> dear = Zone(screen, HAND).Find(c => Row(g, c.Value).Price > 1);
+			Assert.NotNull(dear.Key);
+
+			// Dropped on the board, the card goes back to the hand: nothing is cast, nothing paid.
+			int held = InHand(g, uid, dear.Value);
+			g.Run("drag " + dear.Key + " MatchUIMain.uiMainSelect");
+			Assert.False(Served(g, () => InHand(g, uid, dear.Value) < held), dear.Value + " cast");
+			screen = g.Run("show");
+			Assert.Equal(HAND, Where(g, dear.Value));
+			Assert.Equal(1, Mana(screen));
+			Assert.Equal(1, MySeat(g, uid).Mana);
 		}
 	}
 }
