@@ -3,7 +3,6 @@ extern alias server;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
 using ServerPlayer = server::GameServer.Player;
 using StandInServer = server::GameServer.StandInServer;
@@ -116,13 +115,14 @@ public class FriendTests
 		d.Until("MainMenuUI");
 	}
 
-	// Frames until the game holds that online state of the friend, then a few for its screen to take the update.
-	static void UntilStatus(GameSession s, long uid, bool online)
+	// Frames until the game holds that state of the friend (the server's: 0 offline, 2 in the lobby, 3 in a match), then a
+	// few for its screen to take the update.
+	static void UntilStatus(GameSession s, long uid, int status)
 	{
 		for (int i = 0; i < 300; i++)
 		{
 			GameFriend f;
-			if (BaseGameEngine.GetController().playerData.friendsData.TryGetValue(uid, out f) && (f.status > 0) == online)
+			if (BaseGameEngine.GetController().playerData.friendsData.TryGetValue(uid, out f) && f.status == status)
 			{
 				s.Run("wait 0.5");
 				return;
@@ -130,7 +130,18 @@ public class FriendTests
 			s.Run("wait 0.1");
 			System.Threading.Thread.Sleep(5);
 		}
-		throw new Exception("friend " + uid + " never " + (online ? "online" : "offline"));
+		throw new Exception("friend " + uid + " never in state " + status);
+	}
+
+	// The player of that name (a Facebook account is not found by its device).
+	static long FindByName(StandInServer srv, string name)
+	{
+		foreach (ServerPlayer p in srv.AllPlayers())
+		{
+			if (p.Name == name)
+				return p.Uid;
+		}
+		return 0;
 	}
 
 	static void BeFriends(StandInServer srv, long a, long b)
@@ -139,6 +150,65 @@ public class FriendTests
 		{
 			srv.FindPlayer(a).Friends.Add(b);
 			srv.FindPlayer(b).Friends.Add(a);
+		}
+	}
+
+	[Fact]
+	public void TheFriendsListShowsWhoIsOnlineAndFollowsAFriendLeavingComingBackAndStartingAMatch()
+	{
+		using (GameSession first = new GameSession())
+		{
+			StandInServer srv = first.Server;
+			first.EnterMainMenu("Ann");
+			long ann = srv.FindPlayerByAccount(first.DeviceId).Uid;
+			Logout(first);
+			long cid = Offline(srv, "Cid");
+			string benDevice = "r-" + Guid.NewGuid().ToString("N");
+			using (RemotePlayer ben = new RemotePlayer(first.Url, benDevice))
+			{
+				EnterWithFacebook(ben, "Ben");
+				long benUid = FindByName(srv, "Ben");
+				BeFriends(srv, ann, benUid);
+				BeFriends(srv, ann, cid);
+				GameSession annGame = Restart(first);
+				Open(annGame, FRIENDS);
+				string benRow = Row(annGame, "Ben");
+				string cidRow = Row(annGame, "Cid");
+
+				// Selecting a friend not heard from for two minutes asks what they are doing; only an online one answers.
+				annGame.Run("wait 121");
+				annGame.Run("tap " + benRow + ".bg");
+				annGame.Until(benRow + ".friendStatus: \"In the main menu\"");
+				Assert.Contains(benRow + ".friendDualButton: button on", annGame.Run("show"));
+				annGame.Run("tap " + cidRow + ".bg");
+				annGame.Until(cidRow + ".friendDualButton: button off");
+				Assert.Contains(cidRow + ".friendStatus: \"Away\"", annGame.Run("show"));
+
+				Logout(ben);
+				UntilStatus(annGame, benUid, 0);
+				annGame.Run("tap " + benRow + ".bg");
+				annGame.Until(benRow + ".friendDualButton: button off");
+
+				ben.Run("call NewGameUI.FaceLogin");
+				ben.Until("MainMenuUI");
+				UntilStatus(annGame, benUid, 2);
+				annGame.Run("tap " + benRow + ".bg");
+				annGame.Until(benRow + ".friendDualButton: button on");
+
+				// Ben's bar fight (the plain opponent after a second): his lobby link closes, yet he stays online, in a match.
+				ben.Run("call MainMenuUI.OnItemClicked 0");
+				ben.Run("call MainMenuUI.OnItemClicked 0");
+				ben.Until("MatchPrepareUI.btnBattle: button on");
+				ben.Run("call MatchPrepareUI.OnBtnStartBattle");
+				ben.Until("MatchUIPlayer[1]");
+				UntilStatus(annGame, benUid, 3);
+				annGame.Run("tap " + benRow + ".bg");
+				annGame.Until(benRow + ".friendDualButton: button on");
+				lock (srv.SyncRoot)
+				{
+					Assert.Equal(3, srv.FindPlayer(benUid).Status);
+				}
+			}
 		}
 	}
 
@@ -295,6 +365,7 @@ public class FriendTests
 				annGame.Until("\"Remove Ben from your friends?\"");
 				annGame.Run("tap PopUI.btn2");
 				annGame.Run("wait 0.5");
+				Assert.Contains(row + ".friendName: \"Ben\"", annGame.Run("show"));
 				lock (srv.SyncRoot)
 				{
 					Assert.Equal(2, srv.FindPlayer(ann).Friends.Count);
@@ -383,61 +454,5 @@ public class FriendTests
 				FB.SentRequests.GetRange(before, FB.SentRequests.Count - before).ToArray());
 			Assert.DoesNotContain("Sign-in failed.", ann.Run("show"));
 		}
-	}
-
-	[Fact]
-	public void TheFriendsListShowsWhoIsOnlineAndFollowsAFriendLeavingAndComingBack()
-	{
-		using (GameSession first = new GameSession())
-		{
-			StandInServer srv = first.Server;
-			first.EnterMainMenu("Ann");
-			long ann = srv.FindPlayerByAccount(first.DeviceId).Uid;
-			Logout(first);
-			long cid = Offline(srv, "Cid");
-			string benDevice = "r-" + Guid.NewGuid().ToString("N");
-			using (RemotePlayer ben = new RemotePlayer(first.Url, benDevice))
-			{
-				EnterWithFacebook(ben, "Ben");
-				long benUid = FindByName(srv, "Ben");
-				BeFriends(srv, ann, benUid);
-				BeFriends(srv, ann, cid);
-				GameSession annGame = Restart(first);
-				Open(annGame, FRIENDS);
-				string benRow = Row(annGame, "Ben");
-				string cidRow = Row(annGame, "Cid");
-
-				// Selecting a friend not heard from for two minutes asks what they are doing; only an online one answers.
-				annGame.Run("wait 121");
-				annGame.Run("tap " + benRow + ".bg");
-				annGame.Until(benRow + ".friendStatus: \"In the main menu\"");
-				Assert.Contains(benRow + ".friendDualButton: button on", annGame.Run("show"));
-				annGame.Run("tap " + cidRow + ".bg");
-				annGame.Until(cidRow + ".friendDualButton: button off");
-				Assert.Contains(cidRow + ".friendStatus: \"Away\"", annGame.Run("show"));
-
-				Logout(ben);
-				UntilStatus(annGame, benUid, false);
-				annGame.Run("tap " + benRow + ".bg");
-				annGame.Until(benRow + ".friendDualButton: button off");
-
-				ben.Run("call NewGameUI.FaceLogin");
-				ben.Until("MainMenuUI");
-				UntilStatus(annGame, benUid, true);
-				annGame.Run("tap " + benRow + ".bg");
-				annGame.Until(benRow + ".friendDualButton: button on");
-			}
-		}
-	}
-
-	// The player of that name (a Facebook account is not found by its device).
-	static long FindByName(StandInServer srv, string name)
-	{
-		foreach (ServerPlayer p in srv.AllPlayers())
-		{
-			if (p.Name == name)
-				return p.Uid;
-		}
-		return 0;
 	}
 }
