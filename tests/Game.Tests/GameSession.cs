@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using StandInServer = server::GameServer.StandInServer;
@@ -60,17 +61,25 @@ public class GameSession : Driver, IDisposable
 	public Commands Player;
 	public string Url;
 	public string DataPath;
+	bool iOwnServer;
+	NetGameEngine iEngine;
 
+	/// <summary>With a server given, the session leaves it running when it ends (a player coming back to it).</summary>
 	public GameSession(StandInServer server = null, string deviceId = null, string dataPath = null)
 	{
 		EngineHost.Reset();
+		// A new program: AccountManager's static events still hold the screens of the last one.
+		foreach (EventInfo e in typeof(AccountManager).GetEvents())
+			typeof(AccountManager).GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		iOwnServer = server == null;
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
 		Url = "http://127.0.0.1:" + Server.Port + "/initGame.php";
 		DataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
 		EngineHost.DeviceId = deviceId ?? "t-" + Guid.NewGuid().ToString("N");
 		EngineHost.PersistentDataPath = DataPath;
-		Player = new Commands(Scene.Build(Url));
+		iEngine = Scene.Build(Url);
+		Player = new Commands(iEngine);
 	}
 
 	public override string Run(string line)
@@ -83,8 +92,11 @@ public class GameSession : Driver, IDisposable
 
 	public void Dispose()
 	{
+		// The program ends: its connections close with it, as the server sees a player leave.
+		iEngine.Disconnect();
 		EngineHost.Reset();
-		Server.Stop();
+		if (iOwnServer)
+			Server.Stop();
 	}
 
 	/// <summary>The first of four free consecutive loopback ports (HTTP, login, game, match).</summary>
