@@ -181,13 +181,15 @@ public class EntryTests
 				game.Until("MainMenuUI");
 				string screen = game.Until("PlayerInfoBar.lblMoney: \"1234\"");
 				Assert.Contains("PlayerInfoBar.lblGold: \"250\"", screen);
-				Assert.Contains("PlayerInfoBar.lblResourse[0]: \"3\"", screen);
-				Assert.Contains("PlayerInfoBar.lblResourse[2]: \"7\"", screen);
-				Assert.Contains("PlayerInfoBar.lblResourse[3]: \"12\"", screen);
 				Assert.Contains("SysBarUI", screen);
 				Assert.DoesNotContain("CoverUI", screen);
+				// The bar's player panel: the name and the resources.
 				game.Run("call PlayerInfoBar.ButtonClick");
-				game.Until("PlayerInfo.lblPlayerName: \"Bob\"");
+				screen = game.Until("PlayerInfo.lblPlayerName: \"Bob\"");
+				Assert.Contains("PlayerInfo.lblReward[0]: \"3\"", screen);
+				Assert.Contains("PlayerInfo.lblReward[1]: \"0\"", screen);
+				Assert.Contains("PlayerInfo.lblReward[2]: \"7\"", screen);
+				Assert.Contains("PlayerInfo.lblReward[3]: \"12\"", screen);
 			}
 		});
 	}
