@@ -62,6 +62,41 @@ public class EntryTests
 		game.Until("MainMenuUI");
 	}
 
+	// A bar fight against the server's plain opponent, left while it runs: the program ends, and with it its
+	// connections; the server keeps the duel for the player's return.
+	static void LeaveARunningDuel(StandInServer server, string device)
+	{
+		using (GameSession game = new GameSession(server, device))
+		{
+			game.EnterMainMenu("Bob");
+			game.Run("call MainMenuUI.OnItemClicked 0");
+			game.Run("call MainMenuUI.OnItemClicked 0");
+			game.Until("MatchPrepareUI");
+			game.Run("call MatchPrepareUI.OnBtnStartBattle");
+			game.Until("MatchUIPlayer[1].lblName");
+		}
+		Stopwatch clock = Stopwatch.StartNew();
+		while (Broken(server, device) == null && clock.Elapsed.TotalSeconds < Driver.TIMEOUT)
+			System.Threading.Thread.Sleep(10);
+		Assert.NotNull(Broken(server, device));
+	}
+
+	static object Broken(StandInServer server, string device)
+	{
+		lock (server.SyncRoot)
+		{
+			return server.FindPlayerByAccount(device).BrokenDuel;
+		}
+	}
+
+	// The cover's tap on the next start asks about the duel left.
+	static void ComeBack(GameSession game)
+	{
+		game.Until("\"Tap to start\"");
+		game.Run("call CoverUI.OnCoverClicked");
+		game.Until("PopUI.lblDesc: \"You left a match unfinished. Go back to it?\"");
+	}
+
 	static Account Named(StandInServer server, string name)
 	{
 		foreach (Account a in server.AllAccounts())
@@ -190,6 +225,45 @@ public class EntryTests
 				Assert.Contains("PlayerInfo.lblReward[1]: \"0\"", screen);
 				Assert.Contains("PlayerInfo.lblReward[2]: \"7\"", screen);
 				Assert.Contains("PlayerInfo.lblReward[3]: \"12\"", screen);
+			}
+		});
+	}
+
+	[Fact]
+	public void APlayerWhoLeftARunningDuelRejoinsIt()
+	{
+		OnOneServer(server => LeaveARunningDuel(server, "device-1"), server =>
+		{
+			using (GameSession game = new GameSession(server, "device-1"))
+			{
+				ComeBack(game);
+				game.Run("tap PopUI.btn1");
+				string screen = game.Until("MatchUIMain.btnEndTurn: button on");
+				Assert.Contains("MatchUIPlayer[0].lblName: \"Bob\"", screen);
+				Assert.DoesNotContain("CoverUI", screen);
+				Assert.Null(Broken(server, "device-1"));
+				// In the duel again.
+				Assert.Equal(3, Status(game));
+			}
+		});
+	}
+
+	[Fact]
+	public void APlayerWhoLeftARunningDuelCanGiveItUp()
+	{
+		OnOneServer(server => LeaveARunningDuel(server, "device-1"), server =>
+		{
+			using (GameSession game = new GameSession(server, "device-1"))
+			{
+				ComeBack(game);
+				game.Run("tap PopUI.btn2");
+				string screen = game.Until("MainMenuUI");
+				Assert.DoesNotContain("MatchUIMain", screen);
+				Assert.Null(Broken(server, "device-1"));
+				Player p = Stored(server, "device-1");
+				// The duel given up counts as lost.
+				Assert.Equal(1, p.Matches);
+				Assert.Equal(0, p.Wins);
 			}
 		});
 	}
