@@ -107,7 +107,7 @@ public class EntryTests
 		return null;
 	}
 
-	// 0 offline, 2 in the lobby (the server's view of the device's player).
+	// 0 offline, 2 in the lobby, 3 in a duel (the server's view of the device's player).
 	static int Status(GameSession game)
 	{
 		lock (game.Server.SyncRoot)
