@@ -68,9 +68,7 @@ public class GameSession : Driver, IDisposable
 	public GameSession(StandInServer server = null, string deviceId = null, string dataPath = null)
 	{
 		EngineHost.Reset();
-		// A new program: AccountManager's static events still hold the screens of the last one.
-		foreach (EventInfo e in typeof(AccountManager).GetEvents())
-			typeof(AccountManager).GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		DropStaticHandlers();
 		iOwnServer = server == null;
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
@@ -95,8 +93,27 @@ public class GameSession : Driver, IDisposable
 		// The program ends: its connections close with it, as the server sees a player leave.
 		iEngine.Disconnect();
 		EngineHost.Reset();
+		DropStaticHandlers();
 		if (iOwnServer)
 			Server.Stop();
+	}
+
+	/// <summary>
+	/// A program starts with nothing on the game's static events. EngineHost.Reset destroys a scene's screens
+	/// without their DestroyUI, so what they subscribed (AccountManager's login events, the billing results)
+	/// would still answer in the next scene.
+	/// </summary>
+	public static void DropStaticHandlers()
+	{
+		foreach (Type t in typeof(BaseGameEngine).Assembly.GetTypes())
+		{
+			foreach (EventInfo e in t.GetEvents(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				FieldInfo f = t.GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic);
+				if (f != null)
+					f.SetValue(null, null);
+			}
+		}
 	}
 
 	/// <summary>The first of four free consecutive loopback ports (HTTP, login, game, match).</summary>
