@@ -219,7 +219,7 @@ public class EntryTests
 				Assert.Contains("SysBarUI", screen);
 				Assert.DoesNotContain("CoverUI", screen);
 				// The bar's player panel: the name and the resources.
-				game.Run("call PlayerInfoBar.ButtonClick");
+				game.Run("tap PlayerInfoBar.btnInfo");
 				screen = game.Until("PlayerInfo.lblPlayerName: \"Bob\"");
 				Assert.Contains("PlayerInfo.lblReward[0]: \"3\"", screen);
 				Assert.Contains("PlayerInfo.lblReward[1]: \"0\"", screen);
@@ -289,7 +289,7 @@ public class EntryTests
 				game.Run("type LoginPanelUI.inputPassword secret");
 				game.Run("call LoginPanelUI.OnLoginPanelOk");
 				game.Until("MainMenuUI");
-				game.Run("call PlayerInfoBar.ButtonClick");
+				game.Run("tap PlayerInfoBar.btnInfo");
 				game.Until("PlayerInfo.lblPlayerName: \"Alice\"");
 				Assert.Equal("alice", PlayerPrefs.GetString("UserName"));
 			}
@@ -418,7 +418,7 @@ public class EntryTests
 				game.Run("call CoverUI.OnBtnSwitch");
 				game.Run("call NewGameUI.GoogleLogin");
 				game.Until("MainMenuUI");
-				game.Run("call PlayerInfoBar.ButtonClick");
+				game.Run("tap PlayerInfoBar.btnInfo");
 				game.Until("PlayerInfo.lblPlayerName: \"Gina\"");
 				// The device's visitor and Gina.
 				Assert.Equal(2, server.AllPlayers().Count);

@@ -69,6 +69,8 @@ public class GameSession : Driver, IDisposable
 	{
 		EngineHost.Reset();
 		DropStaticHandlers();
+		// A program starts with no tutorial panel shown: the last scene's flag would block the guides and the back key.
+		GuildUI.shownedUI = false;
 		iOwnServer = server == null;
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
