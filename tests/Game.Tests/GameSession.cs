@@ -62,13 +62,17 @@ public class GameSession : Driver, IDisposable
 	public string Url;
 	public string DataPath;
 	public string DeviceId;
+	bool iOwnServer;
+	NetGameEngine iEngine;
 
+	/// <summary>With a server given, the session leaves it running when it ends (a player coming back to it).</summary>
 	public GameSession(StandInServer server = null, string deviceId = null, string dataPath = null)
 	{
 		EngineHost.Reset();
 		DropStaticHandlers();
 		// A program starts with no tutorial panel shown: the last scene's flag would block the guides and the back key.
 		GuildUI.shownedUI = false;
+		iOwnServer = server == null;
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
 		Url = "http://127.0.0.1:" + Server.Port + "/initGame.php";
@@ -76,7 +80,8 @@ public class GameSession : Driver, IDisposable
 		DeviceId = deviceId ?? "t-" + Guid.NewGuid().ToString("N");
 		EngineHost.DeviceId = DeviceId;
 		EngineHost.PersistentDataPath = DataPath;
-		Player = new Commands(Scene.Build(Url));
+		iEngine = Scene.Build(Url);
+		Player = new Commands(iEngine);
 	}
 
 	public override string Run(string line)
@@ -89,9 +94,12 @@ public class GameSession : Driver, IDisposable
 
 	public void Dispose()
 	{
+		// The program ends: its connections close with it, as the server sees a player leave.
+		iEngine.Disconnect();
 		EngineHost.Reset();
 		DropStaticHandlers();
-		Server.Stop();
+		if (iOwnServer)
+			Server.Stop();
 	}
 
 	/// <summary>
