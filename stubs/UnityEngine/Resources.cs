@@ -2,10 +2,12 @@
 // names the script classes the missing prefab carried, one a line; the null serialized fields of each script added in
 // its tree get blank children (kMaxDepth levels below the object a script is added to; a component type an ancestor
 // in the tree carries is that ancestor's, the prefab's back-reference). A line `Class.field VALUE` says what the
-// prefab held in that field wherever Class is added in the tree: a number = that many filled entries of the array or
-// List (children field0.. carrying the element type, bare for GameObject/Transform; blank textures, materials and
-// the like), `inactive` = the filled child starts inactive, `none` = the field stays null, a component class = the
-// concrete type to fill (the field's or the elements'). Lines starting with '#' are comments. Textures, sprites,
+// prefab held in that field wherever Class is added in the tree: a number = the value of an int field, or that many
+// filled entries of the array or List (children field0.. carrying the element type, bare for GameObject/Transform;
+// blank textures, materials and the like), `inactive` = the filled child starts inactive, `none` = the field stays
+// null, a component class = the concrete type to fill (the field's or the elements'), `in:other` = the filled children
+// go under the object of the script's field `other` (filled first). A line `Class/Name` gives each object Class is added to a blank child called
+// Name (a named part no field holds, e.g. a drop slot). Lines starting with '#' are comments. Textures, sprites,
 // audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
 using System.Collections;
@@ -150,6 +152,7 @@ namespace UnityEngine
 	sealed class Placeholder
 	{
 		internal readonly Dictionary<string, FieldLine> iLines = new Dictionary<string, FieldLine>();
+		internal readonly List<string> iChildren = new List<string>();
 
 		// The line for a field of a script, under the script's class name or the name of a base class.
 		internal FieldLine Line(Type type, FieldInfo f)
@@ -169,6 +172,7 @@ namespace UnityEngine
 		internal bool iInactive;
 		internal bool iNone;
 		internal Type iType;
+		internal string iIn;
 	}
 
 	// The blank placeholders of the missing prefabs and the objects filled into their scripts' fields.
@@ -189,7 +193,8 @@ namespace UnityEngine
 			{
 				string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0 || words[0].StartsWith("#")) continue;
-				if (words.Length == 1) scripts.Add(words[0]);
+				if (words.Length == 1 && words[0].Contains("/")) go.iPlaceholder.iChildren.Add(words[0]);
+				else if (words.Length == 1) scripts.Add(words[0]);
 				else AddLine(go.iPlaceholder, words[0], words[1], path);
 			}
 			int was = sLevel;
@@ -212,6 +217,7 @@ namespace UnityEngine
 			if (int.TryParse(value, out count)) line.iCount = count;
 			else if (value == "inactive") line.iInactive = true;
 			else if (value == "none") line.iNone = true;
+			else if (value.StartsWith("in:")) line.iIn = value.Substring(3);
 			else if ((line.iType = FindType(value)) == null || !CanAdd(line.iType)) Debug.LogWarning("Prefab " + path + ": no component class " + value);
 		}
 
@@ -254,26 +260,62 @@ namespace UnityEngine
 			foreach (FieldInfo f in Serialized.Fields(c.GetType()))
 			{
 				FieldLine line = go.iPlaceholder.Line(c.GetType(), f);
+				if (line != null && line.iCount >= 0 && f.FieldType == typeof(int))
+				{
+					f.SetValue(c, line.iCount);
+					continue;
+				}
 				// NGUI's own fields keep their nulls, unless a line says otherwise: there a null reference means "none".
 				if (f.GetValue(c) != null || (line == null && f.DeclaringType.Assembly.GetName().Name == "NGUI")) continue;
 				if (line != null && line.iNone) continue;
 				Type t = f.FieldType;
 				Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 				Component back = line == null && e == null ? Carried(go, t) : null;
+				GameObject under = line != null && line.iIn != null ? Under(c, line.iIn) : go;
 				if (e != null && line != null && line.iCount >= 0 && (!t.IsArray || t.GetArrayRank() == 1))
 				{
 					IList list = t.IsArray ? (IList)Array.CreateInstance(e, line.iCount) : (IList)Activator.CreateInstance(t);
 					for (int i = 0; i < line.iCount; i++)
 					{
-						object v = Resources.Blank(e) ?? Blank(go, f.Name + i, line.iType ?? e, level, line);
+						object v = Resources.Blank(e) ?? Blank(under, f.Name + i, line.iType ?? e, level, line);
 						if (t.IsArray) list[i] = v;
 						else list.Add(v);
 					}
 					f.SetValue(c, list);
 				}
 				else if (back != null) f.SetValue(c, back);
-				else f.SetValue(c, Blank(go, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line));
+				else f.SetValue(c, Blank(under, f.Name, e == null && line != null && line.iType != null ? line.iType : t, level, line));
 			}
+			foreach (string child in go.iPlaceholder.iChildren)
+			{
+				int slash = child.IndexOf('/');
+				string name = child.Substring(slash + 1);
+				if (IsA(c.GetType(), child.Substring(0, slash)) && go.transform.Find(name) == null) Blank(go, name, typeof(GameObject), level, null);
+			}
+		}
+
+		// The object of the script's field name (a GameObject or a component's), else the script's own object.
+		static GameObject Under(Component c, string name)
+		{
+			for (Type t = c.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (f == null) continue;
+				Object o = f.GetValue(c) as Object;
+				if (o is GameObject) return (GameObject)o;
+				if (o is Component) return ((Component)o).gameObject;
+				break;
+			}
+			return c.gameObject;
+		}
+
+		static bool IsA(Type type, string name)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				if (t.Name == name) return true;
+			}
+			return false;
 		}
 
 		// The prefab's back-reference: the component of just that type an ancestor in the same placeholder tree carries.

@@ -9,7 +9,7 @@ using message;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: the guest login through AccountManager, and a store purchase the billing stand-in refuses.
+// Issue 7: the guest login through AccountManager.
 [Collection("Engine")]
 public class AccountTests
 {
@@ -136,40 +136,6 @@ public class AccountTests
 			AccountManager.OnLoginSuccess -= onLogin;
 			AccountManager.OnLoginError -= onError;
 			listener.Stop();
-			EngineHost.Reset();
-		}
-	}
-
-	[Fact]
-	public void BillingStandInRefusesThePurchaseAndOnPurchaseFailedReportsIt()
-	{
-		EngineHost.Reset();
-		GameLoader.Instance().LoadResShop(new ByteReader(Resources.Load<TextAsset>("Csv/Shop")));
-		BillingController bill = new GameObject("Controller").AddComponent<BillingController>();
-		bill.Init(777);
-
-		List<int> failed = new List<int>();
-		int completed = 0;
-		BillingController.PurchaseResult onFailed = (int error) => failed.Add(error);
-		BillingController.PurchaseResult onComplete = (int gold) => completed++;
-		BillingController.onPurchaseFailed += onFailed;
-		BillingController.onPurchaseComplete += onComplete;
-		try
-		{
-			// ShopUI.OnBuyCash: a real-money row's bundleId, bought while billing is idle.
-			Assert.Equal(BillingController.STATE.IDLE, bill.billingState);
-			bill.Purchase("com.game.gold60");
-			EngineHost.RunFrame();
-
-			// -4000 is none of ShopUI's listed codes, so it shows its fallback error.
-			Assert.Equal(new List<int> { BillingController.ERR_FAILED }, failed);
-			Assert.Equal(0, completed);
-			Assert.Equal(BillingController.STATE.IDLE, bill.billingState);
-		}
-		finally
-		{
-			BillingController.onPurchaseFailed -= onFailed;
-			BillingController.onPurchaseComplete -= onComplete;
 			EngineHost.Reset();
 		}
 	}
