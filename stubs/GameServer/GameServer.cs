@@ -366,6 +366,16 @@ namespace GameServer
 			mail.Items.Add(new Reward(4, 0, 200));
 			mail.Items.Add(new Reward(8, 1, 1));
 			p.Mails.Add(mail);
+			mail = new PrizeMail();
+			mail.Id = iNextMail++;
+			mail.Type = 1;
+			mail.SubType = 2;
+			mail.Title = "First steps";
+			mail.Body = "Gold and a ticket for the shop and the instance stages.";
+			mail.Time = p.Created;
+			mail.Items.Add(new Reward(6, 0, 20));
+			mail.Items.Add(new Reward(12, 0, 1));
+			p.Mails.Add(mail);
 			iPlayers[p.Uid] = p;
 			return p;
 		}

@@ -1,0 +1,161 @@
+extern alias server;
+
+using Xunit;
+using ServerPlayer = server::GameServer.Player;
+
+// Issue 17: the town hall's mail, notices and gift codes (J36-J38) and the events board (J39).
+public class TownHallTests
+{
+	static ServerPlayer Stored(GameSession game)
+	{
+		return game.Server.AllPlayers()[0];
+	}
+
+	// The town hall from the bottom bar: the reward tab is on, the prefab's toggle would then build it.
+	static void OpenTownHall(GameSession game)
+	{
+		game.Run("tap SysBarUI.goChild1.TownHall");
+		game.Until("TownHallUI");
+		game.Run("call TownHallUI.OnToggleChanged");
+	}
+
+	static void OpenTab(GameSession game, int tab)
+	{
+		game.Run("tap TownHallUI.tglType[0]");
+		game.Run("tap TownHallUI.tglType[" + tab + "]");
+		game.Run("call TownHallUI.OnToggleChanged");
+	}
+
+	// The claim tab from the bottom bar's claim button.
+	static void OpenClaim(GameSession game)
+	{
+		game.Run("tap SysBarUI.goChild2.Claim");
+		game.Until("TownHallUI");
+		game.Run("call TownHallUI.OnToggleChanged");
+		game.Until("TownHallUI.claimInput");
+	}
+
+	const string REDEEMED = "PopUI.lblDesc: \"Gift code redeemed! Your rewards are on the way.\"";
+
+	// Types the code, claims it and waits for the answer's message, which it closes.
+	static void Claim(GameSession game, string code, string answer)
+	{
+		game.Run("type TownHallUI.claimInput " + code);
+		game.Run("call TownHallUI.ClaimPrize");
+		game.Until(answer);
+		game.Run("tap PopUI.btn1");
+	}
+
+	[Fact]
+	public void CollectedMailRewardsReachThePlayerAndTheMailLeavesTheList()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.EnterMainMenu("Ann");
+			int packs, tickets;
+			lock (game.Server.SyncRoot)
+			{
+				packs = Stored(game).Packs[0];
+				tickets = Stored(game).Ticket;
+			}
+			OpenTownHall(game);
+			game.Until("TownHallMessageUI[1].title: \"Welcome\"");
+
+			// A row opens on a tap and shows its rewards and the button that collects them.
+			game.Run("tap TownHallMessageUI[0].bg");
+			string screen = game.Until("TownHallMessageUI[0].rewardGetButton");
+			Assert.Contains("TownHallMessageUI[0].title: \"First steps\"", screen);
+			game.Run("tap TownHallMessageUI[0].rewardGetButton");
+			screen = game.Until("lblGold: \"120\"");
+			Assert.Contains("ReceptionUI.lblTitle: \"Reward collected!\"", screen);
+			Assert.Contains("TownHallMessageUI.title: \"Welcome\"", screen);
+			Assert.DoesNotContain("TownHallMessageUI[1]", screen);
+
+			game.Run("tap TownHallMessageUI.bg");
+			game.Until("TownHallMessageUI.rewardGetButton");
+			game.Run("tap TownHallMessageUI.rewardGetButton");
+			screen = game.Until("lblMoney: \"1200\"");
+			Assert.Contains("ReceptionUI.lblInfo: \"Welcome\"", screen);
+			Assert.DoesNotContain("TownHallMessageUI", screen);
+
+			lock (game.Server.SyncRoot)
+			{
+				ServerPlayer p = Stored(game);
+				Assert.Empty(p.Mails);
+				Assert.Equal(1200, p.Money);
+				Assert.Equal(120, p.Gold);
+				Assert.Equal(tickets + 1, p.Ticket);
+				Assert.Equal(packs + 1, p.Packs[0]);
+			}
+		}
+	}
+
+	[Fact]
+	public void TheNoticesReadInTheTownHallAndTheBroadcastsScrollBy()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.Server.Notices.Add(new string[] { "Maintenance", "The servers rest on Tuesday morning." });
+			game.Server.Broadcasts.Add("Double gold this weekend.");
+			game.EnterMainMenu("Ann");
+			// The second broadcast follows the first; after the last one the bar hides.
+			game.Until("UIScrollText[1].mLabel: \"Double gold this weekend.\"");
+			for (int i = 0; i < 100 && game.Run("show").Contains("ScrollTextBar"); i++)
+			{
+				game.Run("wait 0.5");
+			}
+			Assert.DoesNotContain("ScrollTextBar", game.Run("show"));
+
+			OpenTownHall(game);
+			OpenTab(game, 1);
+			game.Until("\"Maintenance\"");
+			// Once the mail list has faded out.
+			game.Run("wait 1");
+			string screen = game.Run("show");
+			Assert.Contains("TownHallMessageUI[0].title: \"Maintenance\"", screen);
+			Assert.Contains("TownHallMessageUI[1].title: \"Welcome\"", screen);
+			Assert.DoesNotContain("rewardGetButton", screen);
+			game.Run("tap TownHallMessageUI[0].bg");
+			game.Until("TownHallMessageUI[0].content: \"The servers rest on Tuesday morning.\"");
+		}
+	}
+
+	[Fact]
+	public void RedeemedGiftCodesGrantTheirRewards()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.Server.SetGiftCode("SPRING", "6,0,50");
+			game.Server.SetGiftCode("STARTER", "4,0,300|8,2,1");
+			game.EnterMainMenu("Ann");
+			OpenClaim(game);
+			Claim(game, "SPRING", REDEEMED);
+			Claim(game, "STARTER", REDEEMED);
+			lock (game.Server.SyncRoot)
+			{
+				ServerPlayer p = Stored(game);
+				Assert.Equal(150, p.Gold);
+				Assert.Equal(1300, p.Money);
+				Assert.Equal(1, p.Packs[1]);
+			}
+		}
+	}
+
+	[Fact]
+	public void AnUnknownCodeAndACodeUsedTwiceShowTheirMessages()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.Server.SetGiftCode("SPRING", "6,0,50");
+			game.EnterMainMenu("Ann");
+			OpenClaim(game);
+			Claim(game, "AUTUMN", "PopUI.lblDesc: \"That gift code is not valid.\\n(code:4101)\"");
+			Claim(game, "SPRING", REDEEMED);
+			Claim(game, "SPRING", "PopUI.lblDesc: \"That gift code was already used.\\n(code:4102)\"");
+			lock (game.Server.SyncRoot)
+			{
+				Assert.Equal(150, Stored(game).Gold);
+			}
+		}
+	}
+}
