@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using StandInServer = server::GameServer.StandInServer;
@@ -64,6 +65,14 @@ public class GameSession : Driver, IDisposable
 	public GameSession(StandInServer server = null, string deviceId = null, string dataPath = null)
 	{
 		EngineHost.Reset();
+		// A new program: the handlers the last one's screens left on the game's static events go with it.
+		foreach (Type type in new Type[] { typeof(AccountManager), typeof(BillingController) })
+		{
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			{
+				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+			}
+		}
 		Server = server ?? StandInServer.Start(FreePorts(), null);
 		Server.MatchWaitSeconds = 1;
 		Url = "http://127.0.0.1:" + Server.Port + "/initGame.php";

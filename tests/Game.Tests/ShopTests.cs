@@ -57,7 +57,6 @@ public class ShopTests
 			game.Run("tap PopUI.btn1");
 			game.Until("lblGold: \"80\"");
 
-			game.Run("tap ShopUI.tglShopType[0]");
 			game.Run("tap ShopUI.tglShopType[2]");
 			game.Run("call ShopUI.OnToggleChanged");
 			game.Until("\"Ticket Bundle\"");

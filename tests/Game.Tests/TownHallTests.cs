@@ -21,7 +21,6 @@ public class TownHallTests
 
 	static void OpenTab(GameSession game, int tab)
 	{
-		game.Run("tap TownHallUI.tglType[0]");
 		game.Run("tap TownHallUI.tglType[" + tab + "]");
 		game.Run("call TownHallUI.OnToggleChanged");
 	}
