@@ -44,6 +44,10 @@ public static class Scene
 		AddButtons(bar, bar.goChild2, "OnSystem", "OnClaim");
 		bar.btnMain.onClick.Add(new EventDelegate(bar, "OnMain"));
 
+		// The broadcast bar scrolls with the text script its object carries.
+		ScrollTextBar scroll = overlays[5].GetComponent<ScrollTextBar>();
+		scroll.mText = scroll.GetComponent<UIScrollText>();
+
 		// The settings page's toggles, wired to the system menu's handlers.
 		SystemUI system = overlays[6].GetComponent<SystemUI>();
 		system.tglSound.onChange.Add(new EventDelegate(system, "OnTglSound"));

@@ -98,7 +98,7 @@ public class TownHallTests
 			game.Server.Broadcasts.Add("Double gold this weekend.");
 			game.EnterMainMenu("Ann");
 			// The second broadcast follows the first; after the last one the bar hides.
-			game.Until("UIScrollText[1].mLabel: \"Double gold this weekend.\"");
+			game.Until("UIScrollText.mLabel: \"Double gold this weekend.\"");
 			for (int i = 0; i < 100 && game.Run("show").Contains("ScrollTextBar"); i++)
 			{
 				game.Run("wait 0.5");
@@ -157,4 +157,5 @@ public class TownHallTests
 			}
 		}
 	}
+
 }
