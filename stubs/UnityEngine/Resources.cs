@@ -10,9 +10,8 @@
 // `Class.field under other` (or `in:other`) = the filled child sits under the object of Class.other (filled first), as
 // the prefab nested them; `Class.field with Other` = the filled child also carries an Other component; `Class.field at
 // X Y` = the filled child's local position (where the prefab laid it out); `Class.field.member VALUE` sets a plain
-// member of the filled component(s) (e.g. `UIToggle.group`). A line `Class/Name` gives each object Class is added to a
-// blank child called Name (a part no field holds, found by its name: a drop slot). Lines starting with '#' are
-// comments. Textures, sprites, audio, materials are blank; text assets are read from Resources/<path>.txt.
+// member of the filled component(s) (e.g. `UIToggle.group`). Lines starting with '#' are comments. Textures, sprites,
+// audio, materials are blank; text assets are read from Resources/<path>.txt.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -156,6 +155,8 @@ namespace UnityEngine
 	sealed class Placeholder
 	{
 		internal readonly Dictionary<string, FieldLine> iLines = new Dictionary<string, FieldLine>();
+		// `Class/Name` lines: each object Class is added to gets a blank child called Name (a part no field holds, found
+		// by its name: a drop slot).
 		internal readonly List<string> iChildren = new List<string>();
 
 		// The line for a field of a script, under the script's class name or the name of a base class.
