@@ -158,4 +158,54 @@ public class TownHallTests
 		}
 	}
 
+	[Fact]
+	public void TheEventsBoardShowsTheLoginRewardsTheNoticesAndTheDailyQuestsProgressAfterAMatch()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.EnterMainMenu("Ann");
+			// On the main menu the bottom bar's middle button opens the board on its notices.
+			game.Run("tap SysBarUI.btnMain");
+			string screen = game.Until("LoginRewardUI.UITotialInfo: \"1 days\"");
+			Assert.Contains("NoticeUI.root.titlePrefab(Clone): \"Notices\"", screen);
+			Assert.Contains(".title: \"Welcome\"", screen);
+			Assert.Contains(".lblDays: \"7 days\"", screen);
+			game.Run("call LoginRewardUI.ShowAllReward");
+			screen = game.Until(".info: \"7 days\"");
+			Assert.Contains("BoardDetailUI.titleLab: \"Total login days\"", screen);
+			game.Run("call BoardUI.OnBtnPrevious");
+			screen = game.Until("QuestUI.root.titlePrefab(Clone): \"Daily quest\"");
+			Assert.Contains("QuestItemUI[1].title: \"Battle Ready\"", screen);
+			Assert.Contains("QuestItemUI[1].progressLab: \"0/5\"", screen);
+			game.Run("call BoardUI.OnClicked");
+
+			// A bar fight the player gives up at once against the plain opponent.
+			game.Run("call MainMenuUI.OnPvpClicked");
+			game.Run("call MainMenuUI.OnPvpClicked");
+			game.Until("MatchPrepareUI");
+			game.Run("call MatchPrepareUI.OnBtnStartBattle");
+			game.Until("MatchUIPlayer[1].lblName");
+			game.Run("call MatchUIMain.OnBtnSurrender");
+			game.Until("MatchResultUI");
+			// A tap leaves the result once its count-up has run.
+			for (int i = 0; i < 30 && !game.Run("show").Contains("MatchPrepareUI"); i++)
+			{
+				game.Run("wait 1");
+				game.Run("call MatchResultUI.OnClick");
+			}
+			game.Until("MatchPrepareUI");
+			game.Run("call MatchPrepareUI.OnBtnBack");
+			game.Until("MainMenuUI");
+
+			game.Run("tap SysBarUI.btnMain");
+			game.Until("NoticeUI.root.titlePrefab(Clone)");
+			game.Run("call BoardUI.OnBtnPrevious");
+			screen = game.Until("QuestItemUI[1].progressLab: \"1/5\"");
+			Assert.Contains("QuestItemUI[0].progressLab: \"0/3\"", screen);
+			lock (game.Server.SyncRoot)
+			{
+				Assert.Equal(1, Stored(game).FindProgress(Stored(game).Quests, 2).Value);
+			}
+		}
+	}
 }
