@@ -47,6 +47,10 @@ public static class Scene
 		LoadUI load = overlays[1].GetComponent<LoadUI>();
 		load.btnCancel.AddComponent<UIButton>().onClick.Add(new EventDelegate(load, "OnBtnCancel"));
 
+		// The broadcast bar scrolls with the text script its object carries.
+		ScrollTextBar scroll = overlays[5].GetComponent<ScrollTextBar>();
+		scroll.mText = scroll.GetComponent<UIScrollText>();
+
 		// The info bar's button: its handler, and the slides of the info panel (shown for it, hidden once it slid
 		// back, as the back key needs) and of the bar's border, whose tweens wait to be played.
 		PlayerInfoBar info = overlays[2].GetComponent<PlayerInfoBar>();

@@ -156,6 +156,9 @@ namespace UnityEngine
 	sealed class Placeholder
 	{
 		internal readonly Dictionary<string, FieldLine> iLines = new Dictionary<string, FieldLine>();
+		// `Class/Name` lines: each object Class is added to gets a blank child called Name (a part no field holds, found
+		// by its name: a drop slot).
+		internal readonly List<string> iChildren = new List<string>();
 
 		// The line for a field of a script, under the script's class name or the name of a base class.
 		internal FieldLine Line(Type type, FieldInfo f)
@@ -201,7 +204,8 @@ namespace UnityEngine
 			{
 				string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0 || words[0].StartsWith("#")) continue;
-				if (words.Length == 1) scripts.Add(words[0]);
+				if (words.Length == 1 && words[0].Contains("/")) go.iPlaceholder.iChildren.Add(words[0]);
+				else if (words.Length == 1) scripts.Add(words[0]);
 				else if (words.Length == 3 && words[1] == "under") Line(go.iPlaceholder, words[0]).iUnder = words[2];
 				else if (words.Length == 3 && words[1] == "with") Line(go.iPlaceholder, words[0]).iWith = FindType(words[2]);
 				else if (words.Length >= 4 && words.Length % 2 == 0 && words[1] == "at") At(Line(go.iPlaceholder, words[0]), words);
@@ -299,6 +303,12 @@ namespace UnityEngine
 			foreach (FieldInfo f in Serialized.Fields(c.GetType()))
 			{
 				FillField(c, f, sLevel);
+			}
+			foreach (string child in c.gameObject.iPlaceholder.iChildren)
+			{
+				int slash = child.IndexOf('/');
+				string name = child.Substring(slash + 1);
+				if (child.Substring(0, slash) == c.GetType().Name && c.transform.Find(name) == null) Blank(c.gameObject, name, typeof(GameObject), sLevel, null);
 			}
 		}
 
