@@ -2,6 +2,7 @@ extern alias server;
 
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Xunit;
 using Duel = server::GameServer.Duel;
 using HeroState = server::GameServer.HeroState;
@@ -10,7 +11,7 @@ using ServerPlayer = server::GameServer.Player;
 using StandInServer = server::GameServer.StandInServer;
 
 // Issue 13, the PvP part: bar fights and ladder matches from the main menu (J11, J12), the bar-fight invitation
-// (J13) and cancelling matchmaking (J14). A second player is a RemotePlayer process.
+// (J13), cancelling matchmaking (J14) and friend challenges (J17). A second player is a RemotePlayer process.
 public class PvpTests
 {
 	// The main menu's battle item: a first tap selects it, a second opens the bar-fight prepare screen.
@@ -57,6 +58,66 @@ public class PvpTests
 		again.Run("call CoverUI.OnCoverClicked");
 		again.Until("MainMenuUI");
 		return again;
+	}
+
+	// The friends screen's tab (its toggles are one group; the prefab wired their change).
+	static void FriendTab(Driver d, int tab)
+	{
+		d.Run("tap FriendUI.tglType[" + tab + "]");
+		d.Run("call FriendUI.OnToggleChanged");
+	}
+
+	// Ann's friend request to Bob from a search result, which Bob accepts (J31, J32); Ann is left on her friends list.
+	static void MakeFriends(Driver ann, Driver bob, long bobUid)
+	{
+		ann.Run("tap SysBarUI.goChild1.Social");
+		ann.Until("FriendUI");
+		FriendTab(ann, 1);
+		ann.Run("type FriendUI.searchInput " + bobUid);
+		ann.Run("tap FriendUI.searchButton");
+		ann.Until("RecentItemUI[3].Name: \"Bob\"");
+		ann.Run("tap FriendUI.searchResult.InivateButton");
+		ann.Until("\"Friend request sent.\"");
+		ann.Run("tap PopUI.btn1");
+		bob.Run("tap SysBarUI.goChild1.Social");
+		bob.Until("FriendUI");
+		FriendTab(bob, 2);
+		string request = Regex.Match(bob.Until("\"Ann wants to be your friend.\""), @"(InivateItemUI(\[\d+\])?)\.userName").Groups[1].Value;
+		bob.Run("tap " + request + ".AcceptButton");
+		FriendTab(ann, 0);
+		ann.Until("FriendItemUI.friendName: \"Bob\"");
+		ann.Run("tap FriendItemUI.bg");
+	}
+
+	// Ann's challenge from her friends list, as Bob sees it.
+	static void Challenge(Driver ann, Driver bob)
+	{
+		ann.Run("tap FriendItemUI.friendDualButton");
+		ann.Until("\"Waiting for Bob to answer...\"");
+		bob.Until("\"Ann challenges you to a duel!\"");
+	}
+
+	// Runs frames until the screen no longer holds the text.
+	static void UntilGone(Driver d, string text)
+	{
+		for (int i = 0; i < 300 && d.Run("show").Contains(text); i++)
+			d.Run("wait 0.1");
+		Assert.DoesNotContain(text, d.Run("show"));
+	}
+
+	// Runs frames until the server stand-in holds what the test asks.
+	static void UntilStored(Driver d, StandInServer srv, Func<bool> stored)
+	{
+		for (int i = 0; i < 300; i++)
+		{
+			lock (srv.SyncRoot)
+			{
+				if (stored())
+					return;
+			}
+			d.Run("wait 0.1");
+		}
+		Assert.Fail("never stored");
 	}
 
 	[Fact]
@@ -275,6 +336,102 @@ public class PvpTests
 			game.Run("call MatchPrepareUI.OnBtnStartBattle");
 			game.Until("MatchUIPlayer[1].lblName");
 			Assert.Single(game.Server.Duels());
+		}
+	}
+
+	[Fact]
+	public void AFriendChallengeIsSentCancelledRefusedAndAcceptedAndItsMatchPlayed()
+	{
+		using (GameSession ann = new GameSession())
+		{
+			StandInServer srv = ann.Server;
+			string annDevice = UnityEngine.EngineHost.DeviceId;
+			string bobDevice = "r-" + Guid.NewGuid().ToString("N");
+			using (RemotePlayer bob = new RemotePlayer(ann.Url, bobDevice))
+			{
+				ann.EnterMainMenu("Ann");
+				bob.EnterMainMenu("Bob");
+				ServerPlayer a = srv.FindPlayerByAccount(annDevice), b = srv.FindPlayerByAccount(bobDevice);
+				MakeFriends(ann, bob, b.Uid);
+
+				// Sent, then cancelled while Bob still sees it: his late acceptance is turned down with its message.
+				Challenge(ann, bob);
+				ann.Run("tap PopUI.btn1");
+				UntilStored(ann, srv, () => a.ChallengeWith == 0 && b.ChallengeWith == 0);
+				bob.Run("tap PopUI.btn1");
+				bob.Until("The challenge is no longer open.");
+				bob.Run("tap PopUI.btn1");
+
+				// Sent again and refused: Ann's wait ends.
+				Challenge(ann, bob);
+				bob.Run("tap PopUI.btn2");
+				UntilGone(ann, "Waiting for Bob");
+				Assert.Contains("FriendItemUI.friendName: \"Bob\"", ann.Run("show"));
+				lock (srv.SyncRoot)
+				{
+					Assert.Equal(0, a.ChallengeWith);
+					Assert.Equal(0, b.ChallengeWith);
+				}
+
+				// Sent a third time and accepted: both prepare the challenge, meet, and Bob gives up.
+				Challenge(ann, bob);
+				bob.Run("tap PopUI.btn1");
+				ann.Until("MatchPrepareUI");
+				bob.Until("MatchPrepareUI");
+				lock (srv.SyncRoot)
+				{
+					Assert.True(a.ChallengeAccepted);
+					Assert.Equal(b.Uid, a.ChallengeWith);
+				}
+				ann.Run("call MatchPrepareUI.OnBtnStartBattle");
+				bob.Run("call MatchPrepareUI.OnBtnStartBattle");
+				ann.Until("MatchUIPlayer[1].lblName: \"Bob\"");
+				bob.Until("MatchUIPlayer[1].lblName: \"Ann\"");
+				List<Duel> duels = srv.Duels();
+				Assert.Single(duels);
+				Assert.Equal(StandInServer.KIND_CHALLENGE, duels[0].Kind);
+				Surrender(bob);
+				// Ann's result screen with the money her win brought.
+				ann.Until("MatchResultUI.lblMoney: \"X20\"");
+				lock (srv.SyncRoot)
+				{
+					Assert.Equal(1, a.Wins);
+					Assert.Equal(1, b.Matches);
+					Assert.Equal(0, b.Wins);
+				}
+			}
+		}
+	}
+
+	[Fact]
+	public void LeavingTheChallengePrepareScreenEndsTheChallengeForTheFriend()
+	{
+		using (GameSession ann = new GameSession())
+		{
+			StandInServer srv = ann.Server;
+			string bobDevice = "r-" + Guid.NewGuid().ToString("N");
+			using (RemotePlayer bob = new RemotePlayer(ann.Url, bobDevice))
+			{
+				ann.EnterMainMenu("Ann");
+				bob.EnterMainMenu("Bob");
+				ServerPlayer b = srv.FindPlayerByAccount(bobDevice);
+				MakeFriends(ann, bob, b.Uid);
+				Challenge(ann, bob);
+				bob.Run("tap PopUI.btn1");
+				ann.Until("MatchPrepareUI");
+				bob.Until("MatchPrepareUI");
+				ann.Run("call MatchPrepareUI.OnBtnBack");
+				ann.Until("MainMenuUI");
+				bob.Until("\"The challenge has ended.\"");
+				bob.Run("tap PopUI.btn1");
+				bob.Until("MainMenuUI");
+				lock (srv.SyncRoot)
+				{
+					Assert.Equal(0, b.ChallengeWith);
+					Assert.False(b.ChallengeAccepted);
+				}
+				Assert.Empty(srv.Duels());
+			}
 		}
 	}
 }
