@@ -41,6 +41,9 @@ public abstract class BaseMatchUISlot : MonoBehaviour
 
     protected int iState;
 
+    // Screen depth of a SelectDrag, taken at its start.
+    float iDragZ;
+
     public int iMatchId;
 
     public abstract int GetCommandState();
@@ -56,4 +59,78 @@ public abstract class BaseMatchUISlot : MonoBehaviour
     public abstract float DoEffectImm(int type, int step, Transform slot2 = null, GameObject eff = null, GameObject next = null);
 
     public abstract int GetSizeType();
+
+    /// <summary>
+    /// DoEffectImm for a slot that plays its effects on itself for player p_id.
+    /// </summary>
+    protected float PlaySlotEffect(int type, int step, Transform slot2, GameObject eff, GameObject next, int p_id)
+    {
+        string temp_res = UI_MAIN.effManager.GetEffect(type, step);
+        if (temp_res != null)
+        {
+            GameObject temp_obj = eff;
+            int temp_wait = -1;
+            float temp_time = 0f;
+            UI_MAIN.effManager.PlayEffect(type, step, transform, ref temp_time, ref temp_obj, ref temp_wait, slot2, p_id, next);
+            if (temp_obj != null)
+            {
+                return temp_time;
+            }
+            return -1f;
+        }
+        return -2f;
+    }
+
+    /// <summary>
+    /// The drag handlers of a hero or hero skill: one that can act (SELECT) is dragged as an
+    /// arrow from where it stands.
+    /// </summary>
+    protected void SelectDragStart()
+    {
+        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_SELECT && (iState & AST_SLOT_DRAGED) == 0)
+        {
+            iState |= AST_SLOT_DRAGED;
+            iDragZ = UI_MAIN.GetCamera().WorldToScreenPoint(transform.position).z;
+            UI_MAIN.OnSelectedDragStart(iMatchId, transform.position, transform.position);
+        }
+    }
+
+    protected void SelectDrag()
+    {
+        if ((iState & AST_SLOT_DRAGED) != 0)
+        {
+            Vector3 sp = new Vector3(UICamera.lastTouchPosition.x, UICamera.lastTouchPosition.y, iDragZ);
+            UI_MAIN.OnSelectedDrag(iMatchId, transform.position, UI_MAIN.GetCamera().ScreenToWorldPoint(sp));
+        }
+    }
+
+    protected void SelectDragEnd()
+    {
+        if ((iState & AST_SLOT_DRAGED) != 0)
+        {
+            iState ^= AST_SLOT_DRAGED;
+            UI_MAIN.OnSelectedDragEnd(iMatchId);
+        }
+    }
+
+    /// <summary>
+    /// The drag handlers of a slot that is a target (POINT) under a drag.
+    /// </summary>
+    protected void TargetDragOver()
+    {
+        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_POINT)
+        {
+            UI_MAIN.OnDragOverTarget(this);
+        }
+    }
+
+    protected void TargetDragOut()
+    {
+        // The release sends OnDragOut to the object under the touch too; only a move to another
+        // object leaves it, as for a card.
+        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_POINTED && UICamera.currentTouch.last != UICamera.currentTouch.current)
+        {
+            UI_MAIN.OnDragOutTarget(this);
+        }
+    }
 }

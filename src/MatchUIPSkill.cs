@@ -12,7 +12,6 @@ public class MatchUIPSkill : BaseMatchUISlot
     public GameObject selectFlag;
 
     int iPlayerId;
-    float iTouchZ;
 
     public void Init(MatchPlayer player, int p_id)
     {
@@ -71,20 +70,7 @@ public class MatchUIPSkill : BaseMatchUISlot
 
     public override float DoEffectImm(int type, int step, Transform slot2 = null, GameObject eff = null, GameObject next = null)
     {
-        string temp_res = UI_MAIN.effManager.GetEffect(type, step);
-        if (temp_res != null)
-        {
-            GameObject temp_obj = eff;
-            int temp_wait = -1;
-            float temp_time = 0f;
-            UI_MAIN.effManager.PlayEffect(type, step, transform, ref temp_time, ref temp_obj, ref temp_wait, slot2, iPlayerId, next);
-            if (temp_obj != null)
-            {
-                return temp_time;
-            }
-            return -1f;
-        }
-        return -2f;
+        return PlaySlotEffect(type, step, slot2, eff, next, iPlayerId);
     }
 
     public override int GetSizeType()
@@ -94,21 +80,12 @@ public class MatchUIPSkill : BaseMatchUISlot
 
     void OnDragStart()
     {
-        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_SELECT && (iState & AST_SLOT_DRAGED) == 0)
-        {
-            iState |= AST_SLOT_DRAGED;
-            iTouchZ = UI_MAIN.GetCamera().WorldToScreenPoint(transform.position).z;
-            UI_MAIN.OnSelectedDragStart(iMatchId, transform.position, transform.position);
-        }
+        SelectDragStart();
     }
 
     void OnDrag(Vector2 delta)
     {
-        if ((iState & AST_SLOT_DRAGED) != 0)
-        {
-            Vector3 sp = new Vector3(UICamera.lastTouchPosition.x, UICamera.lastTouchPosition.y, iTouchZ);
-            UI_MAIN.OnSelectedDrag(iMatchId, transform.position, UI_MAIN.GetCamera().ScreenToWorldPoint(sp));
-        }
+        SelectDrag();
     }
 
     /// <summary>
@@ -116,28 +93,16 @@ public class MatchUIPSkill : BaseMatchUISlot
     /// </summary>
     void OnDragEnd()
     {
-        if ((iState & AST_SLOT_DRAGED) != 0)
-        {
-            iState ^= AST_SLOT_DRAGED;
-            UI_MAIN.OnSelectedDragEnd(iMatchId);
-        }
+        SelectDragEnd();
     }
 
     void OnDragOver()
     {
-        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_POINT)
-        {
-            UI_MAIN.OnDragOverTarget(this);
-        }
+        TargetDragOver();
     }
 
     void OnDragOut()
     {
-        // The release sends OnDragOut to the object under the touch too; only a move to another
-        // object leaves it, as for a card.
-        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_POINTED && UICamera.currentTouch.last != UICamera.currentTouch.current)
-        {
-            UI_MAIN.OnDragOutTarget(this);
-        }
+        TargetDragOut();
     }
 }

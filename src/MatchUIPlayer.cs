@@ -23,7 +23,6 @@ public class MatchUIPlayer : BaseMatchUISlot
     MatchPlayer iPlayer;
     int iPlayerId;
     float iDieTimer;
-    float iTouchZ;
     /// <summary>
     /// Effect shown for each token on the hero, by token id.
     /// </summary>
@@ -187,20 +186,7 @@ public class MatchUIPlayer : BaseMatchUISlot
 
     public override float DoEffectImm(int type, int step, Transform slot2 = null, GameObject eff = null, GameObject next = null)
     {
-        string temp_res = UI_MAIN.effManager.GetEffect(type, step);
-        if (temp_res != null)
-        {
-            GameObject temp_obj = eff;
-            int temp_wait = -1;
-            float temp_time = 0f;
-            UI_MAIN.effManager.PlayEffect(type, step, transform, ref temp_time, ref temp_obj, ref temp_wait, slot2, iPlayerId, next);
-            if (temp_obj != null)
-            {
-                return temp_time;
-            }
-            return -1f;
-        }
-        return -2f;
+        return PlaySlotEffect(type, step, slot2, eff, next, iPlayerId);
     }
 
     public override int GetSizeType()
@@ -218,48 +204,27 @@ public class MatchUIPlayer : BaseMatchUISlot
 
     void OnDragStart()
     {
-        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_SELECT && (iState & AST_SLOT_DRAGED) == 0)
-        {
-            iState |= AST_SLOT_DRAGED;
-            iTouchZ = UI_MAIN.GetCamera().WorldToScreenPoint(transform.position).z;
-            UI_MAIN.OnSelectedDragStart(iMatchId, transform.position, transform.position);
-        }
+        SelectDragStart();
     }
 
     void OnDrag(Vector2 delta)
     {
-        if ((iState & AST_SLOT_DRAGED) != 0)
-        {
-            Vector3 sp = new Vector3(UICamera.lastTouchPosition.x, UICamera.lastTouchPosition.y, iTouchZ);
-            UI_MAIN.OnSelectedDrag(iMatchId, transform.position, UI_MAIN.GetCamera().ScreenToWorldPoint(sp));
-        }
+        SelectDrag();
     }
 
     void OnDragEnd()
     {
-        if ((iState & AST_SLOT_DRAGED) != 0)
-        {
-            iState ^= AST_SLOT_DRAGED;
-            UI_MAIN.OnSelectedDragEnd(iMatchId);
-        }
+        SelectDragEnd();
     }
 
     void OnDragOver()
     {
-        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_POINT)
-        {
-            UI_MAIN.OnDragOverTarget(this);
-        }
+        TargetDragOver();
     }
 
     void OnDragOut()
     {
-        // The release sends OnDragOut to the object under the touch too; only a move to another
-        // object leaves it, as for a card.
-        if (GetCommandState() == (int)MatchUITarget.CommandState.UI_MARK_POINTED && UICamera.currentTouch.last != UICamera.currentTouch.current)
-        {
-            UI_MAIN.OnDragOutTarget(this);
-        }
+        TargetDragOut();
     }
 
     void Update()

@@ -64,20 +64,7 @@ public class MatchUITarget : BaseMatchUISlot
 
     public override float DoEffectImm(int type, int step, Transform slot2 = null, GameObject eff = null, GameObject next = null)
     {
-        string temp_res = UI_MAIN.effManager.GetEffect(type, step);
-        if (temp_res != null)
-        {
-            GameObject temp_obj = eff;
-            int temp_wait = -1;
-            float temp_time = 0f;
-            UI_MAIN.effManager.PlayEffect(type, step, transform, ref temp_time, ref temp_obj, ref temp_wait, slot2, 0, next);
-            if (temp_obj != null)
-            {
-                return temp_time;
-            }
-            return -1f;
-        }
-        return -2f;
+        return PlaySlotEffect(type, step, slot2, eff, next, 0);
     }
 
     public override int GetSizeType()
@@ -87,19 +74,11 @@ public class MatchUITarget : BaseMatchUISlot
 
     void OnDragOver()
     {
-        if (GetCommandState() == (int)CommandState.UI_MARK_POINT)
-        {
-            UI_MAIN.OnDragOverTarget(this);
-        }
+        TargetDragOver();
     }
 
     void OnDragOut()
     {
-        // The release sends OnDragOut to the object under the touch too; only a move to another
-        // object leaves it, as for a card.
-        if (GetCommandState() == (int)CommandState.UI_MARK_POINTED && UICamera.currentTouch.last != UICamera.currentTouch.current)
-        {
-            UI_MAIN.OnDragOutTarget(this);
-        }
+        TargetDragOut();
     }
 }
