@@ -133,14 +133,7 @@ public abstract class ASocketConnection : AConnection
             this.iLost = false;
             if (read_len > 0)
             {
-                if (this.iRecvLen + read_len > this.iRecvBuff.Length)
-                {
-                    byte[] bigger = new byte[Math.Max(this.iRecvBuff.Length * 2, this.iRecvLen + read_len)];
-                    Buffer.BlockCopy(this.iRecvBuff, 0, bigger, 0, this.iRecvLen);
-                    this.iRecvBuff = bigger;
-                }
-                Buffer.BlockCopy(this.iReadBuff, 0, this.iRecvBuff, this.iRecvLen, read_len);
-                this.iRecvLen += read_len;
+                Append(ref this.iRecvBuff, ref this.iRecvLen, this.iReadBuff, read_len);
                 this.iReadLen = 0;
             }
         }
@@ -216,6 +209,21 @@ public abstract class ASocketConnection : AConnection
         this.iSocket.Close();
     }
 
+    /// <summary>
+    /// Puts count bytes of src after the len bytes buff holds, making buff bigger when they don't fit.
+    /// </summary>
+    private static void Append(ref byte[] buff, ref int len, byte[] src, int count)
+    {
+        if (len + count > buff.Length)
+        {
+            byte[] bigger = new byte[Math.Max(buff.Length * 2, len + count)];
+            Buffer.BlockCopy(buff, 0, bigger, 0, len);
+            buff = bigger;
+        }
+        Buffer.BlockCopy(src, 0, buff, len, count);
+        len += count;
+    }
+
     private void ReadLoop()
     {
         try
@@ -242,14 +250,7 @@ public abstract class ASocketConnection : AConnection
             {
                 lock (this.iLock)
                 {
-                    if (this.iReadLen + len > this.iReadBuff.Length)
-                    {
-                        byte[] bigger = new byte[Math.Max(this.iReadBuff.Length * 2, this.iReadLen + len)];
-                        Buffer.BlockCopy(this.iReadBuff, 0, bigger, 0, this.iReadLen);
-                        this.iReadBuff = bigger;
-                    }
-                    Buffer.BlockCopy(buff, 0, this.iReadBuff, this.iReadLen, len);
-                    this.iReadLen += len;
+                    Append(ref this.iReadBuff, ref this.iReadLen, buff, len);
                 }
                 len = this.iSocket.Receive(buff);
             }

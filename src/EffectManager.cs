@@ -78,9 +78,8 @@ public class EffectManager
             GameObject prefab = LoadPrefab(CARD_ACTIVE_EFFECT);
             if (prefab != null)
             {
-                iCardActive = Object.Instantiate(prefab) as GameObject;
+                iCardActive = Spawn(prefab);
                 NGUITools.SetActive(iCardActive, false);
-                iInstances.Add(iCardActive);
             }
         }
         return iCardActive;
@@ -98,8 +97,7 @@ public class EffectManager
             GameObject prefab = GetPrefab(type, step);
             if (prefab != null)
             {
-                eff = Object.Instantiate(prefab) as GameObject;
-                iInstances.Add(eff);
+                eff = Spawn(prefab);
             }
         }
         if (eff != null)
@@ -125,9 +123,7 @@ public class EffectManager
         GameObject prefab = LoadPrefab(name);
         if (prefab != null)
         {
-            GameObject eff = Object.Instantiate(prefab) as GameObject;
-            iInstances.Add(eff);
-            StartEffect(eff, slot, x);
+            StartEffect(Spawn(prefab), slot, x);
         }
     }
 
@@ -141,9 +137,17 @@ public class EffectManager
         {
             return -1f;
         }
+        return StartEffect(Spawn(prefab), slot, x);
+    }
+
+    /// <summary>
+    /// A copy of prefab, destroyed with the manager.
+    /// </summary>
+    private GameObject Spawn(GameObject prefab)
+    {
         GameObject eff = Object.Instantiate(prefab) as GameObject;
         iInstances.Add(eff);
-        return StartEffect(eff, slot, x);
+        return eff;
     }
 
     /// <summary>

@@ -102,6 +102,22 @@ public class GameLoader
 		return null;
 	}
 
+	/// <summary>
+	/// The data rows of a table, after its header row; none when reader is null.
+	/// </summary>
+	private static IEnumerable<string[]> ReadRows(ByteReader reader)
+	{
+		if (reader == null)
+		{
+			yield break;
+		}
+		reader.ReadCSV();
+		for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
+		{
+			yield return values;
+		}
+	}
+
 	private static ByteReader ReadResFile(string path)
 	{
 		TextAsset asset = Resources.Load(path) as TextAsset;
@@ -199,23 +215,19 @@ public class GameLoader
 	public void LoadService(ByteReader reader)
 	{
 		List<ServerInfo> list = new List<ServerInfo>();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				ServerInfo si = new ServerInfo();
-				si.name = values[0];
-				si.state = StringToInt32(values[1], 0);
-				long.TryParse(values[2], out si.prohibitTime);
-				si.configAddress = values[3];
-				si.loginAddress = values[4];
-				si.billAddress = values[5];
-				si.resourceAddress = values[6];
-				si.versionLimit = values[7];
-				si.newVewsionAddress = values[8];
-				list.Add(si);
-			}
+			ServerInfo si = new ServerInfo();
+			si.name = values[0];
+			si.state = StringToInt32(values[1], 0);
+			long.TryParse(values[2], out si.prohibitTime);
+			si.configAddress = values[3];
+			si.loginAddress = values[4];
+			si.billAddress = values[5];
+			si.resourceAddress = values[6];
+			si.versionLimit = values[7];
+			si.newVewsionAddress = values[8];
+			list.Add(si);
 		}
 		iServiceInfo = list.ToArray();
 		ConfigEnd();
@@ -233,14 +245,10 @@ public class GameLoader
 	public void LoadResGameCards(ByteReader reader)
 	{
 		iCards.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				CardTemplate ct = ReadCardTemplate(values);
-				iCards[ct.id] = ct;
-			}
+			CardTemplate ct = ReadCardTemplate(values);
+			iCards[ct.id] = ct;
 		}
 		ConfigEnd();
 	}
@@ -251,14 +259,10 @@ public class GameLoader
 	public void LoadResGameSkills(ByteReader reader)
 	{
 		iSkills.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				CardTemplate ct = ReadCardTemplate(values);
-				iSkills[ct.id] = ct;
-			}
+			CardTemplate ct = ReadCardTemplate(values);
+			iSkills[ct.id] = ct;
 		}
 		ConfigEnd();
 	}
@@ -269,16 +273,12 @@ public class GameLoader
 	/// </summary>
 	public void LoadResCardExDesc(ByteReader reader)
 	{
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
+			CardTemplate ct = GetGameCard(StringToInt32(values[0], 0));
+			if (ct != null)
 			{
-				CardTemplate ct = GetGameCard(StringToInt32(values[0], 0));
-				if (ct != null)
-				{
-					ct.backDesc = values[1];
-				}
+				ct.backDesc = values[1];
 			}
 		}
 		ConfigEnd();
@@ -311,17 +311,13 @@ public class GameLoader
 	{
 		iTokens.Clear();
 		ByteReader reader = ReadResFile(resPath);
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				TokenTemplate token = new TokenTemplate();
-				token.id = StringToInt32(values[0], 0);
-				token.name = values[1];
-				token.effSet = StringToInt32(values[2], 0);
-				iTokens[token.id] = token;
-			}
+			TokenTemplate token = new TokenTemplate();
+			token.id = StringToInt32(values[0], 0);
+			token.name = values[1];
+			token.effSet = StringToInt32(values[2], 0);
+			iTokens[token.id] = token;
 		}
 	}
 
@@ -342,18 +338,14 @@ public class GameLoader
 	{
 		iIllusionSets.Clear();
 		ByteReader reader = ReadResFile(resPath);
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				GameIllusionSet gis = new GameIllusionSet();
-				gis.illX = StringToInt32(values[1], 0);
-				gis.illY = StringToInt32(values[2], 0);
-				gis.illW = StringToInt32(values[3], 0);
-				gis.illH = StringToInt32(values[4], 0);
-				iIllusionSets[values[0]] = gis;
-			}
+			GameIllusionSet gis = new GameIllusionSet();
+			gis.illX = StringToInt32(values[1], 0);
+			gis.illY = StringToInt32(values[2], 0);
+			gis.illW = StringToInt32(values[3], 0);
+			gis.illH = StringToInt32(values[4], 0);
+			iIllusionSets[values[0]] = gis;
 		}
 	}
 
@@ -374,19 +366,15 @@ public class GameLoader
 	public void LoadResGameFormats(ByteReader reader)
 	{
 		iComposeFormats.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				GameComposeFormat gcf = new GameComposeFormat();
-				gcf.formatID = StringToInt32(values[0], 0);
-				gcf.resultCardTId = StringToInt32(values[1], 0);
-				gcf.requestItem = ReadRewards(values[2]);
-				gcf.friendCardTimes = StringToInt32(values[3], 0);
-				gcf.isNeedShare = StringToInt32(values[4], 0) != 0;
-				iComposeFormats[gcf.resultCardTId] = gcf;
-			}
+			GameComposeFormat gcf = new GameComposeFormat();
+			gcf.formatID = StringToInt32(values[0], 0);
+			gcf.resultCardTId = StringToInt32(values[1], 0);
+			gcf.requestItem = ReadRewards(values[2]);
+			gcf.friendCardTimes = StringToInt32(values[3], 0);
+			gcf.isNeedShare = StringToInt32(values[4], 0) != 0;
+			iComposeFormats[gcf.resultCardTId] = gcf;
 		}
 		ConfigEnd();
 	}
@@ -402,13 +390,9 @@ public class GameLoader
 	public void LoadDeomposeFormat(ByteReader reader)
 	{
 		iDecomposeFormats.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				iDecomposeFormats[StringToInt32(values[0], 0)] = ReadRewards(values[1]);
-			}
+			iDecomposeFormats[StringToInt32(values[0], 0)] = ReadRewards(values[1]);
 		}
 		ConfigEnd();
 	}
@@ -472,22 +456,18 @@ public class GameLoader
 	public void LoadResHero(ByteReader reader)
 	{
 		iHeroes.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
+			HeroTemplate hero = new HeroTemplate();
+			hero.id = StringToInt32(values[0], 0);
+			hero.name = values[1];
+			hero.desc = values[2];
+			hero.skills = BaseGameInstance.GetIntArray(values[3]);
+			if (hero.skills == null)
 			{
-				HeroTemplate hero = new HeroTemplate();
-				hero.id = StringToInt32(values[0], 0);
-				hero.name = values[1];
-				hero.desc = values[2];
-				hero.skills = BaseGameInstance.GetIntArray(values[3]);
-				if (hero.skills == null)
-				{
-					hero.skills = new int[0];
-				}
-				iHeroes.Add(hero);
+				hero.skills = new int[0];
 			}
+			iHeroes.Add(hero);
 		}
 		ConfigEnd();
 	}
@@ -515,13 +495,9 @@ public class GameLoader
 	public void LoadLevelSet(ByteReader reader)
 	{
 		GameHero.heroLevelSet = new List<int>();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				GameHero.heroLevelSet.Add(StringToInt32(values[1], 0));
-			}
+			GameHero.heroLevelSet.Add(StringToInt32(values[1], 0));
 		}
 		ConfigEnd();
 	}
@@ -532,13 +508,9 @@ public class GameLoader
 	public void LoadAvatarSet(ByteReader reader)
 	{
 		iAvatars.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				iAvatars[StringToInt32(values[0], 0)] = values[1];
-			}
+			iAvatars[StringToInt32(values[0], 0)] = values[1];
 		}
 		ConfigEnd();
 	}
@@ -564,28 +536,24 @@ public class GameLoader
 	public void LoadVIP(ByteReader reader)
 	{
 		iVIP.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				GameVIP vip = new GameVIP();
-				vip.Level = StringToInt32(values[0], 0);
-				vip.Icon = values[1];
-				vip.Exp = StringToFloat(values[2], 0);
-				vip.Cash = StringToFloat(values[3], 0);
-				vip.DeckMax = StringToInt32(values[4], 0);
-				vip.FriendMax = StringToInt32(values[5], 0);
-				vip.Shop = StringToInt32(values[6], 0);
-				vip.ShopRes = StringToInt32(values[7], 0);
-				vip.Task = StringToInt32(values[8], 0);
-				vip.FriendCardUse = StringToInt32(values[9], 0);
-				vip.FriendCardSet = StringToInt32(values[10], 0);
-				vip.FriendCardDailyMax = StringToInt32(values[11], 0);
-				vip.CardBack = StringToInt32(values[12], 0);
-				vip.UpdateExp = StringToInt32(values[13], 1);
-				iVIP[vip.Level] = vip;
-			}
+			GameVIP vip = new GameVIP();
+			vip.Level = StringToInt32(values[0], 0);
+			vip.Icon = values[1];
+			vip.Exp = StringToFloat(values[2], 0);
+			vip.Cash = StringToFloat(values[3], 0);
+			vip.DeckMax = StringToInt32(values[4], 0);
+			vip.FriendMax = StringToInt32(values[5], 0);
+			vip.Shop = StringToInt32(values[6], 0);
+			vip.ShopRes = StringToInt32(values[7], 0);
+			vip.Task = StringToInt32(values[8], 0);
+			vip.FriendCardUse = StringToInt32(values[9], 0);
+			vip.FriendCardSet = StringToInt32(values[10], 0);
+			vip.FriendCardDailyMax = StringToInt32(values[11], 0);
+			vip.CardBack = StringToInt32(values[12], 0);
+			vip.UpdateExp = StringToInt32(values[13], 1);
+			iVIP[vip.Level] = vip;
 		}
 		ConfigEnd();
 	}
@@ -613,30 +581,26 @@ public class GameLoader
 		iStoryMap.Clear();
 		iStorys.Clear();
 		iHideStorys.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
+			// CreateItem reads the columns up to colBounds (19) without checking.
+			if (values.Length < 19)
 			{
-				// CreateItem reads the columns up to colBounds (19) without checking.
-				if (values.Length < 19)
-				{
-					continue;
-				}
-				BaseGameInstance bgi = BaseGameInstance.CreateItem(values);
-				if (bgi != null)
-				{
-					iStoryMap[bgi.id] = bgi;
-					iStorys.Add(bgi);
-				}
+				continue;
 			}
-			for (int i = 0; i < iStorys.Count; i++)
+			BaseGameInstance bgi = BaseGameInstance.CreateItem(values);
+			if (bgi != null)
 			{
-				GameInstanceMenu menu = GetStoryInstance(iStorys[i].parentId) as GameInstanceMenu;
-				if (menu != null)
-				{
-					menu.AddItem(iStorys[i]);
-				}
+				iStoryMap[bgi.id] = bgi;
+				iStorys.Add(bgi);
+			}
+		}
+		for (int i = 0; i < iStorys.Count; i++)
+		{
+			GameInstanceMenu menu = GetStoryInstance(iStorys[i].parentId) as GameInstanceMenu;
+			if (menu != null)
+			{
+				menu.AddItem(iStorys[i]);
 			}
 		}
 		ConfigEnd();
@@ -704,20 +668,16 @@ public class GameLoader
 	public void LoadGamePlot(ByteReader reader)
 	{
 		iPlots.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				GamePlot plot = new GamePlot();
-				plot.mID = StringToInt32(values[0], 0);
-				plot.mType = StringToInt32(values[1], 0);
-				plot.mAutoNext = StringToInt32(values[2], 0) != 0;
-				plot.mTalkData = ReadStrings(values[3]);
-				plot.mViewData = ReadStrings(values[4]);
-				plot.mViewType = (PlotViewUI.ViewType)StringToInt32(values[5], 0);
-				iPlots[plot.mID] = plot;
-			}
+			GamePlot plot = new GamePlot();
+			plot.mID = StringToInt32(values[0], 0);
+			plot.mType = StringToInt32(values[1], 0);
+			plot.mAutoNext = StringToInt32(values[2], 0) != 0;
+			plot.mTalkData = ReadStrings(values[3]);
+			plot.mViewData = ReadStrings(values[4]);
+			plot.mViewType = (PlotViewUI.ViewType)StringToInt32(values[5], 0);
+			iPlots[plot.mID] = plot;
 		}
 		ConfigEnd();
 	}
@@ -746,31 +706,27 @@ public class GameLoader
 		List<ShopItem> items = new List<ShopItem>();
 		List<int> tabs = new List<int>();
 		int tabCount = 0;
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
+			ShopItem item = new ShopItem();
+			item.merchandiseId = StringToInt32(values[0], 0);
+			item.parent = StringToInt32(values[1], 0);
+			item.type = StringToInt32(values[2], 0);
+			item.icon = values[3];
+			item.iconHighlight = values[4];
+			item.name = values[5];
+			item.desc = values[6];
+			item.desc1 = values[7];
+			item.price = StringToFloat(values[8], 0);
+			item.count = StringToInt32(values[9], 0);
+			item.bundleId = values[10];
+			item.vip = StringToInt32(values[11], 0);
+			int tab = StringToInt32(values[12], 0);
+			items.Add(item);
+			tabs.Add(tab);
+			if (tab + 1 > tabCount)
 			{
-				ShopItem item = new ShopItem();
-				item.merchandiseId = StringToInt32(values[0], 0);
-				item.parent = StringToInt32(values[1], 0);
-				item.type = StringToInt32(values[2], 0);
-				item.icon = values[3];
-				item.iconHighlight = values[4];
-				item.name = values[5];
-				item.desc = values[6];
-				item.desc1 = values[7];
-				item.price = StringToFloat(values[8], 0);
-				item.count = StringToInt32(values[9], 0);
-				item.bundleId = values[10];
-				item.vip = StringToInt32(values[11], 0);
-				int tab = StringToInt32(values[12], 0);
-				items.Add(item);
-				tabs.Add(tab);
-				if (tab + 1 > tabCount)
-				{
-					tabCount = tab + 1;
-				}
+				tabCount = tab + 1;
 			}
 		}
 		iShopItems = new List<ShopItem>[tabCount];
@@ -808,18 +764,14 @@ public class GameLoader
 	public void LoadResUIEffect(ByteReader reader)
 	{
 		iUIEffects.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				UIEffectData data = new UIEffectData();
-				data.iconId = values[0];
-				data.prefabPath = values[1];
-				data.pos = new Vector3(StringToFloat(values[2], 0), StringToFloat(values[3], 0), StringToFloat(values[4], 0));
-				data.scale = StringToFloat(values[5], 1);
-				iUIEffects[data.iconId] = data;
-			}
+			UIEffectData data = new UIEffectData();
+			data.iconId = values[0];
+			data.prefabPath = values[1];
+			data.pos = new Vector3(StringToFloat(values[2], 0), StringToFloat(values[3], 0), StringToFloat(values[4], 0));
+			data.scale = StringToFloat(values[5], 1);
+			iUIEffects[data.iconId] = data;
 		}
 		ConfigEnd();
 	}
@@ -845,17 +797,13 @@ public class GameLoader
 	public void LoadLoginInfo(ByteReader reader)
 	{
 		iLoginInfo.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				GameLoginInfo info = new GameLoginInfo();
-				info.type = StringToInt32(values[0], 0);
-				info.loginTotial = StringToInt32(values[1], 0);
-				info.Reward = ReadRewards(values[2]);
-				iLoginInfo.Add(info);
-			}
+			GameLoginInfo info = new GameLoginInfo();
+			info.type = StringToInt32(values[0], 0);
+			info.loginTotial = StringToInt32(values[1], 0);
+			info.Reward = ReadRewards(values[2]);
+			iLoginInfo.Add(info);
 		}
 		RefreshLoginInfo(0);
 		ConfigEnd();
@@ -931,26 +879,22 @@ public class GameLoader
 	public void LoadEvents(ByteReader reader)
 	{
 		iEvents.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				GameEvent e = new GameEvent();
-				e.id = StringToInt32(values[0], 0);
-				e.name = values[1];
-				e.info = values[2];
-				long.TryParse(values[3], out e.showTime);
-				long.TryParse(values[4], out e.startTime);
-				long.TryParse(values[5], out e.closeTime);
-				e.uiImage = values[6];
-				e.uiEffect = values[7];
-				e.stepProgressMax = BaseGameInstance.GetIntArray(values[8]);
-				e.stepParamMax = BaseGameInstance.GetIntArray(values[9]);
-				e.reward = BaseGameInstance.GetRewardArrays(values[10]);
-				e.param = StringToInt32(values[11], 0);
-				iEvents[e.id] = e;
-			}
+			GameEvent e = new GameEvent();
+			e.id = StringToInt32(values[0], 0);
+			e.name = values[1];
+			e.info = values[2];
+			long.TryParse(values[3], out e.showTime);
+			long.TryParse(values[4], out e.startTime);
+			long.TryParse(values[5], out e.closeTime);
+			e.uiImage = values[6];
+			e.uiEffect = values[7];
+			e.stepProgressMax = BaseGameInstance.GetIntArray(values[8]);
+			e.stepParamMax = BaseGameInstance.GetIntArray(values[9]);
+			e.reward = BaseGameInstance.GetRewardArrays(values[10]);
+			e.param = StringToInt32(values[11], 0);
+			iEvents[e.id] = e;
 		}
 		ConfigEnd();
 	}
@@ -973,20 +917,16 @@ public class GameLoader
 	{
 		iQuests.Clear();
 		ByteReader reader = ReadResFile(resPath);
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				GameQuest quest = new GameQuest();
-				quest.id = StringToInt32(values[0], 0);
-				quest.name = values[1];
-				quest.info = values[2];
-				quest.uiImage = values[3];
-				quest.uiEffect = values[4];
-				quest.reward = ReadRewards(values[5]);
-				iQuests[quest.id] = quest;
-			}
+			GameQuest quest = new GameQuest();
+			quest.id = StringToInt32(values[0], 0);
+			quest.name = values[1];
+			quest.info = values[2];
+			quest.uiImage = values[3];
+			quest.uiEffect = values[4];
+			quest.reward = ReadRewards(values[5]);
+			iQuests[quest.id] = quest;
 		}
 	}
 
@@ -1024,20 +964,16 @@ public class GameLoader
 	private void LoadRewards(string resPath)
 	{
 		ByteReader reader = ReadResFile(resPath);
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
+			GameReward[] rewards = ReadRewards(values[1]);
+			if (values[0] == "bind" && rewards.Length > 0)
 			{
-				GameReward[] rewards = ReadRewards(values[1]);
-				if (values[0] == "bind" && rewards.Length > 0)
-				{
-					bindReward = rewards[0];
-				}
-				else if (values[0] == "download")
-				{
-					downloadReward = rewards;
-				}
+				bindReward = rewards[0];
+			}
+			else if (values[0] == "download")
+			{
+				downloadReward = rewards;
 			}
 		}
 	}
@@ -1052,16 +988,12 @@ public class GameLoader
 	public void LoadResTips(ByteReader reader)
 	{
 		iTips.Clear();
-		if (reader != null)
+		foreach (string[] values in ReadRows(reader))
 		{
-			reader.ReadCSV();
-			for (string[] values = ReadRow(reader); values != null; values = ReadRow(reader))
-			{
-				GameTips tips = new GameTips();
-				tips.weight = StringToInt32(values[0], 1);
-				tips.content = values[1];
-				iTips.Add(tips);
-			}
+			GameTips tips = new GameTips();
+			tips.weight = StringToInt32(values[0], 1);
+			tips.content = values[1];
+			iTips.Add(tips);
 		}
 		ConfigEnd();
 	}

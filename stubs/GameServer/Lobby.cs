@@ -524,15 +524,8 @@ namespace GameServer
 			a.From = p.Uid;
 			a.Time = Now();
 			t.Applies.Add(a);
-			Message r = Msg(1018, 0);
-			r.uid = p.Uid;
-			r.sender = p.Uid;
-			r.receiver = t.Uid;
-			link.Send(r);
-			Message push = Msg(1018, 0);
-			push.uid = t.Uid;
-			push.sender = p.Uid;
-			push.receiver = t.Uid;
+			link.Send(FriendMsg(1018, p.Uid, p.Uid, t.Uid));
+			Message push = FriendMsg(1018, t.Uid, p.Uid, t.Uid);
 			push.friend_apply.Add(ApplyInfo(p, a.Time));
 			Push(t, push);
 		}
@@ -597,16 +590,8 @@ namespace GameServer
 			}
 			p.Friends.Remove(f.Uid);
 			f.Friends.Remove(p.Uid);
-			Message r = Msg(1023, 0);
-			r.uid = p.Uid;
-			r.sender = p.Uid;
-			r.receiver = f.Uid;
-			link.Send(r);
-			Message push = Msg(1023, 0);
-			push.uid = f.Uid;
-			push.sender = p.Uid;
-			push.receiver = f.Uid;
-			Push(f, push);
+			link.Send(FriendMsg(1023, p.Uid, p.Uid, f.Uid));
+			Push(f, FriendMsg(1023, f.Uid, p.Uid, f.Uid));
 		}
 
 		/// <summary>Pushed to the friend when online, else kept for their next CS_READFRIENDMESSAGE; echoed to the sender,
@@ -625,10 +610,7 @@ namespace GameServer
 			fm.Body = m.p_string_1;
 			fm.Time = Now();
 			f.Messages.Add(fm);
-			Message push = Msg(1026, 0);
-			push.uid = f.Uid;
-			push.sender = p.Uid;
-			push.receiver = f.Uid;
+			Message push = FriendMsg(1026, f.Uid, p.Uid, f.Uid);
 			push.p_string_1 = fm.Body;
 			push.p_string_2 = fm.Name;
 			push.p_ll_1 = fm.Time;
@@ -701,6 +683,16 @@ namespace GameServer
 			link.Send(r);
 		}
 
+		/// <summary>A message between two players to uid: sender the one who acted, receiver the other.</summary>
+		private static Message FriendMsg(int cmd, long uid, long sender, long receiver)
+		{
+			Message m = Msg(cmd, 0);
+			m.uid = uid;
+			m.sender = sender;
+			m.receiver = receiver;
+			return m;
+		}
+
 		// ---- challenges between two online friends ----
 
 		private void Challenge(Link link, Player p, Message m)
@@ -728,16 +720,8 @@ namespace GameServer
 			p.ChallengeAccepted = false;
 			t.ChallengeWith = p.Uid;
 			t.ChallengeAccepted = false;
-			Message r = Msg(1030, 0);
-			r.uid = p.Uid;
-			r.sender = p.Uid;
-			r.receiver = t.Uid;
-			link.Send(r);
-			Message push = Msg(1031, 0);
-			push.uid = t.Uid;
-			push.sender = p.Uid;
-			push.receiver = t.Uid;
-			Push(t, push);
+			link.Send(FriendMsg(1030, p.Uid, p.Uid, t.Uid));
+			Push(t, FriendMsg(1031, t.Uid, p.Uid, t.Uid));
 		}
 
 		/// <summary>The challenged player answers (p_int_1 1 accept, 0 refuse); both sides get SS_CHALLENGEACCEPT.</summary>
@@ -760,10 +744,7 @@ namespace GameServer
 			Player[] both = { p, c };
 			for (int i = 0; i < both.Length; i++)
 			{
-				Message r = Msg(1032, 0);
-				r.uid = both[i].Uid;
-				r.sender = c.Uid;
-				r.receiver = p.Uid;
+				Message r = FriendMsg(1032, both[i].Uid, c.Uid, p.Uid);
 				r.p_int_1 = accept ? 1 : 0;
 				Push(both[i], r);
 			}

@@ -67,13 +67,7 @@ namespace GameServer
 			Account a;
 			if (!iDevices.TryGetValue(imei, out a))
 			{
-				Player p = NewPlayer();
-				a = new Account();
-				a.Name = imei;
-				a.Password = imei;
-				a.Uid = p.Uid;
-				a.IsDevice = true;
-				iDevices[imei] = a;
+				a = AddDevice(imei, imei, NewPlayer().Uid);
 			}
 			link.Send(LoginReply(1060, a.Uid, true));
 		}
@@ -109,13 +103,7 @@ namespace GameServer
 				link.Send(Msg(1001, ERR_NAME_TAKEN));
 				return;
 			}
-			Player p = NewPlayer();
-			Account a = new Account();
-			a.Name = name;
-			a.Password = m.p_string_2;
-			a.Uid = p.Uid;
-			a.Platform = m.p_int_2;
-			iAccounts[name] = a;
+			Account a = AddAccount(name, m.p_string_2, NewPlayer().Uid, m.p_int_2);
 			link.Send(LoginReply(1001, a.Uid, false));
 		}
 
@@ -177,12 +165,7 @@ namespace GameServer
 			}
 			if (a != null)
 			{
-				b = new Account();
-				b.Name = bind_name;
-				b.Password = bind_pass;
-				b.Uid = a.Uid;
-				b.Platform = platform;
-				iAccounts[bind_name] = b;
+				AddAccount(bind_name, bind_pass, a.Uid, platform);
 				Player p = iPlayers[a.Uid];
 				if (!p.BindRewarded)
 				{
@@ -197,21 +180,11 @@ namespace GameServer
 				{
 					return ERR_BIND_UNKNOWN;
 				}
-				b = new Account();
-				b.Name = bind_name;
-				b.Password = bind_pass;
-				b.Uid = caller.Uid;
-				b.Platform = platform;
-				iAccounts[bind_name] = b;
+				b = AddAccount(bind_name, bind_pass, caller.Uid, platform);
 			}
 			if (!string.IsNullOrEmpty(name))
 			{
-				Account d = new Account();
-				d.Name = name;
-				d.Password = pass;
-				d.Uid = b.Uid;
-				d.IsDevice = true;
-				iDevices[name] = d;
+				AddDevice(name, pass, b.Uid);
 			}
 			return 0;
 		}
@@ -232,25 +205,39 @@ namespace GameServer
 				{
 					return ERR_BIND_UNKNOWN;
 				}
-				a = new Account();
-				a.Name = name;
-				a.Password = pass;
-				a.Uid = NewPlayer().Uid;
-				a.Platform = platform;
-				iAccounts[name] = a;
+				a = AddAccount(name, pass, NewPlayer().Uid, platform);
 			}
 			Account d;
 			if (iDevices.TryGetValue(device, out d))
 			{
 				return d.Uid == a.Uid ? 0 : ERR_BIND_TAKEN;
 			}
-			d = new Account();
+			AddDevice(device, device_pass, a.Uid);
+			return 0;
+		}
+
+		/// <summary>A named (platform 0) or third-party login name leading to the player uid.</summary>
+		private Account AddAccount(string name, string pass, long uid, int platform)
+		{
+			Account a = new Account();
+			a.Name = name;
+			a.Password = pass;
+			a.Uid = uid;
+			a.Platform = platform;
+			iAccounts[name] = a;
+			return a;
+		}
+
+		/// <summary>A device id (visitor login) leading to the player uid.</summary>
+		private Account AddDevice(string device, string pass, long uid)
+		{
+			Account d = new Account();
 			d.Name = device;
-			d.Password = device_pass;
-			d.Uid = a.Uid;
+			d.Password = pass;
+			d.Uid = uid;
 			d.IsDevice = true;
 			iDevices[device] = d;
-			return 0;
+			return d;
 		}
 
 		/// <summary>CS_ACCOUNTRELEASE: the login name no longer leads to its player (2094: it already didn't).</summary>

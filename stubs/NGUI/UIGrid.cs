@@ -40,8 +40,13 @@ public class UIGrid : UIWidgetContainer
 	/// </summary>
 	public List<Transform> GetChildList()
 	{
+		return ChildList(transform, hideInactive, sorting);
+	}
+
+	// The children of t in sibling order (or by name when Alphabetic), without the inactive ones when hideInactive.
+	internal static List<Transform> ChildList(Transform t, bool hideInactive, Sorting sorting)
+	{
 		List<Transform> list = new List<Transform>();
-		Transform t = transform;
 		for (int i = 0; i < t.childCount; i++)
 		{
 			Transform child = t.GetChild(i);
@@ -110,7 +115,7 @@ public class UIGrid : UIWidgetContainer
 	}
 
 	// Stable insertion sort by name.
-	internal static void SortByName(List<Transform> list)
+	static void SortByName(List<Transform> list)
 	{
 		for (int i = 1; i < list.Count; i++)
 		{

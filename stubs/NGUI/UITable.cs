@@ -25,21 +25,7 @@ public class UITable : UIWidgetContainer
 
 	public List<Transform> GetChildList()
 	{
-		List<Transform> list = new List<Transform>();
-		Transform t = transform;
-		for (int i = 0; i < t.childCount; i++)
-		{
-			Transform child = t.GetChild(i);
-			if (!hideInactive || child.gameObject.activeSelf)
-			{
-				list.Add(child);
-			}
-		}
-		if (sorting == UIGrid.Sorting.Alphabetic)
-		{
-			UIGrid.SortByName(list);
-		}
-		return list;
+		return UIGrid.ChildList(transform, hideInactive, sorting);
 	}
 
 	void Start()
