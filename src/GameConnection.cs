@@ -49,14 +49,14 @@ public class GameConnection : ASocketConnection
     }
     
     /// <summary>
-    /// Returns 0 when fewer than 2 bytes remain, -1 when the body is not all present, and otherwise
-    /// the bytes consumed: 2 plus the body length.
+    /// Returns -1 when the length prefix or the body is not all present, and otherwise the bytes
+    /// consumed: 2 plus the body length.
     /// </summary>
     private int RecivePackge(byte[] byte_buff, int length)
     {
         if (length - this.iRLen < 2)
         {
-            return 0;
+            return -1;
         }
         int pack_len = (byte_buff[this.iRLen] << 8) + byte_buff[this.iRLen + 1];
         if (length >= this.iRLen + pack_len + 2)

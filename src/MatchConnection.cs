@@ -50,7 +50,7 @@ public class MatchConnection : ASocketConnection
     {
         if (length - this.iRLen < 2)
         {
-            return 0;
+            return -1;
         }
         int pack_len = (byte_buff[this.iRLen] << 8) + byte_buff[this.iRLen + 1];
         if (length >= this.iRLen + pack_len + 2)

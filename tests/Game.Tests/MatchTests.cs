@@ -110,13 +110,24 @@ public class MatchTests
 
 		public void Send(Message m)
 		{
+			Send(m, 0);
+		}
+
+		// The frame's first splitAt bytes go out alone, and the game runs frames before the rest follows.
+		public void Send(Message m, int splitAt)
+		{
 			MemoryStream body = new MemoryStream();
 			ProtoBuf.Serializer.Serialize(body, m);
 			byte[] frame = new byte[body.Length + 2];
 			frame[0] = (byte)(body.Length >> 8);
 			frame[1] = (byte)body.Length;
 			Array.Copy(body.ToArray(), 0, frame, 2, body.Length);
-			iStream.Write(frame, 0, frame.Length);
+			if (splitAt > 0)
+			{
+				iStream.Write(frame, 0, splitAt);
+				RunFor(0.5f);
+			}
+			iStream.Write(frame, splitAt, frame.Length - splitAt);
 		}
 
 		public void Dispose()
@@ -329,7 +340,8 @@ public class MatchTests
 			duel.duelists.Add(Duelist(UID, 0, "Me"));
 			duel.duelists.Add(Duelist(OPP_UID, 1, "Opp"));
 			server.Send(duel);
-			server.Send(Ints(SM_PHASE.opCode, 0));
+			// A length prefix split across two reads.
+			server.Send(Ints(SM_PHASE.opCode, 0), 1);
 			server.Send(Draw(0, 1, 101, 2, 102, 3, 103));
 			server.Send(Draw(1, 4, 0, 5, 0, 6, 0));
 			RunFor(4f);

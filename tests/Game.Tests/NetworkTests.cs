@@ -39,8 +39,9 @@ public class NetworkTests
 				Assert.Equal(1, login.p_int_1);
 				Assert.Equal(3, login.p_int_2);
 
-				// Three SS_TESTCHARGE replies (gold in p_int_1): the first split inside its body across
-				// two sends, the other two in one send. The engine runs one packet a frame.
+				// Four SS_TESTCHARGE replies (gold in p_int_1): the first split inside its body across
+				// two sends, the next two in one send with the first byte of the fourth's length, then
+				// the rest of the fourth. The engine runs one packet a frame.
 				byte[] first = Charge(111);
 				link.Send(first, 0, 3, SocketFlags.None);
 				RunFrames(10);
@@ -48,19 +49,24 @@ public class NetworkTests
 				link.Send(first, 3, first.Length - 3, SocketFlags.None);
 				byte[] second = Charge(222);
 				byte[] third = Charge(333);
-				byte[] both = new byte[second.Length + third.Length];
+				byte[] fourth = Charge(444);
+				byte[] both = new byte[second.Length + third.Length + 1];
 				Buffer.BlockCopy(second, 0, both, 0, second.Length);
 				Buffer.BlockCopy(third, 0, both, second.Length, third.Length);
-				link.Send(both);
+				both[both.Length - 1] = fourth[0];
 				List<int> seen = new List<int>();
-				RunUntil(() =>
+				Func<int, Func<bool>> goldReaches = last => () =>
 				{
 					int gold = engine.playerData.gold;
 					if (gold != 0 && (seen.Count == 0 || seen[seen.Count - 1] != gold))
 						seen.Add(gold);
-					return gold == 333;
-				});
-				Assert.Equal(new int[] { 111, 222, 333 }, seen);
+					return gold == last;
+				};
+				link.Send(both);
+				RunUntil(goldReaches(333));
+				link.Send(fourth, 1, fourth.Length - 1, SocketFlags.None);
+				RunUntil(goldReaches(444));
+				Assert.Equal(new int[] { 111, 222, 333, 444 }, seen);
 			}
 		}
 		finally
