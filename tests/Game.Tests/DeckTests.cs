@@ -24,18 +24,13 @@ public class DeckTests
 		{
 			lock (game.Server.SyncRoot)
 			{
-				setup(Stored(game));
+				setup(game.Stored());
 			}
 		}
 		game.EnterMainMenu(nick);
 		game.Run("call MainMenuUI.OnItemClicked 3");
 		game.Run("call MainMenuUI.OnItemClicked 3");
 		return game.Until("DecksUI.cardsScroLabel");
-	}
-
-	static StoredPlayer Stored(GameSession game)
-	{
-		return game.Server.FindPlayerByAccount(EngineHost.DeviceId);
 	}
 
 	/// <summary>The name of the n-th shown object of class cls whose field label reads text, e.g. GameUICard[3].</summary>
@@ -84,7 +79,7 @@ public class DeckTests
 		{
 			lock (game.Server.SyncRoot)
 			{
-				if (done(Stored(game)))
+				if (done(game.Stored()))
 				{
 					return;
 				}
@@ -220,7 +215,7 @@ public class DeckTests
 			Assert.Contains("lblName: input \"Paladins\"", screen);
 			lock (game.Server.SyncRoot)
 			{
-				StoredDeck deck = Stored(game).Decks[1];
+				StoredDeck deck = game.Stored().Decks[1];
 				Assert.Equal("Paladins", deck.Name);
 				Assert.Equal(1, deck.Hero);
 				Assert.Equal(new[] { ORDER_SQUIRE, KING_ALDRIC }, deck.Cards.ToArray());
@@ -249,7 +244,7 @@ public class DeckTests
 			NoPop(screen);
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(40, Stored(game).Decks[0].Cards.Count);
+				Assert.Equal(40, game.Stored().Decks[0].Cards.Count);
 			}
 
 			// The card back from the page: forty cards save without asking.
@@ -263,8 +258,8 @@ public class DeckTests
 			game.Until("MainMenuUI");
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(40, Stored(game).Decks[0].Cards.Count);
-				Assert.Equal(0, Stored(game).Decks[0].Available);
+				Assert.Equal(40, game.Stored().Decks[0].Cards.Count);
+				Assert.Equal(0, game.Stored().Decks[0].Available);
 			}
 		}
 	}
@@ -286,7 +281,7 @@ public class DeckTests
 			Assert.DoesNotContain("\"Starter\"", screen);
 			lock (game.Server.SyncRoot)
 			{
-				StoredDeck deck = Stored(game).Decks[0];
+				StoredDeck deck = game.Stored().Decks[0];
 				Assert.Equal("", deck.Name);
 				Assert.Equal(0, deck.Hero);
 				Assert.Empty(deck.Cards);
@@ -336,7 +331,7 @@ public class DeckTests
 			Stores(game, p => Copies(p.Decks[0], KNIGHT_CAPTAIN) == 0);
 			lock (game.Server.SyncRoot)
 			{
-				StoredPlayer p = Stored(game);
+				StoredPlayer p = game.Stored();
 				Assert.Equal(1, p.CardCount(ARCANE_STUDENT));
 				Assert.Equal(1, p.CardCount(KING_ALDRIC));
 				Assert.Equal(0, p.CardCount(KNIGHT_CAPTAIN));
@@ -397,7 +392,7 @@ public class DeckTests
 			Stores(game, p => Copies(p.Decks[0], KING_ALDRIC) == 0);
 			lock (game.Server.SyncRoot)
 			{
-				StoredPlayer p = Stored(game);
+				StoredPlayer p = game.Stored();
 				Assert.Equal(0, p.CardCount(ARCANE_STUDENT));
 				Assert.Equal(0, p.CardCount(KING_ALDRIC));
 				Assert.Equal(new[] { 104, 100, 100, 105 }, p.Resources);
@@ -417,7 +412,7 @@ public class DeckTests
 			int clerics;
 			lock (game.Server.SyncRoot)
 			{
-				clerics = Stored(game).CardCount(ORDER_CLERIC);
+				clerics = game.Stored().CardCount(ORDER_CLERIC);
 			}
 			game.Run("call DecksUI.OnBtnFriendCard");
 			string screen = game.Until("DeckUIFriendCard.cardPoint: \"[00ff00]8[-]/8\"");
@@ -430,8 +425,8 @@ public class DeckTests
 			screen = While(game, sc => Names(sc).FindAll(n => n == "Order Cleric").Count > 2);
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(clerics + 1, Stored(game).CardCount(ORDER_CLERIC));
-				Assert.Equal(0, Stored(game).FriendCardPoint);
+				Assert.Equal(clerics + 1, game.Stored().CardCount(ORDER_CLERIC));
+				Assert.Equal(0, game.Stored().FriendCardPoint);
 			}
 
 			// Blessed Blade is rare, above VIP 0's uncommon: refused. Order Squire is common.
@@ -444,7 +439,7 @@ public class DeckTests
 			Assert.Contains("DeckUIFriendCard.cardName: \"Order Squire\"", game.Run("show"));
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(ORDER_SQUIRE, Stored(game).FriendCard);
+				Assert.Equal(ORDER_SQUIRE, game.Stored().FriendCard);
 			}
 
 			// The claimed copy is in the collection the screen opens with next time.

@@ -112,7 +112,7 @@ public class EntryTests
 	{
 		lock (game.Server.SyncRoot)
 		{
-			return game.Server.FindPlayerByAccount(EngineHost.DeviceId).Status;
+			return game.Stored().Status;
 		}
 	}
 
@@ -154,7 +154,7 @@ public class EntryTests
 			game.Until("\"Tap to start\"");
 			game.Run("call CoverUI.OnCoverClicked");
 			CreatePlayer(game, "Bob", 3);
-			Player p = Stored(game.Server, EngineHost.DeviceId);
+			Player p = game.Stored();
 			Assert.Equal("Bob", p.Name);
 			Assert.Equal(3, p.Avatar);
 		}
@@ -177,7 +177,7 @@ public class EntryTests
 			game.Run("type UserSetInfoUI.inputUsername SuperAdmin");
 			game.Run("call UserSetInfoUI.OnBtnOk");
 			game.Until("UserSetInfoUI.errorInfo: \"Please enter a valid name.\"");
-			Assert.Equal("", Stored(game.Server, EngineHost.DeviceId).Name);
+			Assert.Equal("", game.Stored().Name);
 
 			game.Run("call UserSetInfoUI.OnBtnRndName");
 			string nick = Regex.Match(game.Run("show"), "UserSetInfoUI.inputUsername: input \"([^\"]+)\"").Groups[1].Value;
@@ -185,7 +185,7 @@ public class EntryTests
 			Assert.Matches("^[A-Z][a-z]+ ([a-z]+ )?[A-Z][a-z]+$", nick);
 			game.Run("call UserSetInfoUI.OnBtnOk");
 			game.Until("Welcome! Play the tutorial?");
-			Player p = Stored(game.Server, EngineHost.DeviceId);
+			Player p = game.Stored();
 			Assert.Equal(nick, p.Name);
 			Assert.Equal(7, p.Avatar);
 		}

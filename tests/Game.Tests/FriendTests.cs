@@ -48,21 +48,12 @@ public class FriendTests
 	{
 		GameSession s = new GameSession(srv);
 		s.EnterMainMenu(nick);
-		long uid = srv.FindPlayerByAccount(s.DeviceId).Uid;
+		long uid = s.Stored().Uid;
 		Logout(s);
 		return uid;
 	}
 
 	// The same device starting the program again on the same server: tap the cover, the main menu.
-	static GameSession Restart(GameSession s)
-	{
-		GameSession again = new GameSession(s.Server, s.DeviceId, s.DataPath);
-		again.Until("Tap to start");
-		again.Run("call CoverUI.OnCoverClicked");
-		again.Until("MainMenuUI");
-		return again;
-	}
-
 	// The show name of the friend row (FriendItemUI or FriendItemUI[n]) that holds that name.
 	static string Row(Driver d, string name)
 	{
@@ -82,22 +73,14 @@ public class FriendTests
 	{
 		StandInServer srv = first.Server;
 		first.EnterMainMenu("Ann");
-		ann = srv.FindPlayerByAccount(first.DeviceId).Uid;
+		ann = first.Stored().Uid;
 		Logout(first);
 		cid = Offline(srv, "Cid");
 		ben.EnterMainMenu("Ben");
 		benUid = srv.FindPlayerByAccount(benDevice).Uid;
 		BeFriends(srv, ann, benUid);
 		BeFriends(srv, ann, cid);
-		return Restart(first);
-	}
-
-	static void UntilGone(Driver d, string text)
-	{
-		d.Until("FriendUI");
-		for (int i = 0; i < 300 && d.Run("show").Contains(text); i++)
-			d.Run("wait 0.1");
-		Assert.DoesNotContain(text, d.Run("show"));
+		return first.StartAgain(first.DeviceId);
 	}
 
 	// A new player who signs in with Facebook (and so can log out and in again).
@@ -160,7 +143,7 @@ public class FriendTests
 		{
 			StandInServer srv = first.Server;
 			first.EnterMainMenu("Ann");
-			long ann = srv.FindPlayerByAccount(first.DeviceId).Uid;
+			long ann = first.Stored().Uid;
 			Logout(first);
 			long cid = Offline(srv, "Cid");
 			string benDevice = "r-" + Guid.NewGuid().ToString("N");
@@ -170,7 +153,7 @@ public class FriendTests
 				long benUid = FindByName(srv, "Ben");
 				BeFriends(srv, ann, benUid);
 				BeFriends(srv, ann, cid);
-				GameSession annGame = Restart(first);
+				GameSession annGame = first.StartAgain(first.DeviceId);
 				Open(annGame, FRIENDS);
 				string benRow = Row(annGame, "Ben");
 				string cidRow = Row(annGame, "Cid");
@@ -220,7 +203,7 @@ public class FriendTests
 			long cid = Offline(first.Server, "Cid");
 			GameSession ann = new GameSession(first.Server);
 			ann.EnterMainMenu("Ann");
-			long self = first.Server.FindPlayerByAccount(ann.DeviceId).Uid;
+			long self = ann.Stored().Uid;
 			Open(ann, SEARCH);
 
 			Search(ann, "");
@@ -293,7 +276,7 @@ public class FriendTests
 		{
 			StandInServer srv = first.Server;
 			first.EnterMainMenu("Ann");
-			long ann = srv.FindPlayerByAccount(first.DeviceId).Uid;
+			long ann = first.Stored().Uid;
 			Logout(first);
 			// Two requests wait for Ann while she is away: from Cid, who goes offline, and from Ben.
 			GameSession cidGame = new GameSession(srv);
@@ -319,7 +302,7 @@ public class FriendTests
 				ben.Run("tap PopUI.btn1");
 				Tab(ben, FRIENDS);
 
-				GameSession annGame = Restart(first);
+				GameSession annGame = first.StartAgain(first.DeviceId);
 				Open(annGame, FRIENDS);
 				annGame.Until("FriendUI.tglInfo[2]: \"2\"");
 				Tab(annGame, INVITES);
@@ -373,8 +356,9 @@ public class FriendTests
 				annGame.Run("tap " + row + ".friendDeleteButton");
 				annGame.Until("\"Remove Ben from your friends?\"");
 				annGame.Run("tap PopUI.btn1");
-				UntilGone(annGame, "\"Ben\"");
-				UntilGone(ben, "\"Ann\"");
+				annGame.UntilGone("\"Ben\"");
+				ben.Until("FriendUI");
+				ben.UntilGone("\"Ann\"");
 				Assert.Contains("friendName: \"Cid\"", annGame.Run("show"));
 
 				row = Row(annGame, "Cid");

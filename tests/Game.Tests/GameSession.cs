@@ -36,6 +36,14 @@ public abstract class Driver
 		throw new Exception("never shown: " + text + "\n" + Run("show"));
 	}
 
+	/// <summary>Runs frames until `show` no longer holds the text.</summary>
+	public void UntilGone(string text)
+	{
+		for (int i = 0; i < 300 && Run("show").Contains(text); i++)
+			Run("wait 0.1");
+		Xunit.Assert.DoesNotContain(text, Run("show"));
+	}
+
 	/// <summary>From the program's start to the main menu: a new visitor names the player and skips the tutorial.</summary>
 	public string EnterMainMenu(string nick)
 	{
@@ -82,6 +90,22 @@ public class GameSession : Driver, IDisposable
 		EngineHost.PersistentDataPath = DataPath;
 		iEngine = Scene.Build(Url);
 		Player = new Commands(iEngine);
+	}
+
+	/// <summary>The program started again on the same server and PlayerPrefs as the device, back at the main menu.</summary>
+	public GameSession StartAgain(string deviceId)
+	{
+		GameSession again = new GameSession(Server, deviceId, DataPath);
+		again.Until("Tap to start");
+		again.Run("call CoverUI.OnCoverClicked");
+		again.Until("MainMenuUI");
+		return again;
+	}
+
+	/// <summary>What the server stand-in stores for this session's device.</summary>
+	public server::GameServer.Player Stored()
+	{
+		return Server.FindPlayerByAccount(DeviceId);
 	}
 
 	public override string Run(string line)

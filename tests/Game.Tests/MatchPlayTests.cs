@@ -126,7 +126,7 @@ public class MatchPlayTests
 	{
 		lock (g.Server.SyncRoot)
 		{
-			return g.Server.FindPlayerByAccount(EngineHost.DeviceId).Uid;
+			return g.Stored().Uid;
 		}
 	}
 

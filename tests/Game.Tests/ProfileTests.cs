@@ -5,17 +5,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using ServerAccount = server::GameServer.Account;
-using ServerPlayer = server::GameServer.Player;
 
 // Issue 18: the profile, card backs, settings, account binding and switching, support and the about
 // pages, the extra resource download and sharing a screenshot.
 public class ProfileTests
 {
-	static ServerPlayer DevicePlayer(GameSession game)
-	{
-		return game.Server.FindPlayerByAccount(EngineHost.DeviceId);
-	}
-
 	// The third-party accounts (`id@suffix`) that lead to the player.
 	static List<string> BoundAccounts(GameSession game, long uid)
 	{
@@ -62,7 +56,7 @@ public class ProfileTests
 			game.EnterMainMenu("Bob");
 			game.Run("tap PlayerInfoBar.btnInfo");
 			string screen = game.Until("PlayerInfo.lblPlayerName: \"Bob\"");
-			Assert.Contains("PlayerInfo.lblUID: \"( UID: " + DevicePlayer(game).Uid + " )\"", screen);
+			Assert.Contains("PlayerInfo.lblUID: \"( UID: " + game.Stored().Uid + " )\"", screen);
 			Assert.Contains("PlayerInfo.lblTicketNum: \"5/10\"", screen);
 			Assert.Contains("PlayerInfo.lblHightestHeroLevel: \"1\"", screen);
 			Assert.Contains("PlayerInfo.lblReward[3]: \"100\"", screen);
@@ -123,8 +117,8 @@ public class ProfileTests
 			Assert.DoesNotContain("carBackChooseBtn", screen);
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(new List<int> { 1, 12 }, DevicePlayer(game).CardBacks);
-				Assert.Equal(12, DevicePlayer(game).CardBack);
+				Assert.Equal(new List<int> { 1, 12 }, game.Stored().CardBacks);
+				Assert.Equal(12, game.Stored().CardBack);
 			}
 			game.Run("tap PopUI.btn1");
 
@@ -134,7 +128,7 @@ public class ProfileTests
 			game.Until("PopUI.lblDesc: \"Card back selected.\"");
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(1, DevicePlayer(game).CardBack);
+				Assert.Equal(1, game.Stored().CardBack);
 			}
 		}
 	}
@@ -189,10 +183,10 @@ public class ProfileTests
 			long uid;
 			lock (game.Server.SyncRoot)
 			{
-				uid = DevicePlayer(game).Uid;
+				uid = game.Stored().Uid;
 				Assert.Equal(new List<string> { "facebook", "google" }, BoundAccounts(game, uid));
 				// The bind reward (Csv/Rewards: 50 gold) comes with the first bind only.
-				Assert.Equal(150, DevicePlayer(game).Gold);
+				Assert.Equal(150, game.Stored().Gold);
 			}
 
 			game.Run("call SystemUI.OnBindingFacebook");
@@ -220,7 +214,7 @@ public class ProfileTests
 			long bob;
 			lock (game.Server.SyncRoot)
 			{
-				bob = DevicePlayer(game).Uid;
+				bob = game.Stored().Uid;
 			}
 
 			// The same device becomes a new guest, whose Facebook sign-in is the one Bob holds.
@@ -248,9 +242,9 @@ public class ProfileTests
 			Assert.Contains("SystemUI.lblFBState: \"Bind\"", screen);
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal("Carl", DevicePlayer(game).Name);
+				Assert.Equal("Carl", game.Stored().Name);
 				Assert.Equal(new List<string> { "facebook" }, BoundAccounts(game, bob));
-				Assert.Empty(BoundAccounts(game, DevicePlayer(game).Uid));
+				Assert.Empty(BoundAccounts(game, game.Stored().Uid));
 			}
 		}
 	}
@@ -280,7 +274,7 @@ public class ProfileTests
 			game.Until("MainMenuUI");
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal("Carl", DevicePlayer(game).Name);
+				Assert.Equal("Carl", game.Stored().Name);
 			}
 
 			// Carl is a guest: the warning comes first, and Cancel keeps him.
@@ -310,8 +304,8 @@ public class ProfileTests
 			game.Until("MainMenuUI");
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal("Dan", DevicePlayer(game).Name);
-				Assert.Equal(new List<string> { "google" }, BoundAccounts(game, DevicePlayer(game).Uid));
+				Assert.Equal("Dan", game.Stored().Name);
+				Assert.Equal(new List<string> { "google" }, BoundAccounts(game, game.Stored().Uid));
 			}
 
 			// Facebook leads back to Bob, with his bind reward.
@@ -325,7 +319,7 @@ public class ProfileTests
 			game.Until("PlayerInfo.lblPlayerName: \"Bob\"");
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal("Bob", DevicePlayer(game).Name);
+				Assert.Equal("Bob", game.Stored().Name);
 			}
 		}
 	}
@@ -441,9 +435,9 @@ public class ProfileTests
 			game.Until("PlayerInfoBar.lblMoney: \"1200\"");
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(1, DevicePlayer(game).DownloadPackage);
-				Assert.Equal(1200, DevicePlayer(game).Money);
-				Assert.Equal(3, DevicePlayer(game).Packs[0]);
+				Assert.Equal(1, game.Stored().DownloadPackage);
+				Assert.Equal(1200, game.Stored().Money);
+				Assert.Equal(3, game.Stored().Packs[0]);
 			}
 
 			// Downloaded once, it is not offered again.
@@ -475,7 +469,7 @@ public class ProfileTests
 			Assert.Contains("PlayerInfoBar.lblMoney: \"1200\"", game.Run("show"));
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(1200, DevicePlayer(game).Money);
+				Assert.Equal(1200, game.Stored().Money);
 			}
 		}
 	}

@@ -51,15 +51,6 @@ public class PvpTests
 	}
 
 	// The same device starting the program again on the same server: tap the cover, the main menu.
-	static GameSession Restart(GameSession s, string device)
-	{
-		GameSession again = new GameSession(s.Server, device, s.DataPath);
-		again.Until("Tap to start");
-		again.Run("call CoverUI.OnCoverClicked");
-		again.Until("MainMenuUI");
-		return again;
-	}
-
 	// The friends screen's tab (its toggles are one group; the prefab wired their change).
 	static void FriendTab(Driver d, int tab)
 	{
@@ -98,13 +89,6 @@ public class PvpTests
 	}
 
 	// Runs frames until the screen no longer holds the text.
-	static void UntilGone(Driver d, string text)
-	{
-		for (int i = 0; i < 300 && d.Run("show").Contains(text); i++)
-			d.Run("wait 0.1");
-		Assert.DoesNotContain(text, d.Run("show"));
-	}
-
 	// Runs frames until the server stand-in holds what the test asks.
 	static void UntilStored(Driver d, StandInServer srv, Func<bool> stored)
 	{
@@ -142,7 +126,7 @@ public class PvpTests
 				h.Level = 3;
 				h.Skills.Add(22);
 			}
-			GameSession game = Restart(first, device);
+			GameSession game = first.StartAgain(device);
 			OpenBarFight(game);
 			game.Until("PrepareDeckUI[1].nameDeck: \"Sage\"");
 			game.Run("tap PrepareDeckUI[1]");
@@ -196,7 +180,7 @@ public class PvpTests
 				d.Cards.RemoveAt(0);
 				d.Available = 3;
 			}
-			GameSession game = Restart(first, device);
+			GameSession game = first.StartAgain(device);
 			OpenBarFight(game);
 			string screen = game.Until("MatchPrepareUI.btnBattle: button off");
 			Assert.DoesNotContain("MatchPrepareUI.selName", screen);
@@ -229,7 +213,7 @@ public class PvpTests
 					b.Ladder.Grade = 1;
 					b.Ladder.Score = 1010;
 				}
-				GameSession ann = Restart(first, device);
+				GameSession ann = first.StartAgain(device);
 				srv.MatchWaitSeconds = 60;
 				OpenBarFight(ann);
 				ChooseLadder(ann);
@@ -365,7 +349,7 @@ public class PvpTests
 				// Sent again and refused: Ann's wait ends.
 				Challenge(ann, bob);
 				bob.Run("tap PopUI.btn2");
-				UntilGone(ann, "Waiting for Bob");
+				ann.UntilGone("Waiting for Bob");
 				Assert.Contains("FriendItemUI.friendName: \"Bob\"", ann.Run("show"));
 				lock (srv.SyncRoot)
 				{

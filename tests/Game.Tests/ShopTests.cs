@@ -7,11 +7,6 @@ using ServerPlayer = server::GameServer.Player;
 // Issue 15: the shop (J26, J27) and the card packs (J28), driven from the program's start.
 public class ShopTests
 {
-	static ServerPlayer Stored(GameSession game)
-	{
-		return game.Server.AllPlayers()[0];
-	}
-
 	static void OpenShopTab(GameSession game, int tab)
 	{
 		game.Run("tap SysBarUI.goChild1.Market");
@@ -39,8 +34,8 @@ public class ShopTests
 			int packs, tickets;
 			lock (game.Server.SyncRoot)
 			{
-				packs = Stored(game).Packs[0];
-				tickets = Stored(game).Ticket;
+				packs = game.Stored().Packs[0];
+				tickets = game.Stored().Ticket;
 			}
 			OpenShopTab(game, 0);
 			game.Until("\"Basic Pack\"");
@@ -70,7 +65,7 @@ public class ShopTests
 
 			lock (game.Server.SyncRoot)
 			{
-				ServerPlayer p = Stored(game);
+				ServerPlayer p = game.Stored();
 				Assert.Equal(500, p.Money);
 				Assert.Equal(40, p.Gold);
 				Assert.Equal(packs + 5, p.Packs[0]);
@@ -102,9 +97,9 @@ public class ShopTests
 			Assert.Contains("lblGold: \"10\"", screen);
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(50, Stored(game).Money);
-				Assert.Equal(10, Stored(game).Gold);
-				Assert.Equal(0, Stored(game).Packs[1]);
+				Assert.Equal(50, game.Stored().Money);
+				Assert.Equal(10, game.Stored().Gold);
+				Assert.Equal(0, game.Stored().Packs[1]);
 			}
 		}
 	}
@@ -139,7 +134,7 @@ public class ShopTests
 				Assert.Contains("lblGold: \"100\"", screen);
 				lock (game.Server.SyncRoot)
 				{
-					Assert.Equal(100, Stored(game).Gold);
+					Assert.Equal(100, game.Stored().Gold);
 				}
 			}
 		}
@@ -192,8 +187,8 @@ public class ShopTests
 			int packs, cards;
 			lock (game.Server.SyncRoot)
 			{
-				packs = Stored(game).Packs[0];
-				cards = CardTotal(Stored(game));
+				packs = game.Stored().Packs[0];
+				cards = CardTotal(game.Stored());
 			}
 			game.Until("OpenCardsKeyItem[0].lblCount: \"x" + packs + "\"");
 
@@ -208,7 +203,7 @@ public class ShopTests
 
 			lock (game.Server.SyncRoot)
 			{
-				ServerPlayer p = Stored(game);
+				ServerPlayer p = game.Stored();
 				Assert.Equal(packs - 1, p.Packs[0]);
 				Assert.Equal(0, p.Packs[1]);
 				Assert.Equal(0, p.Packs[2]);
@@ -230,7 +225,7 @@ public class ShopTests
 			int cards;
 			lock (game.Server.SyncRoot)
 			{
-				cards = CardTotal(Stored(game));
+				cards = CardTotal(game.Stored());
 			}
 
 			game.Run("drag OpenCardsKeyItem[0] OpenCardsUI");
@@ -245,8 +240,8 @@ public class ShopTests
 			Assert.DoesNotContain("GameUICard", screen);
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(0, Stored(game).Packs[0]);
-				Assert.Equal(cards + 10, CardTotal(Stored(game)));
+				Assert.Equal(0, game.Stored().Packs[0]);
+				Assert.Equal(cards + 10, CardTotal(game.Stored()));
 			}
 		}
 	}

@@ -6,11 +6,6 @@ using ServerPlayer = server::GameServer.Player;
 // Issue 17: the town hall's mail, notices and gift codes (J36-J38) and the events board (J39).
 public class TownHallTests
 {
-	static ServerPlayer Stored(GameSession game)
-	{
-		return game.Server.AllPlayers()[0];
-	}
-
 	// The town hall from the bottom bar: the reward tab is on, the prefab's toggle would then build it.
 	static void OpenTownHall(GameSession game)
 	{
@@ -54,8 +49,8 @@ public class TownHallTests
 			int packs, tickets;
 			lock (game.Server.SyncRoot)
 			{
-				packs = Stored(game).Packs[0];
-				tickets = Stored(game).Ticket;
+				packs = game.Stored().Packs[0];
+				tickets = game.Stored().Ticket;
 			}
 			OpenTownHall(game);
 			game.Until("TownHallMessageUI[1].title: \"Welcome\"");
@@ -79,7 +74,7 @@ public class TownHallTests
 
 			lock (game.Server.SyncRoot)
 			{
-				ServerPlayer p = Stored(game);
+				ServerPlayer p = game.Stored();
 				Assert.Empty(p.Mails);
 				Assert.Equal(1200, p.Money);
 				Assert.Equal(120, p.Gold);
@@ -132,7 +127,7 @@ public class TownHallTests
 			Claim(game, "STARTER", REDEEMED);
 			lock (game.Server.SyncRoot)
 			{
-				ServerPlayer p = Stored(game);
+				ServerPlayer p = game.Stored();
 				Assert.Equal(150, p.Gold);
 				Assert.Equal(1300, p.Money);
 				Assert.Equal(1, p.Packs[1]);
@@ -153,7 +148,7 @@ public class TownHallTests
 			Claim(game, "SPRING", "PopUI.lblDesc: \"That gift code was already used.\\n(code:4102)\"");
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(150, Stored(game).Gold);
+				Assert.Equal(150, game.Stored().Gold);
 			}
 		}
 	}
@@ -204,7 +199,7 @@ public class TownHallTests
 			Assert.Contains("QuestItemUI[0].progressLab: \"0/3\"", screen);
 			lock (game.Server.SyncRoot)
 			{
-				Assert.Equal(1, Stored(game).FindProgress(Stored(game).Quests, 2).Value);
+				Assert.Equal(1, game.Stored().FindProgress(game.Stored().Quests, 2).Value);
 			}
 		}
 	}

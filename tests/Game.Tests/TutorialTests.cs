@@ -218,7 +218,7 @@ public class TutorialTests
 	{
 		lock (game.Server.SyncRoot)
 		{
-			return (int[])game.Server.FindPlayerByAccount(EngineHost.DeviceId).Steps.Clone();
+			return (int[])game.Stored().Steps.Clone();
 		}
 	}
 
