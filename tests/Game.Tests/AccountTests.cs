@@ -36,34 +36,6 @@ public class AccountTests
 		}
 	}
 
-	static Message ReadFrame(Stream s)
-	{
-		byte[] head = new byte[2];
-		ReadAll(s, head);
-		byte[] body = new byte[(head[0] << 8) + head[1]];
-		ReadAll(s, body);
-		return ProtoBuf.Serializer.Deserialize<Message>(new MemoryStream(body));
-	}
-
-	static void ReadAll(Stream s, byte[] buff)
-	{
-		int got = 0;
-		while (got < buff.Length)
-		{
-			int n = s.Read(buff, got, buff.Length - got);
-			if (n <= 0) throw new IOException("closed");
-			got += n;
-		}
-	}
-
-	static void WriteFrame(Stream s, Message m)
-	{
-		MemoryStream body = new MemoryStream();
-		ProtoBuf.Serializer.Serialize(body, m);
-		s.Write(new byte[] { (byte)(body.Length >> 8), (byte)body.Length }, 0, 2);
-		s.Write(body.ToArray(), 0, (int)body.Length);
-	}
-
 	[Fact]
 	public void ImeiLoginSendsTheVisitorLoginAndItsAnswerReachesOnLoginSuccess()
 	{
@@ -93,7 +65,7 @@ public class AccountTests
 				using (TcpClient client = listener.AcceptTcpClient())
 				{
 					NetworkStream s = client.GetStream();
-					request = ReadFrame(s);
+					request = Frames.Read(s);
 					Message answer = new Message();
 					answer.cmd = SH_VISITORLOGIN.opCode;
 					answer.succ = 0;
@@ -105,7 +77,7 @@ public class AccountTests
 					bound.plat_id = 2;
 					bound.plat_uname = "1234@" + AccountManager.THIRD_PART_ADD_STRS[2];
 					answer.guest_info.Add(bound);
-					WriteFrame(s, answer);
+					s.Write(Frames.Of(answer));
 					Thread.Sleep(500);
 				}
 			});

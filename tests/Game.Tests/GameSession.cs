@@ -215,3 +215,39 @@ public class RemotePlayer : Driver, IDisposable
 		}
 	}
 }
+
+/// <summary>The servers' frames: a 2-byte big-endian body length and a protobuf-net Message.</summary>
+public static class Frames
+{
+	public static byte[] Of(message.Message m)
+	{
+		MemoryStream body = new MemoryStream();
+		ProtoBuf.Serializer.Serialize(body, m);
+		byte[] frame = new byte[body.Length + 2];
+		frame[0] = (byte)(body.Length >> 8);
+		frame[1] = (byte)body.Length;
+		Array.Copy(body.ToArray(), 0, frame, 2, body.Length);
+		return frame;
+	}
+
+	/// <summary>The next whole frame's Message; IOException when the stream closes first.</summary>
+	public static message.Message Read(Stream s)
+	{
+		byte[] head = ReadAll(s, 2);
+		byte[] body = ReadAll(s, (head[0] << 8) + head[1]);
+		return ProtoBuf.Serializer.Deserialize<message.Message>(new MemoryStream(body));
+	}
+
+	static byte[] ReadAll(Stream s, int length)
+	{
+		byte[] buff = new byte[length];
+		int got = 0;
+		while (got < length)
+		{
+			int n = s.Read(buff, got, length - got);
+			if (n <= 0) throw new IOException("closed");
+			got += n;
+		}
+		return buff;
+	}
+}

@@ -80,13 +80,8 @@ public class MatchTests
 		{
 			try
 			{
-				byte[] head = new byte[2];
-				while (ReadAll(head))
-				{
-					byte[] body = new byte[(head[0] << 8) + head[1]];
-					if (!ReadAll(body)) break;
-					Received.Add(ProtoBuf.Serializer.Deserialize<Message>(new MemoryStream(body)));
-				}
+				while (true)
+					Received.Add(Frames.Read(iStream));
 			}
 			catch (IOException)
 			{
@@ -94,18 +89,6 @@ public class MatchTests
 			catch (ObjectDisposedException)
 			{
 			}
-		}
-
-		bool ReadAll(byte[] buff)
-		{
-			int got = 0;
-			while (got < buff.Length)
-			{
-				int n = iStream.Read(buff, got, buff.Length - got);
-				if (n <= 0) return false;
-				got += n;
-			}
-			return true;
 		}
 
 		public void Send(Message m)
@@ -116,12 +99,7 @@ public class MatchTests
 		// The frame's first splitAt bytes go out alone, and the game runs frames before the rest follows.
 		public void Send(Message m, int splitAt)
 		{
-			MemoryStream body = new MemoryStream();
-			ProtoBuf.Serializer.Serialize(body, m);
-			byte[] frame = new byte[body.Length + 2];
-			frame[0] = (byte)(body.Length >> 8);
-			frame[1] = (byte)body.Length;
-			Array.Copy(body.ToArray(), 0, frame, 2, body.Length);
+			byte[] frame = Frames.Of(m);
 			if (splitAt > 0)
 			{
 				iStream.Write(frame, 0, splitAt);

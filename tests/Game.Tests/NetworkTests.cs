@@ -32,7 +32,9 @@ public class NetworkTests
 			{
 				// CH_LOGIN waits for the connect, which reaches the game on a frame.
 				RunUntil(() => link.Available > 0);
-				message.Message login = ReadFrame(link);
+				NetworkStream stream = new NetworkStream(link);
+				stream.ReadTimeout = 5000;
+				message.Message login = Frames.Read(stream);
 				Assert.Equal(1002, login.cmd);
 				Assert.Equal("alice", login.p_string_1);
 				Assert.Equal("secret", login.p_string_2);
@@ -82,27 +84,6 @@ public class NetworkTests
 		w.WriteOpcode(SS_TESTCHARGE.opCode, SS_TESTCHARGE.opCommand);
 		w.WriteI(gold);
 		return w.GetBuff();
-	}
-
-	static message.Message ReadFrame(Socket link)
-	{
-		byte[] head = Receive(link, 2);
-		byte[] body = Receive(link, (head[0] << 8) + head[1]);
-		return ProtoBuf.Serializer.Deserialize<message.Message>(new MemoryStream(body));
-	}
-
-	static byte[] Receive(Socket link, int length)
-	{
-		byte[] buff = new byte[length];
-		int got = 0;
-		link.ReceiveTimeout = 5000;
-		while (got < length)
-		{
-			int n = link.Receive(buff, got, length - got, SocketFlags.None);
-			Assert.True(n > 0, "link closed");
-			got += n;
-		}
-		return buff;
 	}
 
 	static void RunFrames(int count)
