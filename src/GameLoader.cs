@@ -56,6 +56,9 @@ public class GameLoader
 		// so they come from tables of their own in Resources: Csv/Quests and Csv/Rewards.
 		LoadQuests("Csv/Quests");
 		LoadRewards("Csv/Rewards");
+		// The texts the game ships with, until Csv/Localization comes with the configs: the cover's
+		// messages show before them, and without them when the server list can't be had.
+		SetLocalization(ReadResFile("Csv/Localization"));
 	}
 
 	public static int StringToInt32(string str, int def)
@@ -1030,6 +1033,12 @@ public class GameLoader
 	/// </summary>
 	public void ReLoadLocalFile(ByteReader reader)
 	{
+		SetLocalization(reader);
+		ConfigEnd();
+	}
+
+	private static void SetLocalization(ByteReader reader)
+	{
 		if (reader != null)
 		{
 			string[] header = ReadRow(reader);
@@ -1048,7 +1057,6 @@ public class GameLoader
 			}
 			Localization.Set(language, dict);
 		}
-		ConfigEnd();
 	}
 
 	#endregion

@@ -95,14 +95,17 @@ public class DataTests
 		closed.Start();
 		int port = ((IPEndPoint)closed.LocalEndpoint).Port;
 		closed.Stop();
+		string url = "http://127.0.0.1:" + port + "/initGame.php";
+		string network = "ProhibitUI.lblInfo: \"Cannot reach the server. Please check your network.\"";
+		// A new program with no answer to the server list says so in the texts it ships with.
+		using (RemotePlayer fresh = new RemotePlayer(url))
+			fresh.Until(network);
 		try
 		{
-			// No answer to the server list: LoadService(null) leaves no server, and the cover says so (in the key itself
-			// when no Localization was ever loaded).
-			Commands player = new Commands(Scene.Build("http://127.0.0.1:" + port + "/initGame.php"));
+			// No answer to the server list: LoadService(null) leaves no server, and the cover says so.
+			Commands player = new Commands(Scene.Build(url));
 			string screen = "";
 			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-			string network = "ProhibitUI.lblInfo: \"" + Localization.Get("S000018") + "\"";
 			while (clock.Elapsed.TotalSeconds < Driver.TIMEOUT && !screen.Contains(network))
 			{
 				player.Run("wait 0.1");
