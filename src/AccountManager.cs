@@ -237,7 +237,11 @@ public static class AccountManager
 		if (mAutoEnter)
 		{
 			mAutoEnter = false;
+			// The old account's bars and system menu close, as on a logout, before the new one enters.
 			BaseGameEngine.ClosePop();
+			BaseGameEngine.GetController().DeActiveUI(BaseGameEngine.UI_SET.UI_INFOBAR, false);
+			BaseGameEngine.GetController().DeActiveUI(BaseGameEngine.UI_SET.UI_SYSBAR, false);
+			BaseGameEngine.GetController().DeActiveUI(BaseGameEngine.UI_SET.UI_SYSTEM, false);
 			BaseGameEngine.GetController().CoverStartContinueMatch();
 		}
 	}

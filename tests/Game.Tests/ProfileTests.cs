@@ -228,10 +228,7 @@ public class ProfileTests
 			game.Until("PopUI");
 			game.Run("tap PopUI.btn2");
 			game.Until("MainMenuUI");
-			game.Run("call SystemUI.OnBtnSystemBack");
-			game.Until("SystemUI.sysLogoutBtn");
-			game.Run("call SystemUI.OnBtnSystemBack");
-			game.Until("SystemUI.sysAccountBtn");
+			game.Run("tap SysBarUI.goChild2.System");
 			game.Run("call SystemUI.OnBtnSystemAccount");
 			game.Until("SystemUI.bindingBtn");
 			game.Run("call SystemUI.OnBinding");
@@ -276,10 +273,13 @@ public class ProfileTests
 			{
 				Assert.Equal("Carl", game.Stored().Name);
 			}
+			// Bob's system menu closed with his account.
+			Assert.DoesNotContain("SystemUI", game.Run("show"));
 
 			// Carl is a guest: the warning comes first, and Cancel keeps him.
-			game.Run("call SystemUI.OnBtnSystemBack");
-			game.Until("SystemUI.sysLogoutBtn");
+			game.Run("tap SysBarUI.goChild2.System");
+			game.Run("call SystemUI.OnBtnSystemAccount");
+			game.Until("SystemUI.lblPlayerName: \"Carl\"");
 			game.Run("call SystemUI.OnSwitchAccount");
 			game.Until("PopUI.lblDesc: \"You are playing as a guest and may lose your progress. Continue?\"");
 			game.Run("tap PopUI.btn1");
@@ -309,7 +309,8 @@ public class ProfileTests
 			}
 
 			// Facebook leads back to Bob, with his bind reward.
-			game.Run("call SystemUI.OnBtnSystemBack");
+			game.Run("tap SysBarUI.goChild2.System");
+			game.Run("call SystemUI.OnBtnSystemAccount");
 			game.Until("SystemUI.sysLogoutBtn");
 			game.Run("call SystemUI.OnSwitchAccount");
 			game.Until("SystemUI.switchFBBtn: button on");
