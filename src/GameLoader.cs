@@ -825,7 +825,8 @@ public class GameLoader
 	}
 
 	/// <summary>
-	/// The login type's rewards by total days; all adds the daily reward (loginTotial 0).
+	/// The login type's rewards by total days, the last day first: LoginRewardUI walks them from the
+	/// end and keeps the first five from today on. all adds the daily reward (loginTotial 0).
 	/// </summary>
 	public GameLoginInfo[] GetLoginInfo(bool all = false)
 	{
@@ -837,6 +838,7 @@ public class GameLoader
 				list.Add(iCurLoginInfo[i]);
 			}
 		}
+		list.Sort(delegate(GameLoginInfo a, GameLoginInfo b) { return b.loginTotial.CompareTo(a.loginTotial); });
 		return list.ToArray();
 	}
 

@@ -164,7 +164,9 @@ public class TownHallTests
 			string screen = game.Until("LoginRewardUI.UITotialInfo: \"1 days\"");
 			Assert.Contains("NoticeUI.root.titlePrefab(Clone): \"Notices\"", screen);
 			Assert.Contains(".title: \"Welcome\"", screen);
-			Assert.Contains(".lblDays: \"7 days\"", screen);
+			// Today's reward is in the strip, and flies off as it is given.
+			Assert.Contains(".lblDays: \"1 days\"", screen);
+			game.UntilGone(".lblDays: \"1 days\"");
 			game.Run("call LoginRewardUI.ShowAllReward");
 			screen = game.Until(".info: \"7 days\"");
 			Assert.Contains("BoardDetailUI.titleLab: \"Total login days\"", screen);
