@@ -1,5 +1,6 @@
-// Replacement of the NGUI UI kit: UIInput, an editable text field. The typed text is plain state;
-// onSubmit runs when the text is submitted (the return key).
+// Replacement of the NGUI UI kit: UIInput, an editable text field. The typed text is plain state, shown
+// as NGUI's is in the label the input carries (the hint while empty); onSubmit runs when the text is
+// submitted (the return key).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,7 +14,15 @@ public class UIInput : UIWidgetContainer
 	public string value
 	{
 		get { return iValue; }
-		set { iValue = value ?? ""; }
+		set
+		{
+			iValue = value ?? "";
+			UILabel[] labels = GetComponents<UILabel>();
+			if (labels.Length > 0)
+			{
+				labels[0].text = iValue.Length > 0 ? iValue : iDefaultText;
+			}
+		}
 	}
 
 	/// <summary>

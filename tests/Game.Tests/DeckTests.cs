@@ -212,7 +212,7 @@ public class DeckTests
 			game.Until("PopUI.lblDesc: \"This deck does not have 40 cards. Save anyway?\"");
 			game.Run("tap PopUI.btn1");
 			screen = game.Until("Deck Button 1: button on");
-			Assert.Contains("lblName: input \"Paladins\"", screen);
+			Assert.Contains("lblName: input \"Paladins\" \"Paladins\"", screen);
 			lock (game.Server.SyncRoot)
 			{
 				StoredDeck deck = game.Stored().Decks[1];
