@@ -340,6 +340,17 @@ public class DeckTests
 				Assert.Equal(38, p.Decks[0].Cards.Count);
 				Assert.Equal(3, p.Decks[0].Available);
 			}
+
+			// A second copy: an owned card opens on its melt side, and the swipe to the forge side composes it.
+			game.Run("call ShareItemUI.Close");
+			game.Run("tap DeckUITopFilterProfession.allProfession[2]");
+			student = Card(game.Until("\"Arcane Student\""), "Arcane Student");
+			game.Run("tap " + student);
+			game.Until("DeckUIForge.btnMelt: button on");
+			game.Run("call DeckUIForge.OnDragFinished");
+			game.Run("call DeckUIForge.OnBtnMerge");
+			game.Until(student + ".cardNum: \"2\"");
+			Assert.DoesNotContain("TownHallRewardUI", game.Until("DeckUIForge.btnMelt: button off"));
 		}
 	}
 
