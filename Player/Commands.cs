@@ -408,6 +408,8 @@ public class Commands
 	// The press, drag and drop messages in the order NGUI's UICamera sends them, the touch moving from a onto b.
 	void Drag(GameObject a, GameObject b)
 	{
+		// A widget's collider covers what it shows: with all of it hidden (a pack slot without its key) there is nothing to take.
+		if (a.GetComponentsInChildren<UIWidget>().Length == 0) throw new CommandException(Name(a) + " shows nothing to take");
 		UICamera.MouseOrTouch touch = Press(a);
 		RunFrame();
 		Send(a, "OnDragStart", null);

@@ -232,12 +232,13 @@ public class ShopTests
 			game.Run("wait 1");
 			string screen = game.Until("OpenCardsKeyItem[0].lblCount: \"x2\"");
 			Assert.DoesNotContain("GameUICard", screen);
-			// Both packs opened, the empty key opens nothing.
+			// A slot without packs shows no key to take: the hero packs' now, the basic packs' once both are opened.
+			Assert.Throws<System.Exception>(() => game.Run("drag OpenCardsKeyItem[1] OpenCardsUI.DropCont"));
 			OpenPack(game, 0);
 			OpenPack(game, 0);
-			game.Run("drag OpenCardsKeyItem[0] OpenCardsUI.DropCont");
-			screen = game.Until("\"You have no pack of that kind.\\n(code:3018)\"");
-			Assert.DoesNotContain("GameUICard", screen);
+			Assert.Throws<System.Exception>(() => game.Run("drag OpenCardsKeyItem[0] OpenCardsUI.DropCont"));
+			game.Run("wait 2");
+			Assert.DoesNotContain("GameUICard", game.Run("show"));
 			lock (game.Server.SyncRoot)
 			{
 				Assert.Equal(0, game.Stored().Packs[0]);
