@@ -59,7 +59,8 @@ namespace GameServer
 
 	/// <summary>
 	/// One duel of two seats, played by protocol.md section 5: enter, duel start, mulligan, turns
-	/// with mana and draws; casts and attacks are applied with the card stats of Csv/Cards (no card
+	/// with mana and draws; casts and attacks are applied with the card stats of Csv/Cards, a spell's
+	/// and the hero skill's first skill entry (damage, healing, draws) on its target (no other card
 	/// skill is run). A plain seat draws, attacks the other hero with its creatures, plays the creatures
 	/// it can pay for and passes. It ends on a hero's death or a surrender.
 	/// </summary>
@@ -449,6 +450,10 @@ namespace GameServer
 			{
 				err = EB_BOARD_FULL;
 			}
+			else if (MissesTarget(c.Row, tgt))
+			{
+				err = EB_TARGET;
+			}
 			if (err != 0)
 			{
 				Message e = Msg(8, s.Index, src, c != null ? c.Template : 0);
@@ -501,8 +506,75 @@ namespace GameServer
 			{
 				SendAll(Msg(44, s.Index, c.MatchId, c.Template, 1));
 				SendAll(Msg(55, s.Index, c.MatchId, c.Template));
+				Effect(s, c.MatchId, c.Template, c.Row, tgt);
 				SendAll(Msg(45, s.Index, c.MatchId, c.Template, 1));
 				ToGrave(s, c, 24);
+				CheckDeaths();
+			}
+		}
+
+		private Seat HeroAt(int id)
+		{
+			for (int i = 0; i < Seats.Count; i++)
+			{
+				if (Seats[i].HeroId == id)
+				{
+					return Seats[i];
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Damage and healing need a hero or a card on a board as their target.</summary>
+		private bool MissesTarget(CardRow row, int tgt)
+		{
+			DuelCard t = Card(tgt);
+			return (row.Skill == 1 || row.Skill == 2) && HeroAt(tgt) == null && (t == null || !Seats[t.Owner].Board.Contains(t));
+		}
+
+		/// <summary>
+		/// A spell's or the hero skill's first skill entry, inside the effect the caller opened: v1 damage
+		/// (SM_EFFECTDAMAGE) or healing (SM_HEAL) on the target, then its state; or v1 cards drawn.
+		/// </summary>
+		private void Effect(Seat s, int src, int src_temp, CardRow row, int tgt)
+		{
+			if (row.Skill == 3)
+			{
+				Draw(s, row.Attack);
+				return;
+			}
+			if (row.Skill != 1 && row.Skill != 2)
+			{
+				return;
+			}
+			Seat hero = HeroAt(tgt);
+			DuelCard t = Card(tgt);
+			int tgt_temp = hero != null ? 0 : t.Template;
+			int hp = hero != null ? hero.Hp : t.Hp;
+			int max = hero != null ? hero.MaxHp : t.MaxHp;
+			if (row.Skill == 1)
+			{
+				int dealt = hero != null ? Shield(hero, row.Attack) : row.Attack;
+				Message hit = Msg(19, src, src_temp, tgt, tgt_temp, dealt);
+				hit.p_ll_2 = dealt;
+				SendAll(hit);
+				hp -= dealt;
+			}
+			else
+			{
+				int healed = Math.Max(0, Math.Min(row.Attack, max - hp));
+				SendAll(Msg(35, s.Index, tgt, tgt_temp, healed));
+				hp += healed;
+			}
+			if (hero != null)
+			{
+				hero.Hp = hp;
+				SendAll(Msg(10, tgt, hero.HeroAtt, hp, max, Turn == hero.Index ? hero.HeroActs : 0));
+			}
+			else
+			{
+				t.Hp = hp;
+				SendAll(Msg(10, tgt, t.Att, hp, max, Turn == t.Owner ? t.Acts : 0));
 			}
 		}
 
@@ -679,13 +751,14 @@ namespace GameServer
 			SendAll(Msg(15, s.Index, c.MatchId, c.Template, 0, 0));
 		}
 
-		/// <summary>The hero skill costs its Csv/Skills price once a turn (cooldown 1 until the next turn).</summary>
+		/// <summary>The hero skill costs its Csv/Skills price once a turn (cooldown 1 until the next turn) and acts as a spell.</summary>
 		private void HeroSkill(Seat s, int tgt)
 		{
-			int price;
-			if (!Server.Data.SkillPrice.TryGetValue(s.Skill, out price))
+			CardRow skill;
+			if (!Server.Data.SkillById.TryGetValue(s.Skill, out skill))
 			{
-				price = 2;
+				skill = new CardRow();
+				skill.Price = 2;
 			}
 			int err = 0;
 			if (!MyTurn(s))
@@ -696,9 +769,13 @@ namespace GameServer
 			{
 				err = EB_CANNOT_ACT;
 			}
-			else if (price > s.Mana)
+			else if (skill.Price > s.Mana)
 			{
 				err = EB_MANA;
+			}
+			else if (MissesTarget(skill, tgt))
+			{
+				err = EB_TARGET;
 			}
 			if (err != 0)
 			{
@@ -707,12 +784,17 @@ namespace GameServer
 				SendTo(s, e);
 				return;
 			}
-			s.Mana -= price;
+			s.Mana -= skill.Price;
 			s.SkillCooldown = 1;
 			SendAll(Msg(39, s.Index, s.Skill, tgt, s.SkillCooldown));
 			SendAll(Msg(11, s.Index, s.MaxMana, s.Mana));
 			SendAll(Msg(44, s.Index, s.HeroId, 0, 1));
+			// As after a cast: the client keeps the effect's actions only once confirmed, and a creature cast
+			// before (which opens no effect) leaves its cast mark for the next one.
+			SendAll(Msg(55, s.Index, s.HeroId, 0));
+			Effect(s, s.HeroId, 0, skill, tgt);
 			SendAll(Msg(45, s.Index, s.HeroId, 0, 1));
+			CheckDeaths();
 		}
 
 		/// <summary>state 1: the given seat's hero died; 4: it surrendered or gave up; 3: a draw (seat null).</summary>

@@ -237,6 +237,8 @@ namespace GameServer
 		public int Price;
 		public int Attack;
 		public int Hp;
+		// The first skill entry's kind: 0 creature or equipment; a spell or hero skill 1 deals v1 (Attack) damage, 2 restores v1 health, 3 draws v1 cards.
+		public int Skill;
 		public int Role;
 		public int Side;
 
@@ -330,7 +332,7 @@ namespace GameServer
 	{
 		public List<CardRow> Cards = new List<CardRow>();
 		public Dictionary<int, CardRow> CardById = new Dictionary<int, CardRow>();
-		public Dictionary<int, int> SkillPrice = new Dictionary<int, int>();
+		public Dictionary<int, CardRow> SkillById = new Dictionary<int, CardRow>();
 		public List<HeroRow> Heroes = new List<HeroRow>();
 		public Dictionary<int, ShopRow> Shop = new Dictionary<int, ShopRow>();
 		public Dictionary<int, ComposeRow> ComposeByFormat = new Dictionary<int, ComposeRow>();
@@ -349,8 +351,8 @@ namespace GameServer
 		{
 			Tables t = new Tables();
 			string csv = Path.Combine(resources ?? "", "Csv");
-			t.LoadCards(Table.Load(Path.Combine(csv, "Cards.txt")));
-			t.LoadSkills(Table.Load(Path.Combine(csv, "Skills.txt")));
+			t.Cards = LoadCards(Table.Load(Path.Combine(csv, "Cards.txt")), t.CardById);
+			LoadCards(Table.Load(Path.Combine(csv, "Skills.txt")), t.SkillById);
 			t.LoadHeroes(Table.Load(Path.Combine(csv, "Heroes.txt")));
 			t.LoadShop(Table.Load(Path.Combine(csv, "Shop.txt")));
 			t.LoadCompose(Table.Load(Path.Combine(csv, "Compose.txt")));
@@ -414,8 +416,10 @@ namespace GameServer
 			return 4;
 		}
 
-		private void LoadCards(Table t)
+		/// <summary>Cards.txt, or Skills.txt (the hero skills, the same columns).</summary>
+		private static List<CardRow> LoadCards(Table t, Dictionary<int, CardRow> by_id)
 		{
+			List<CardRow> list = new List<CardRow>();
 			int cId = t.Col("id"), cName = t.Col("name"), cQuality = t.Col("quality"), cLimit = t.Col("limit");
 			int cBase = t.Col("baseType"), cBase1 = t.Col("baseType1"), cPrice = t.Col("price"), cSkills = t.Col("skills");
 			int cRole = t.Col("role"), cSide = t.Col("side");
@@ -424,7 +428,7 @@ namespace GameServer
 				string[] r = t.Rows[i];
 				CardRow c = new CardRow();
 				c.Id = Table.ToInt(Table.Cell(r, cId), 0);
-				if (c.Id <= 0 || CardById.ContainsKey(c.Id))
+				if (c.Id <= 0 || by_id.ContainsKey(c.Id))
 				{
 					continue;
 				}
@@ -441,25 +445,14 @@ namespace GameServer
 				string[] first = skills[0].Split(':');
 				if (first.Length >= 3)
 				{
+					c.Skill = Table.ToInt(first[0], 0);
 					c.Attack = Table.ToInt(first[1], 0);
 					c.Hp = Table.ToInt(first[2], 0);
 				}
-				Cards.Add(c);
-				CardById[c.Id] = c;
+				list.Add(c);
+				by_id[c.Id] = c;
 			}
-		}
-
-		private void LoadSkills(Table t)
-		{
-			int cId = t.Col("id"), cPrice = t.Col("price");
-			for (int i = 0; i < t.Rows.Count; i++)
-			{
-				int id = Table.ToInt(Table.Cell(t.Rows[i], cId), 0);
-				if (id > 0)
-				{
-					SkillPrice[id] = Table.ToInt(Table.Cell(t.Rows[i], cPrice), 0);
-				}
-			}
+			return list;
 		}
 
 		private void LoadHeroes(Table t)

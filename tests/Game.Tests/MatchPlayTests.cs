@@ -114,6 +114,14 @@ public class MatchPlayTests
 		throw new Exception("no card " + name);
 	}
 
+	static int FoeHp(GameSession g, long uid)
+	{
+		lock (g.Server.SyncRoot)
+		{
+			return g.Server.FindPlayer(uid).Duel.Seats[1].Hp;
+		}
+	}
+
 	static Seat MySeat(GameSession g, long uid)
 	{
 		lock (g.Server.SyncRoot)
@@ -233,10 +241,7 @@ public class MatchPlayTests
 						if (FoeLife(screen) < life)
 						{
 							hitHero = true;
-							lock (g.Server.SyncRoot)
-							{
-								Assert.Equal(FoeLife(screen), g.Server.FindPlayer(uid).Duel.Seats[1].Hp);
-							}
+							Assert.Equal(FoeLife(screen), FoeHp(g, uid));
 							continue;
 						}
 					}
@@ -258,22 +263,27 @@ public class MatchPlayTests
 				{
 					CardRow row = Row(g, card.Value);
 					tried.Add(card.Value);
-					// A spell goes where it may: at the foe's creature or hero (damage), the own hero (healing), the board.
+					// A spell goes where it may: at the foe's hero or creature (damage), the own hero (healing), the board.
 					List<string> targets = new List<string>();
 					if (row.BaseType == 2)
 					{
-						foreach (KeyValuePair<string, string> foe in Zone(screen, FOE_BOARD)) targets.Add(foe.Key);
 						targets.Add("MatchUIPlayer[1]");
+						foreach (KeyValuePair<string, string> foe in Zone(screen, FOE_BOARD)) targets.Add(foe.Key);
 						targets.Add("MatchUIPlayer[0]");
 					}
 					targets.Add("MatchUIMain.uiMainSelect");
-					int held = InHand(g, uid, card.Value);
+					int held = InHand(g, uid, card.Value), life = FoeLife(screen);
+					string hit = null;
 					foreach (string target in targets)
 					{
 						g.Run("drag " + card.Key + " " + target);
-						if (Served(g, () => InHand(g, uid, card.Value) < held)) break;
+						if (Served(g, () => InHand(g, uid, card.Value) < held))
+						{
+							hit = target;
+							break;
+						}
 					}
-					if (InHand(g, uid, card.Value) == held) continue;
+					if (hit == null) continue;
 					// The mana shown is what the server left.
 					UntilShown(g, s => Mana(s) == MySeat(g, uid).Mana, "the mana paid for " + card.Value);
 					// The creature stands on the board, the equipment is worn, the spell went to the grave.
@@ -287,16 +297,21 @@ public class MatchPlayTests
 					if (row.BaseType == 0) UntilShown(g, s => Where(g, card.Value) == BOARD, card.Value + " on the board");
 					if (row.BaseType == 0) creature = true;
 					else if (row.BaseType == 1) equipment = true;
-					else spell = true;
+					else if (hit == "MatchUIPlayer[1]")
+					{
+						// The spell's damage on the foe's hero shows in its life.
+						UntilShown(g, s => FoeLife(s) == life - row.Attack && FoeLife(s) == FoeHp(g, uid), card.Value + " on the foe's hero");
+						spell = true;
+					}
 					g.Run("wait 2");
 				}
-				// The hero skill (Strike, 2 mana) at the foe's hero.
+				// The hero skill (Strike, 2 mana, 1 damage) at the foe's hero.
 				if (!skill && Mana(screen) >= 2)
 				{
-					int mana = Mana(screen);
+					int mana = Mana(screen), life = FoeLife(screen);
 					g.Run("drag MatchUIPSkill[0] MatchUIPlayer[1]");
 					Assert.True(Served(g, () => MySeat(g, uid).SkillCooldown == 1), "the hero skill used");
-					screen = UntilShown(g, s => Mana(s) == mana - 2 && Mana(s) == MySeat(g, uid).Mana, "the mana paid for the hero skill");
+					screen = UntilShown(g, s => Mana(s) == mana - 2 && Mana(s) == MySeat(g, uid).Mana && FoeLife(s) == life - 1 && FoeLife(s) == FoeHp(g, uid), "the mana paid for the hero skill and its strike");
 					skill = true;
 				}
 				awake.Clear();
