@@ -1429,6 +1429,7 @@ public class MatchUIMain : BaseContainerUI {
 			mp[i] = iMatchEngine.iPlayers[iIdSq[i]];
 		}
 		gravUI.EnterUI(mp);
+		NGUITools.SetActive(gravUI.gameObject, true);
 	}
 
 	/// <summary>

@@ -320,9 +320,13 @@ public class MatchPlayTests
 			}
 			Assert.True(creature && equipment && spell && skill && hitCreature && hitHero, "creature " + creature + " equipment " + equipment + " spell " + spell + " skill " + skill + " hit creature " + hitCreature + " hit hero " + hitHero);
 
-			// The graveyard: the spell is counted under its player.
+			// The graveyard: the spell is counted under its player; it opens again after closing.
 			g.Run("call MatchUIMain.OnGravyardBtn");
 			Assert.NotEqual("0", Regex.Match(Await(g, "MatchUIGravyard.lblGSkills[0]"), @"MatchUIGravyard\.lblGSkills\[0\]: ""(\d+)""").Groups[1].Value);
+			g.Run("call MatchUIMain.OnExitGraveUI");
+			Assert.DoesNotContain("MatchUIGravyard", g.Run("show"));
+			g.Run("call MatchUIMain.OnGravyardBtn");
+			Await(g, "MatchUIGravyard.lblGSkills[0]");
 			g.Run("call MatchUIMain.OnExitGraveUI");
 
 			// The settings: the toggles show the stored choices; the sound goes off and stays off.
