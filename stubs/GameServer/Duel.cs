@@ -665,6 +665,11 @@ namespace GameServer
 					ToGrave(s, s.Weapon, 29);
 					SendAll(Msg(10, s.HeroId, 0, s.Hp, s.MaxHp, 0));
 				}
+				else
+				{
+					// The weapon's durability label.
+					SendAll(Msg(10, s.Weapon.MatchId, s.Weapon.Att, s.Weapon.Hp, s.Weapon.MaxHp, 0));
+				}
 			}
 			else
 			{
