@@ -77,6 +77,12 @@ public class TutorialTests
 			{
 				panels.Add(panel.GetType().Name);
 				last = panel;
+				// Lesson 2's first panel turns to its second page: the hand card it copied.
+				if (panel is GuildUIB002 && ((NetMatchTEngine)engine).iStep == 0)
+				{
+					game.Run("tap GuildUIB002");
+					Assert.Contains("GuildUIB002.stepUI[1].cardPrefab(Clone)(Clone).cardName", game.Run("show"));
+				}
 			}
 			if (main == null || !main.gameObject.activeInHierarchy)
 			{
