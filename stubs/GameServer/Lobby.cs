@@ -37,7 +37,10 @@ namespace GameServer
 		public const int ERR_NO_BREAK = 3025;
 		public const int ERR_CLAIMED = 3026;
 		public const int ERR_IN_MATCH = 3027;
+		public const int ERR_FRIEND_IN_MATCH = 3029;
 		public const int ERR_SELF = 3030;
+		// The activity a status answer carries, as FriendItemUI lists them: 5 is "BATTLE".
+		public const int STATE_BATTLE = 5;
 
 		private void OnGameMessage(Link link, Message m)
 		{
@@ -630,7 +633,22 @@ namespace GameServer
 		private void PlayerToPlayer(Player p, Message m)
 		{
 			Player f;
-			if (!p.IsFriend(m.p_ll_1) || !iPlayers.TryGetValue(m.p_ll_1, out f) || f.Lobby == null || f.Lobby.IsClosed)
+			if (!p.IsFriend(m.p_ll_1) || !iPlayers.TryGetValue(m.p_ll_1, out f))
+			{
+				return;
+			}
+			if (f.Duel != null && !f.Duel.Ended && m.p_int_2 == 1)
+			{
+				// His client closed its game link for the match: the answer (req 2) is his in-match state.
+				Message r = Msg(1042, 0);
+				r.uid = p.Uid;
+				r.p_ll_1 = f.Uid;
+				r.p_int_2 = 2;
+				r.p_int_3 = STATE_BATTLE;
+				Push(p, r);
+				return;
+			}
+			if (f.Lobby == null || f.Lobby.IsClosed)
 			{
 				return;
 			}
@@ -707,7 +725,11 @@ namespace GameServer
 			{
 				err = ERR_NOT_FRIENDS;
 			}
-			else if (t.Lobby == null || t.Lobby.IsClosed || (t.Duel != null && !t.Duel.Ended))
+			else if (t.Duel != null && !t.Duel.Ended)
+			{
+				err = ERR_FRIEND_IN_MATCH;
+			}
+			else if (t.Lobby == null || t.Lobby.IsClosed)
 			{
 				err = ERR_OFFLINE;
 			}

@@ -185,12 +185,17 @@ public class FriendTests
 				ben.Run("call MatchPrepareUI.OnBtnStartBattle");
 				ben.Until("MatchUIPlayer[1]");
 				UntilStatus(annGame, benUid, 3);
+				annGame.Run("wait 121");
 				annGame.Run("tap " + benRow + ".bg");
-				annGame.Until(benRow + ".friendDualButton: button on");
+				annGame.Until(benRow + ".friendStatus: \"In battle\"");
+				Assert.Contains(benRow + ".friendDualButton: button on", annGame.Run("show"));
 				lock (srv.SyncRoot)
 				{
 					Assert.Equal(3, srv.FindPlayer(benUid).Status);
 				}
+				// A challenge finds him busy, not offline.
+				annGame.Run("tap " + benRow + ".friendDualButton");
+				annGame.Until("\"That player is in a match.\\n(code:3029)\"");
 			}
 		}
 	}
