@@ -585,6 +585,9 @@ namespace GameServer
 				{
 					rewards.Add(new Reward(4, 0, money));
 				}
+				// The stage's and the trial's rewards go in special_reward: the result screen takes one item of each kind
+				// from reward and adds special_reward's to it.
+				List<Reward> stage = new List<Reward>();
 				StoryRow story;
 				Data.Storys.TryGetValue(d.Story, out story);
 				if (won && d.Kind != KIND_PVP && d.Kind != KIND_CHALLENGE && d.Kind != KIND_LADDER && d.Kind != KIND_BAR)
@@ -593,7 +596,7 @@ namespace GameServer
 					// Story stages reward their first clear only; instances and trials every win.
 					if (story != null && (d.Kind != KIND_PLOT || !record.Contains(d.Story)))
 					{
-						rewards.AddRange(story.Rewards);
+						stage.AddRange(story.Rewards);
 					}
 					if (!record.Contains(d.Story))
 					{
@@ -602,9 +605,10 @@ namespace GameServer
 				}
 				if (d.Kind == KIND_SPECIAL && d.Special != null)
 				{
-					rewards.AddRange(MoveSpecial(p, d.Special, won));
+					stage.AddRange(MoveSpecial(p, d.Special, won));
 				}
 				Grant(p, rewards);
+				Grant(p, stage);
 				HeroState h = p.FindHero(s.Hero);
 				if (h != null)
 				{
@@ -655,6 +659,7 @@ namespace GameServer
 					r.p_ll_3 = money;
 					r.session = p.Session;
 					AddItems(r.reward, rewards);
+					AddItems(r.special_reward, stage);
 					if (d.Kind == KIND_LADDER)
 					{
 						r.ladder_info = LadderInfo(p);

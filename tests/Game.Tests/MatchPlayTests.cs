@@ -433,7 +433,7 @@ public class MatchPlayTests
 
 			// A win: the stage's first-clear rewards, then the plot after it, then the list with the next stage open.
 			WinByAttack(g, uid);
-			string result = Await(g, "MatchResultUI.lblMoney: \"X100\"");
+			string result = Await(g, "MatchResultUI.lblMoney: \"X120\"");
 			Assert.Contains("MatchResultUI.lblResourse[0]: \"X5\"", result);
 			Continue(g, "PlotTextUI");
 			ReadPlot(g, "Scout: The bandits are gone. The road is open.", "Hero: Then we follow the wolf tracks.");
@@ -541,7 +541,7 @@ public class MatchPlayTests
 			WinByAttack(g, uid);
 
 			// The win's rewards, then back to the trials with the next champion to beat.
-			Await(g, "MatchResultUI.lblMoney: \"X50\"");
+			Await(g, "MatchResultUI.lblMoney: \"X70\"");
 			Continue(g, "StorySpecialItemUI[0].count: \"2\"");
 			lock (g.Server.SyncRoot)
 			{
