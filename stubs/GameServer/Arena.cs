@@ -671,7 +671,7 @@ namespace GameServer
 					r.instance_ticket = p.Ticket;
 					s.Link.Send(r);
 				}
-				MoveGoals(p, d.Kind, won);
+				MoveGoals(p, d, s, won);
 				if (d.Kind == KIND_SPECIAL && d.Special != null)
 				{
 					Message sp = Msg(1069, 0);

@@ -50,6 +50,7 @@ namespace GameServer
 		public int Fatigue;
 		public int Redraws = 1;
 		public bool Confirmed;
+		public List<CardRow> Played = new List<CardRow>();
 
 		public int HeroId
 		{
@@ -459,6 +460,7 @@ namespace GameServer
 			}
 			s.Hand.Remove(c);
 			s.Mana -= c.Row.Price;
+			s.Played.Add(c.Row);
 			Message cast = Msg(8, s.Index, c.MatchId, c.Template);
 			cast.uid = s.Uid;
 			SendAll(cast);

@@ -932,22 +932,21 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A finished match moves the events and daily quests whose kind it matches (0 any match, 1 a
-		/// won match, 2 a PvP match, 3 a won story match); completed steps grant their rewards and the
-		/// changes are pushed (SS_UPDATEEVENT, SS_UPDATEQUEST).
+		/// A finished match moves the events and daily quests by what their rows ask (GoalMoves);
+		/// completed steps grant their rewards and the changes are pushed (SS_UPDATEEVENT, SS_UPDATEQUEST).
 		/// </summary>
-		private void MoveGoals(Player p, int match_type, bool won)
+		private void MoveGoals(Player p, Duel d, Seat s, bool won)
 		{
-			bool pvp = match_type == 0 || match_type >= 5;
 			for (int i = 0; i < p.Events.Count; i++)
 			{
 				GoalRow row = FindGoal(Data.Events, p.Events[i].Id);
 				Progress g = p.Events[i];
-				if (row == null || g.Step >= row.Steps.Count || !GoalMoves(row.Kind, match_type, pvp, won))
+				int moves = row == null || g.Step >= row.Steps.Count ? 0 : GoalMoves(row, g.Step, d, s, won);
+				if (moves == 0)
 				{
 					continue;
 				}
-				g.Value++;
+				g.Value = Math.Min(g.Value + moves, row.Steps[g.Step]);
 				Message push = Msg(1057, 0);
 				if (g.Value >= row.Steps[g.Step])
 				{
@@ -967,11 +966,12 @@ namespace GameServer
 			{
 				GoalRow row = FindGoal(Data.Quests, p.Quests[i].Id);
 				Progress g = p.Quests[i];
-				if (row == null || g.Step > 0 || !GoalMoves(row.Kind, match_type, pvp, won))
+				int moves = row == null || g.Step > 0 ? 0 : GoalMoves(row, 0, d, s, won);
+				if (moves == 0)
 				{
 					continue;
 				}
-				g.Value++;
+				g.Value = Math.Min(g.Value + moves, row.Steps[0]);
 				if (g.Value >= row.Steps[0])
 				{
 					g.Step = 1;
@@ -986,15 +986,35 @@ namespace GameServer
 			}
 		}
 
-		private static bool GoalMoves(int kind, int match_type, bool pvp, bool won)
+		/// <summary>
+		/// How far a finished match moves a goal at that step, by its kind and parameter (the step's
+		/// stepParamMax, else param), as the board describes it: 0 any match; 1 a won match (as the
+		/// hero param, 0 any); 2 a PvP match; 3 a won story match (on the stage param, 0 any); 4 the
+		/// cards the player cast of the type param (1 creatures, 2 spells, 3 equipment).
+		/// </summary>
+		private static int GoalMoves(GoalRow row, int step, Duel d, Seat s, bool won)
 		{
-			switch (kind)
+			int param = step < row.StepParams.Count ? row.StepParams[step] : row.Param;
+			switch (row.Kind)
 			{
-				case 1: return won;
-				case 2: return pvp;
-				case 3: return won && (match_type >= 1 && match_type <= 3);
-				default: return true;
+				case 0: return 1;
+				case 1: return won && (param == 0 || param == s.Hero) ? 1 : 0;
+				case 2: return d.Kind == KIND_PVP || d.Kind >= KIND_CHALLENGE ? 1 : 0;
+				case 3: return won && d.Kind >= KIND_PLOT && d.Kind <= KIND_INSTANCE && (param == 0 || param == d.Story) ? 1 : 0;
+				case 4: break;
+				default: return 0;
 			}
+			// Cards' baseType: 0 creature, 1 equipment, 2 spell.
+			int type = param == 1 ? 0 : (param == 3 ? 1 : 2);
+			int cast = 0;
+			for (int i = 0; i < s.Played.Count; i++)
+			{
+				if (s.Played[i].BaseType == type)
+				{
+					cast++;
+				}
+			}
+			return cast;
 		}
 
 		// ---- collection, shop, packs ----

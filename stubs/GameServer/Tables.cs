@@ -323,6 +323,7 @@ namespace GameServer
 		public List<List<Reward>> Rewards = new List<List<Reward>>();
 		public int Kind;
 		public int Param;
+		public List<int> StepParams = new List<int>();
 	}
 
 	/// <summary>The game data the stand-in needs, read from Resources/Csv by column name.</summary>
@@ -572,7 +573,7 @@ namespace GameServer
 			int cId = t.Col("id"), cName = t.Col("name");
 			int cSteps = t.Col(new string[] { "stepProgressMax", "progressMax", "target" }, -1);
 			int cRewards = t.Col(new string[] { "reward", "rewards" }, -1);
-			int cKind = t.Col("kind"), cParam = t.Col("param");
+			int cKind = t.Col("kind"), cParam = t.Col("param"), cStepParams = t.Col("stepParamMax");
 			for (int i = 0; i < t.Rows.Count; i++)
 			{
 				string[] r = t.Rows[i];
@@ -595,6 +596,7 @@ namespace GameServer
 				}
 				g.Kind = Table.ToInt(Table.Cell(r, cKind), 0);
 				g.Param = Table.ToInt(Table.Cell(r, cParam), 0);
+				g.StepParams = Table.ToInts(Table.Cell(r, cStepParams));
 				list.Add(g);
 			}
 			return list;

@@ -441,6 +441,8 @@ public class MatchPlayTests
 			lock (srv.SyncRoot)
 			{
 				Assert.Contains(1001, srv.FindPlayer(uid).StoryRecord);
+				// Storyteller asks for stage 1003: this win is not it.
+				Assert.Equal(0, srv.FindPlayer(uid).FindProgress(srv.FindPlayer(uid).Events, 11).Value);
 			}
 			// The money shown is what the server stored (the win's 20, the stage's 100, what goals the win met gave).
 			long money;

@@ -197,6 +197,8 @@ public class TownHallTests
 			game.Run("call BoardUI.OnBtnPrevious");
 			screen = game.Until("QuestItemUI[1].progressLab: \"1/5\"");
 			Assert.Contains("QuestItemUI[0].progressLab: \"0/3\"", screen);
+			// Card Play counts the creatures played: none before the surrender.
+			Assert.Contains("QuestItemUI[3].progressLab: \"0/10\"", screen);
 			lock (game.Server.SyncRoot)
 			{
 				Assert.Equal(1, game.Stored().FindProgress(game.Stored().Quests, 2).Value);
