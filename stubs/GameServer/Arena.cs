@@ -413,7 +413,7 @@ namespace GameServer
 			return s;
 		}
 
-		private Seat PlainSeat()
+		private Seat PlainSeat(Seat human)
 		{
 			Seat s = new Seat();
 			HeroRow h = Data.Heroes.Count > 0 ? Data.Heroes[iRandom.Next(Data.Heroes.Count)] : null;
@@ -422,6 +422,8 @@ namespace GameServer
 			s.Name = h != null && h.Name.Length > 0 ? h.Name : "Opponent";
 			s.Avatar = 1;
 			s.CardBack = 1;
+			// Matched by grade: the plain opponent stands at the player's own.
+			s.LadderLevel = human.LadderLevel;
 			s.Hp = s.MaxHp = PlainLife;
 			s.DeckCards.AddRange(DealDeck(s.Hero));
 			return s;
@@ -432,7 +434,7 @@ namespace GameServer
 			Duel d = new Duel(this, a.Kind, a.Story, new Random(iRandom.Next()));
 			d.Special = a.Special;
 			d.Seats.Add(SeatFor(a));
-			d.Seats.Add(b != null ? SeatFor(b) : PlainSeat());
+			d.Seats.Add(b != null ? SeatFor(b) : PlainSeat(d.Seats[0]));
 			if (a.Kind == KIND_GUIDE)
 			{
 				// The tutorial's opponent is short-lived: a guide battle is a lesson, won in a few turns.

@@ -246,6 +246,11 @@ public class PvpTests
 					Assert.Equal(1025, a.Ladder.Score);
 					Assert.Equal(985, b.Ladder.Score);
 				}
+
+				// Alone in the queue, Ann meets the plain opponent at her own grade.
+				srv.MatchWaitSeconds = 1;
+				ann.Run("call MatchPrepareUI.OnBtnStartBattle");
+				ann.Until("MatchUILadder[1].lblLadderGrade: \"1\"");
 			}
 		}
 	}
