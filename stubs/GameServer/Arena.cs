@@ -413,7 +413,7 @@ namespace GameServer
 			return s;
 		}
 
-		private Seat PlainSeat()
+		private Seat PlainSeat(Seat human)
 		{
 			Seat s = new Seat();
 			HeroRow h = Data.Heroes.Count > 0 ? Data.Heroes[iRandom.Next(Data.Heroes.Count)] : null;
@@ -422,6 +422,8 @@ namespace GameServer
 			s.Name = h != null && h.Name.Length > 0 ? h.Name : "Opponent";
 			s.Avatar = 1;
 			s.CardBack = 1;
+			// Matched by grade: the plain opponent stands at the player's own.
+			s.LadderLevel = human.LadderLevel;
 			s.Hp = s.MaxHp = PlainLife;
 			s.DeckCards.AddRange(DealDeck(s.Hero));
 			return s;
@@ -432,7 +434,7 @@ namespace GameServer
 			Duel d = new Duel(this, a.Kind, a.Story, new Random(iRandom.Next()));
 			d.Special = a.Special;
 			d.Seats.Add(SeatFor(a));
-			d.Seats.Add(b != null ? SeatFor(b) : PlainSeat());
+			d.Seats.Add(b != null ? SeatFor(b) : PlainSeat(d.Seats[0]));
 			if (a.Kind == KIND_GUIDE)
 			{
 				// The tutorial's opponent is short-lived: a guide battle is a lesson, won in a few turns.
@@ -585,6 +587,9 @@ namespace GameServer
 				{
 					rewards.Add(new Reward(4, 0, money));
 				}
+				// The stage's and the trial's rewards go in special_reward: the result screen takes one item of each kind
+				// from reward and adds special_reward's to it.
+				List<Reward> stage = new List<Reward>();
 				StoryRow story;
 				Data.Storys.TryGetValue(d.Story, out story);
 				if (won && d.Kind != KIND_PVP && d.Kind != KIND_CHALLENGE && d.Kind != KIND_LADDER && d.Kind != KIND_BAR)
@@ -593,7 +598,7 @@ namespace GameServer
 					// Story stages reward their first clear only; instances and trials every win.
 					if (story != null && (d.Kind != KIND_PLOT || !record.Contains(d.Story)))
 					{
-						rewards.AddRange(story.Rewards);
+						stage.AddRange(story.Rewards);
 					}
 					if (!record.Contains(d.Story))
 					{
@@ -602,9 +607,10 @@ namespace GameServer
 				}
 				if (d.Kind == KIND_SPECIAL && d.Special != null)
 				{
-					rewards.AddRange(MoveSpecial(p, d.Special, won));
+					stage.AddRange(MoveSpecial(p, d.Special, won));
 				}
 				Grant(p, rewards);
+				Grant(p, stage);
 				HeroState h = p.FindHero(s.Hero);
 				if (h != null)
 				{
@@ -655,6 +661,7 @@ namespace GameServer
 					r.p_ll_3 = money;
 					r.session = p.Session;
 					AddItems(r.reward, rewards);
+					AddItems(r.special_reward, stage);
 					if (d.Kind == KIND_LADDER)
 					{
 						r.ladder_info = LadderInfo(p);
@@ -666,7 +673,7 @@ namespace GameServer
 					r.instance_ticket = p.Ticket;
 					s.Link.Send(r);
 				}
-				MoveGoals(p, d.Kind, won);
+				MoveGoals(p, d, s, won);
 				if (d.Kind == KIND_SPECIAL && d.Special != null)
 				{
 					Message sp = Msg(1069, 0);

@@ -452,7 +452,7 @@ public class MatchPlayTests
 
 			// A win: the stage's first-clear rewards, then the plot after it, then the list with the next stage open.
 			WinByAttack(g, uid);
-			string result = Await(g, "MatchResultUI.lblMoney: \"X100\"");
+			string result = Await(g, "MatchResultUI.lblMoney: \"X120\"");
 			Assert.Contains("MatchResultUI.lblResourse[0]: \"X5\"", result);
 			Continue(g, "PlotTextUI");
 			ReadPlot(g, "Scout: The bandits are gone. The road is open.", "Hero: Then we follow the wolf tracks.");
@@ -460,6 +460,8 @@ public class MatchPlayTests
 			lock (srv.SyncRoot)
 			{
 				Assert.Contains(1001, srv.FindPlayer(uid).StoryRecord);
+				// Storyteller asks for stage 1003: this win is not it.
+				Assert.Equal(0, srv.FindPlayer(uid).FindProgress(srv.FindPlayer(uid).Events, 11).Value);
 			}
 			// The money shown is what the server stored (the win's 20, the stage's 100, what goals the win met gave).
 			long money;
@@ -560,7 +562,7 @@ public class MatchPlayTests
 			WinByAttack(g, uid);
 
 			// The win's rewards, then back to the trials with the next champion to beat.
-			Await(g, "MatchResultUI.lblMoney: \"X50\"");
+			Await(g, "MatchResultUI.lblMoney: \"X70\"");
 			Continue(g, "StorySpecialItemUI[0].count: \"2\"");
 			lock (g.Server.SyncRoot)
 			{
