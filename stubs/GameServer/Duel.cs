@@ -703,6 +703,11 @@ namespace GameServer
 			{
 				ToGrave(s, s.Armor, 29);
 			}
+			else
+			{
+				// The armour's defence label.
+				SendAll(Msg(10, s.Armor.MatchId, s.Armor.Att, s.Armor.Hp, s.Armor.MaxHp, 0));
+			}
 			return damage - taken;
 		}
 
