@@ -83,17 +83,14 @@ public abstract class UITweener : MonoBehaviour
 			iFactor = System.Math.Clamp(iFactor, 0f, 1f);
 			Sample(iFactor, true);
 			enabled = false;
-			// Delegates added while these run wait for the next finish; one-shot ones are dropped.
-			List<EventDelegate> running = onFinished;
-			onFinished = new List<EventDelegate>();
-			EventDelegate.Execute(running);
-			// A callback may set onFinished to null (as NGUI allows: nothing is kept then).
-			for (int i = 0; running != null && onFinished != null && i < running.Count; i++)
+			// What the callbacks set on onFinished stands; delegates added while these run wait for the
+			// next finish, and one-shot ones are dropped once they ran.
+			List<EventDelegate> running = new List<EventDelegate>(onFinished ?? new List<EventDelegate>());
+			foreach (EventDelegate del in running)
 			{
-				if (running[i] != null && !running[i].oneShot && !onFinished.Contains(running[i]))
-				{
-					onFinished.Add(running[i]);
-				}
+				if (del == null) continue;
+				del.Execute();
+				if (del.oneShot && onFinished != null) onFinished.Remove(del);
 			}
 		}
 		else

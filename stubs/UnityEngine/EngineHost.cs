@@ -223,7 +223,7 @@ namespace UnityEngine
 			}
 			foreach (Transform t in go.transform.iChildren.ToArray())
 			{
-				if (t.gameObject.iActiveSelf) Deactivate(t.gameObject);
+				Deactivate(t.gameObject); // a child hidden in its parent's OnDisable is disabled too
 			}
 		}
 

@@ -148,4 +148,29 @@ public class ScreenRuleTests
 		Assert.True(pop.gameObject.activeSelf);
 		Assert.Equal("Please wait...", pop.lblDesc.text);
 	}
+
+	[Fact]
+	public void APlotsNextPictureFadesInOnceAndEachStepReportsItsEndOnce()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.Until("Tap to start");
+			GameObject go = new GameObject("Plot");
+			PlotViewUI view = go.AddComponent<PlotViewUI>();
+			view.mViewTexture = Child<UITexture>(go, "mViewTexture");
+			int finished = 0;
+			view.OnPlayFinished = () => finished++;
+			// The first picture fades in from black; the next one fades out, is swapped and fades in.
+			view.SetView(new string[] { "RTA/TA1", "RTA/TA2" }, PlotViewUI.ViewType.PlotTexture);
+			game.Run("wait 1");
+			Assert.Equal(1, finished);
+			view.Next();
+			game.Run("wait 1");
+			Assert.Equal(2, finished);
+			// Past the last picture the end is reported at once and nothing fades again.
+			view.Next();
+			game.Run("wait 1");
+			Assert.Equal(3, finished);
+		}
+	}
 }

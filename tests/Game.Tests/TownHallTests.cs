@@ -1,5 +1,7 @@
 extern alias server;
 
+using System;
+using System.IO;
 using Xunit;
 using ServerPlayer = server::GameServer.Player;
 
@@ -205,6 +207,33 @@ public class TownHallTests
 			{
 				Assert.Equal(1, game.Stored().FindProgress(game.Stored().Quests, 2).Value);
 			}
+		}
+	}
+
+	[Fact]
+	public void ClosingTheBoardWhileTodaysRewardFliesDropsItWithoutAnError()
+	{
+		using (GameSession game = new GameSession())
+		{
+			game.EnterMainMenu("Ann");
+			TextWriter stderr = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			try
+			{
+				game.Run("tap SysBarUI.btnMain");
+				game.Until(".lblDays: \"1 days\"");
+				// Closed before the reward's flight ends: the hidden reward's tween stops with it.
+				game.Run("call BoardUI.OnClicked");
+				game.Run("wait 3");
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			Assert.DoesNotContain("Exception", log.ToString());
+			game.Run("tap SysBarUI.btnMain");
+			Assert.DoesNotContain(".lblDays: \"1 days\"", game.Until("LoginRewardUI.UITotialInfo: \"1 days\""));
 		}
 	}
 }
