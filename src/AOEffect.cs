@@ -58,7 +58,7 @@ public class AOEffect : Effect {
 		}
 		if (angelEffect != null) {
 			float angel = 0;
-			Vector3 pos = iEnd.position;
+			Vector3 pos = iEnd == null ? start.position : iEnd.position;
 			if (iEnd == start || iEnd == null) {
 				// When aiming at itself, it aims at the origin at the start's depth.
 				pos = new Vector3(0, 0, start.position.z);
