@@ -30,7 +30,7 @@ public class ASEffect : Effect {
 		if (iEnd == null) {
 			iEnd = parent;
 		}
-		if (angelEff != null) {
+		if (angelEff != null && iEnd != null) {
 			float angel = 0;
 			// When true, the angle is 0 or 180. When false, an offset of (0,-1) gives 180.
 			if (angelDir) {
@@ -51,9 +51,9 @@ public class ASEffect : Effect {
 		}
 		//特效大小
 		if (sizeEff != null) {
-			// This uses end, not iEnd, so sizeEff needs a non-null end. Twice standardDist doubles
+			// This uses iEnd, so sizeEff needs a non-null end or parent. Twice standardDist doubles
 			// startSize, and calling Init again compounds the scale.
-			float dist = Vector3.Distance(end.position, start.position);
+			float dist = Vector3.Distance(iEnd.position, start.position);
 			float scale = dist / EffectManager.standardDist;//和標準移動誤差秒數標準誤差距
 			for (int i = 0; i < sizeEff.Length; ++i) {
 				sizeEff[i].startSize = sizeEff[i].startSize * scale;
