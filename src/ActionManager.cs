@@ -50,6 +50,7 @@ public class ActionManager
         iActionState = 0;
         iPauseState = 0;
         iActionList = new List<IAction>[32];
+        iActionList[0] = new List<IAction>();
         iStackType = new int[32];
         iLastLAction = new IAction[32];
         iDeadActionRec = new Dictionary<int, DeadActionPos>();
@@ -87,8 +88,8 @@ public class ActionManager
     /// <summary>
     /// Merges into a queued action whose code matches on bits 4–27; for example, 0x1B1 and 0x1B2
     /// both mask to 0x1B0. Checks the last skip+1 entries. Returns 2 when merged there, 1 when
-    /// merged into the playing action, 0 when appended and -1 on null. The current level's list
-    /// must already exist.
+    /// merged into the playing action, 0 when appended and -1 on null. A missing list at the
+    /// current level counts as empty.
     /// </summary>
     private int AddActionToLast(IAction action, int actCode, int skip)
     {
@@ -98,7 +99,7 @@ public class ActionManager
             return -1;
         }
 
-        if (iActionList[iOneStack].Count > skip)
+        if (iActionList[iOneStack] != null && iActionList[iOneStack].Count > skip)
         {
             for (int ii = iActionList[iOneStack].Count - 1; ii >= iActionList[iOneStack].Count - skip - 1; -- ii)
             {
@@ -206,7 +207,10 @@ public class ActionManager
         if ((iStackType[iOneStack] & 0xF) != 0)
         {
             //dynamic dot/crystal damage, must do every time, discard
-            iActionList[iOneStack].Clear();
+            if (iActionList[iOneStack] != null)
+            {
+                iActionList[iOneStack].Clear();
+            }
         }
         else if (iActionList[iOneStack] != null && iActionList[iOneStack].Count > 0 && iOneStack > 0)
         {
@@ -402,6 +406,26 @@ public class ActionManager
                 }
                 else if (iActionList[0].Count > 0)
                 {
+                    //clear dead positions
+                    for (int ii = 0; ii < iDeadActArray.Count; ++ii)
+                    {
+                        DeadActionPos deadPos = iDeadActionRec[iDeadActArray[ii]];
+                        if (deadPos.stackNum == 0)
+                        {
+                            deadPos.actionNum -= 1;
+                            if (deadPos.actionNum <= 0)
+                            {
+                                iDeadActionRec.Remove(iDeadActArray[ii]);
+                                iDeadActArray.RemoveAt(ii);
+                                -- ii;
+                            }
+                            else
+                            {
+                                iDeadActionRec[iDeadActArray[ii]] = deadPos;
+                            }
+                        }
+                    }
+
                     iCurrentAction = iActionList[0][0];
                     iActionList[0].RemoveAt(0);
                     DoAction();
