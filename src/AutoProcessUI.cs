@@ -30,8 +30,8 @@ public class AutoProcessUI : MonoBehaviour {
 		if (iFullLength == 0) {
 			iFullLength = 640;
 		}
-		iEnd = (int)(iFullLength*last);
-		processBar.width = (int)(iFullLength*current);		
+		iEnd = (int)(iFullLength*current);
+		processBar.width = (int)(iFullLength*last);		
 		Init(l_level, level);
 	}
 	
