@@ -278,7 +278,7 @@ public abstract class BaseGameInstance
         GameReward[][] rewards = new GameReward[strs.Length][];
         for (int i = 0; i < strs.Length; i++)
         {
-            rewards[i] = GetRewardArray(strs[i]).ToArray();
+            rewards[i] = (GetRewardArray(strs[i]) ?? new List<GameReward>()).ToArray();
         }
         return rewards;
     }
@@ -300,6 +300,7 @@ public abstract class BaseGameInstance
             gi.name = abgi.name;
             gi.desc = abgi.desc;
             gi.levelLimit = abgi.levelLimit;
+            gi.mark = abgi.mark;
             gi.instLimit = new int[abgi.instLimit.Length];
             abgi.instLimit.CopyTo(gi.instLimit, 0);
             gi.ticket = abgi.ticket;
@@ -338,15 +339,29 @@ public abstract class BaseGameInstance
             gi.ticket = abgi.ticket;
             gi.enemyID = new int[abgi.enemyID.Length];
             abgi.enemyID.CopyTo(gi.enemyID, 0);
+            gi.levelLimit = abgi.levelLimit;
+            gi.mark = abgi.mark;
             gi.headId = abgi.headId;
-            gi.rewards = new List<GameReward>(abgi.rewards.Count);
-            for (int i = 0; i < abgi.rewards.Count; i++)
+            gi.rewards = abgi.rewards == null ? null : new List<GameReward>(abgi.rewards.Count);
+            for (int i = 0; abgi.rewards != null && i < abgi.rewards.Count; i++)
             {
                 GameReward reward = new GameReward();
                 reward.rewardType = abgi.rewards[i].rewardType;
                 reward.rewardSubtype = abgi.rewards[i].rewardSubtype;
                 reward.rewardAmount = abgi.rewards[i].rewardAmount;
                 gi.rewards.Add(reward);
+            }
+            if (abgi.drop != null)
+            {
+                gi.drop = new List<GameReward>(abgi.drop.Count);
+                for (int i = 0; i < abgi.drop.Count; i++)
+                {
+                    GameReward reward = new GameReward();
+                    reward.rewardType = abgi.drop[i].rewardType;
+                    reward.rewardSubtype = abgi.drop[i].rewardSubtype;
+                    reward.rewardAmount = abgi.drop[i].rewardAmount;
+                    gi.drop.Add(reward);
+                }
             }
             gi.lscrName = abgi.lscrName;
             gi.atalasName = abgi.atalasName;
@@ -365,8 +380,11 @@ public abstract class BaseGameInstance
                     abgi.colBounds[i].CopyTo(gi.colBounds[i], 0);
                 }
             }
-            gi.plots = new int[abgi.plots.Length];
-            abgi.plots.CopyTo(gi.plots, 0);
+            if (abgi.plots != null)
+            {
+                gi.plots = new int[abgi.plots.Length];
+                abgi.plots.CopyTo(gi.plots, 0);
+            }
             gi.canSelected = STATE_INIT_NOT;
             return gi;
         }
