@@ -250,8 +250,8 @@ public class DeckUIForge : MonoBehaviour {
 		int last_state = iState;		
 		if (iCardCount > 0)
 		{
-			// is_reset only switches an owned card to melt. Without it the current side is kept.
-			if (is_reset)
+			// is_reset switches an owned card to melt, as does a drop while idle. Otherwise the current side is kept.
+			if (is_reset || last_state == 0)
 				iState = 2; //杀掉状态
 			colScro.enabled = true;
 			btnMelt.isEnabled = true;
@@ -343,6 +343,16 @@ public class DeckUIForge : MonoBehaviour {
 	{
 		CardTemplate t_gameCard = GameLoader.Instance().GetGameCard(aCardID);
 		GameReward[] tGR = GameLoader.Instance().GetDeomposeFormat(t_gameCard.quality);
+		if (tGR == null || tGR.Length == 0)
+		{
+			if( !iDeckUI.ForgeFinished(aCardID, aCount, true))
+			{
+				iState = 0;
+				SetToState();
+				ClearMeltEffect();
+			}
+			return;
+		}
 		for (int i = 0; i < tGR.Length; i++)
 		{
 			GameObject tR = (GameObject)Instantiate(effectResPrefab);
