@@ -165,6 +165,7 @@ public class DeckUITopFilterListItem : DeckUITopFilterBaseItem
 			else
 			{
 				RandomBound();
+				SetStringColor(Color.black);
 			}
 		}
 	}
