@@ -1808,6 +1808,8 @@ public partial class DecksUI : BaseContainerUI
 				NGUITools.SetActive(editorView, false);
 			} else if ((iState&0x00000f00) == DECKUI_DECK_FORGE) {
 				NGUITools.SetActive(forgeView, false);
+			} else if ((iState&0x00000f00) == DECKUI_DECK_FILTER) {
+				NGUITools.SetActive(filterView, false);
 			}
 			
 			NGUITools.SetActive(friendcardView, true);
