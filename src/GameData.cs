@@ -549,10 +549,10 @@ public class MatchCard{
                     iBloodTokenCount--;
                     if(iBloodTokenCount <= 0) {
                         iBloodTokenCount = 0;
-                        iBloodTokenID = -1;
                         if(iBloodToken == 2) {
                             RemoveContEff(iBloodTokenID, 206, am);
                         }
+                        iBloodTokenID = -1;
                         iBloodToken = 0;
                     }
                     else if(tokens[i].matchId == iBloodTokenID) {
@@ -931,7 +931,7 @@ public class MatchPlayer{
         // to match its new list position.
         for(int i = cPos; i < playerCards[zPos].Count; i++)
         {
-            playerCards[zPos][i].cardPos = (playerCards[zPos][i].cardPos & ret.cardPos & (0xffff << 12)) 
+            playerCards[zPos][i].cardPos = (playerCards[zPos][i].cardPos & (0xffff << 12)) 
                 + (zPos << 9) + i;
         }
         return ret;
@@ -983,7 +983,7 @@ public class MatchPlayer{
         else if(token == 38){
             for(int i = 0; i < tokens.Count; i++) {
                 if(tokens[i].token.id == 24) {
-                    am.AddRemoveToken(tokens[i].matchId, 215, 0f);
+                    am.AddRemoveToken(matchId, tokens[i].matchId, 0f);
                 }
             }
         } else if (token == 24) {
@@ -1037,7 +1037,7 @@ public class MatchPlayer{
             } else if(tokens[i].token.id == 24) {
                 state|= 16777216u;
             } else if(tokens[i].token.id == 38) {
-                state ^= 8192u;
+                state &= ~8192u;
                 first = false;
             }
         }
