@@ -105,8 +105,7 @@ public class GameUIDeck : MonoBehaviour {
 			btnBack.isEnabled = true;
 			if(btnClear!=null){
 				btnClear.isEnabled = true;
-				EventDelegate ed = new EventDelegate(OnBtnClear);
-				btnClear.onClick.Add(ed);
+				EventDelegate.Add(btnClear.onClick, OnBtnClear);
 			}
 		}
 		// Requires OpenDeck to have set iUIDeckEditor first.
