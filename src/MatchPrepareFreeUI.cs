@@ -192,6 +192,7 @@ public class MatchPrepareFreeUI : PrepareSkillParent
             {
                 if (i < skills.Length)
                 {
+                    NGUITools.SetActive(iSkillUIs[i].gameObject, true);
                     // A null skill list leaves every skill unlocked. Otherwise, skills not in the
                     // list are shown locked.
                     if(heroSkills == null)
