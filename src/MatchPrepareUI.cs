@@ -193,6 +193,7 @@ public class MatchPrepareUI : PrepareSkillParent {
 				// heroSkills list shows every hero skill as usable.
 				if( i < lSkills.Length ) // hero has skill
 				{
+					NGUITools.SetActive(iSkillUIs[i].gameObject, true);
 					if( lGkills == null )  // hero not yet unlock skills
 					{
 						iSkillUIs[i].SetSkill(lSkills[i], i, 0, this);
