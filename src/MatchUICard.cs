@@ -2346,6 +2346,10 @@ public class MatchUICard : BaseMatchUISlot
                 {
                     Destroy(c.effInstance);
                 }
+                else if (c.effIntNo > 0)
+                {
+                    CloseIntenalEffect(c.effIntNo);
+                }
             }
             iExtEff.Clear();
         }
