@@ -28,6 +28,11 @@ public class MatchUIGridMLine : BaseMatchUIGrid {
                     break;
                 }
             }
+            if ( line > maxLine )
+            {
+                line = maxLine;
+                temp_len = gridLen * transform.childCount / line;
+            }
         }
         else
         {
@@ -36,7 +41,7 @@ public class MatchUIGridMLine : BaseMatchUIGrid {
         }
 
         // Top row Y. Example: 2 rows at 840 give 420 then -420.
-        float temp_line_y = lineHeight * ( line >> 1 ) - lineHeight / 2f;
+        float temp_line_y = lineHeight * ( line - 1 ) / 2f;
 
         int remain = transform.childCount % line;
         int div = transform.childCount / line;
@@ -44,9 +49,9 @@ public class MatchUIGridMLine : BaseMatchUIGrid {
         int line_index = 0;
         int mid_line = ( line >> 1 ) + 1;
         int i_line = 0;
-        // Rows farther than remain from mid_line get one extra card. Example: 5 cards in 2 rows
-        // split as 3 then 2.
-        int line_child_num = div + ( Mathf.Abs( mid_line - line_index ) <= remain ? 0 : 1 );
+        // When cards do not divide evenly, rows farther than remain from mid_line get one extra
+        // card. Example: 5 cards in 2 rows split as 3 then 2.
+        int line_child_num = div + ( remain > 0 && Mathf.Abs( mid_line - line_index ) > remain ? 1 : 0 );
         float temp_child_len = temp_len / line_child_num;
         float child_pos_x = temp_child_len / 2f - temp_len / 2f;
 
@@ -74,7 +79,7 @@ public class MatchUIGridMLine : BaseMatchUIGrid {
             {
                 i_line = 0;
                 line_index++;
-                line_child_num = div + ( Mathf.Abs( mid_line - line_index ) <= remain ? 0 : 1 );
+                line_child_num = div + ( remain > 0 && Mathf.Abs( mid_line - line_index ) > remain ? 1 : 0 );
                 temp_child_len = temp_len / line_child_num;
                 child_pos_x = temp_child_len / 2f - temp_len / 2f;
 
