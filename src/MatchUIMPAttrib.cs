@@ -61,8 +61,8 @@ public class MatchUIMPAttrib : MatchUITextAttrib {
 
     override public void Set(int current, int max)
     {
-        // Takes effect only when both current and max differ from the stored values.
-        if ( iCurrent != current && iMax != max )
+        // Takes effect when current or max differs from the stored values.
+        if ( iCurrent != current || iMax != max )
         {
             if ( iState != 0 )
             {
@@ -79,8 +79,8 @@ public class MatchUIMPAttrib : MatchUITextAttrib {
 
     override public void Set(int value)
     {
-        // Takes effect only when value differs from both current and max.
-        if ( iCurrent != value && iMax != value )
+        // Takes effect when value differs from current or max.
+        if ( iCurrent != value || iMax != value )
         {
             if ( iState != 0 )
             {
@@ -259,7 +259,7 @@ public class MatchUIMPAttrib : MatchUITextAttrib {
 
                     float temp_last = GetBarLen( iLast );
 
-                    float temp_fill = mpBar.fillAmount + (temp_last - temp_val) * Time.deltaTime;
+                    float temp_fill = mpBar.fillAmount + (temp_val - temp_last) * Time.deltaTime;
 
                     ReDrawbar( temp_fill );
                 }
