@@ -866,11 +866,11 @@ public class MatchUIMain : BaseContainerUI {
 	public void OnCastCancel() {
 		// A drag in progress ends its start card. A pending click-target cast is reset along with
 		// its mist effect and preview card.
-		if (iDragState > 0) {
+		if (iDragState > 0 && iDragStartId <= 5000) {
 			MatchUICard st = iCardList[iCardMap[iDragStartId]];
 			st.SetDragEnd();
 		}
-		if (iEnterId >= 0) {
+		if (iEnterId >= 0 && iEnterId <= 5000) {
 			MatchUICard st = iCardList[iCardMap[iEnterId]];
 			st.SetCastEnd();
 			st.SetStartSkillCancel();
@@ -1007,7 +1007,7 @@ public class MatchUIMain : BaseContainerUI {
 		bool isCur = iMatchEngine.iPlayerId == p_id;
 		int matchPhase = phase;
 		//清除各种正在选择的东西
-		if (iEnterId >= 0) {
+		if (iEnterId >= 0 && iEnterId <= 5000) {
 			MatchUICard st = iCardList[iCardMap[iEnterId]];
 			st.SetCastEnd();
 			st.SetStartSkillCancel();
@@ -1709,14 +1709,14 @@ public class MatchUIMain : BaseContainerUI {
 	/// <param name="id"></param>
 	/// <returns></returns>
 	public Transform GetTransform(int id) { 
-		// Skill keys are matchId - 10000 + IsUPass, so removing IsUPass leaves the panel index.
-		// Player ids here are treated as 10000 plus the panel index.
+		// Skill keys are matchId - 10000 + IsUPass, so removing IsUPass leaves the player id.
+		// Player ids here are treated as 10000 plus the player id; iIdSq maps it to its panel.
 		if(id > 1048576) {//技能
 			id -= (int)MatchUITarget.ShowState.IsUPass;
-			return uiPSkill[id].transform;
+			return uiPSkill[iIdSq[id]].transform;
 		} else if(id > 6000) {//角色
 			id -= 10000;
-			return uiPlayer[id].transform;
+			return uiPlayer[iIdSq[id]].transform;
 		} else {//手牌
 			return iCardList[iCardMap[id]].transform;
 		} 
