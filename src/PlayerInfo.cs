@@ -276,7 +276,7 @@ public class PlayerInfo : MonoBehaviour {
 			{
 				iCardBackId = 0;
 			}
-			cardBack.mainTexture = GameLoader.Instance().LoadResTexture("Card/KP_"+playerData.cardBacks[iCardBackId]);
+			cardBack.mainTexture = playerData.cardBacks.Count > 0 ? GameLoader.Instance().LoadResTexture("Card/KP_"+playerData.cardBacks[iCardBackId]) : null;
 			if(cardBack.mainTexture == null)
 			{
 				cardBack.mainTexture = GameLoader.Instance().LoadResTexture("Card/KP_1");
@@ -304,7 +304,7 @@ public class PlayerInfo : MonoBehaviour {
 				NGUITools.SetActiveSelf(leftChoseBtn_CardBack.gameObject, true);
 				NGUITools.SetActiveSelf(rightChoseBtn_CardBack.gameObject, true);
 			}
-			lblCardBackDesc.text = GetCardbackDesc(iCardBackId);
+			lblCardBackDesc.text = playerData.cardBacks.Count > 0 ? GetCardbackDesc(iCardBackId) : string.Empty;
 
 
 			//百科按钮的排布
