@@ -56,6 +56,9 @@ public class PrepareDeckUI : MonoBehaviour
             iDeckId = deck_id;
             if(iDeckId >= 0) {
                 NGUITools.SetActive(gameObject, true);
+                NGUITools.SetActive(border.gameObject, true);
+                NGUITools.SetActive(cotent.gameObject, true);
+                NGUITools.SetActive(tab.gameObject, true);
                 // deck_id indexes the player's deck list, so it must equal that deck's position in
                 // the list.
                 GameDeck deck = BaseGameEngine.GetController().playerData.decks[deck_id];
