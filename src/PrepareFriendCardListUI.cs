@@ -33,6 +33,11 @@ public class PrepareFriendCardListUI : MonoBehaviour {
         // Only friends lending a non-zero card id get a row. haveFriendCard records whether any
         // did.
         haveFriendCard = false;
+        if(iDeckList != null) {
+            foreach(PrepareFriendCardUI oldCard in iDeckList) {
+                if(oldCard != null) Destroy(oldCard.gameObject);
+            }
+        }
         iDeckList = new List<PrepareFriendCardUI>();
 
         foreach(GameFriend gf in BaseGameEngine.GetController().playerData.friendsData.Values) {
