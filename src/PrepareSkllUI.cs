@@ -46,6 +46,7 @@ public class PrepareSkillUI : MonoBehaviour
         if(iSkillId > 0) {        
 
             NGUITools.SetActive(sprLock.gameObject, false);
+            cBox.enabled = true;
             CardTemplate skillTemp = GameLoader.Instance().GetGameSkill(iSkillId);
             // A missing icon falls back to TS1.
             texSkill.mainTexture = GameLoader.Instance().LoadResTexture(string.Format("Skills/TS{0:D}", skillTemp.faceId));
