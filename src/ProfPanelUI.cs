@@ -72,7 +72,7 @@ public class ProfItemUI : MonoBehaviour
 	
 	public void SetNewPos(int pos, bool is_init = false)
 	{
-		if(iPos != pos) {
+		if(iPos != pos || is_init) {
 			// A card wrapping between the first and last slot jumps instead of tweening, so it
 			// does not sweep across the whole row.
 			if( (iPos == 0 && pos == iParentUI.PROF_UI_POS_Z.Length - 1) ||
