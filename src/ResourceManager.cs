@@ -344,7 +344,7 @@ public class ResourceManager : MonoBehaviour
 
 
 
-        if (iAssetBudle == null)
+        if (iAssetBudle == null || iAssetBudle.Length < iBudleCount[RES_TYPE_MUST] + iBudleCount[RES_TYPE_EXTRA])
 
         {
 
@@ -358,7 +358,7 @@ public class ResourceManager : MonoBehaviour
 
             }
 
-            iAssetBudle = new AssetBundle[ver];
+            System.Array.Resize(ref iAssetBudle, ver);
 
         }
 
