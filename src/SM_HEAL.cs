@@ -42,13 +42,13 @@ public class SM_HEAL : BaseServerPacket
         {
             losePlayer = tgtId - 10000;
             MatchPlayer loseP = tPngine.iPlayers[losePlayer];
-            // healValue is subtracted here and below, so a positive value lowers hp.
-            loseP.playerHp -= healValue;
+            // healValue is added here and below, so a positive value raises hp.
+            loseP.playerHp += healValue;
         }
         else
         {
             MatchCard loseC = tPngine.iCardMap[tgtId];
-            loseC.hp -= healValue;
+            loseC.hp += healValue;
             // 983040 is 0x000F0000, the player field of cardPos.
             losePlayer = (loseC.cardPos & 983040) >> 16;
         }
