@@ -56,6 +56,7 @@ public class SM_PREPARESS : BaseServerPacket
         }
         else if (pos > 5) //redraw
         {
+            tCard = tPngine.iCardMap[cardMatchId];
             isExtra = true;
         }
         else if (pos == 0)//from deck
