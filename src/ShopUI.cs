@@ -366,7 +366,10 @@ public class ShopUI : BaseContainerUI
         {
             iNeedShow = false;
             CreatList();
-            OnClickedItem(0);
+            if (iShopItemsData[iShopType].Count > 0)
+            {
+                OnClickedItem(0);
+            }
             TweenAlpha tween = TweenAlpha.Begin(tScroItem.parent.gameObject, 0.2f, 1);
             tween.from = 0;
             tween.to = 1;
