@@ -131,6 +131,10 @@ public class ShopUIItem : MonoBehaviour
             if (prefab != null)
             {
                 // The effect is parented under the icon and stays hidden until SetState.
+                if (IconHighlight != null)
+                {
+                    Destroy(IconHighlight);
+                }
                 IconHighlight = Instantiate(prefab) as GameObject;
                 IconHighlight.transform.parent = Icon.transform;
                 IconHighlight.transform.localPosition = data.pos;
@@ -185,7 +189,7 @@ public class ShopUIItem : MonoBehaviour
                     spr.spriteName = "SHCH_k_1";
                 }
                 SetPrice(iItemData);
-                NGUITools.SetActive(IconHighlight, true);
+                NGUITools.SetActive(IconHighlight, false);
             }
             else if (state == 1)
             {   //选中
