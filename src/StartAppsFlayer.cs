@@ -34,7 +34,7 @@ public class StartAppsFlayer{
 	public void buy(int id,float price){
 		Dictionary<string, string> eventValue = new Dictionary<string, string>();
 		eventValue.Add("af_id", id.ToString());
-		eventValue.Add("af_price", price.ToString());
+		eventValue.Add("af_price", price.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		AppsFlyer.trackRichEvent("af_buy", eventValue);
 	}
     
