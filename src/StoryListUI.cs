@@ -426,7 +426,7 @@ public class StoryListUI : MonoBehaviour
 			NGUITools.SetActive(uiReward, true);
 			// The reward panel's tables are repositioned only when the panel goes from hidden to
 			// shown.
-			if(itemData.type > 32768)
+			if(itemData.type >= 32768)
 			{
 				uiRewardTaskTable.Reposition();
 			}else if(itemData.canSelected == 0)
@@ -581,7 +581,7 @@ public class StoryListUI : MonoBehaviour
 		// This reads defaultItem rather than item_ui. OnCenter assigns defaultItem = item just
 		// before calling, so both refer to the same row.
 		GameInstanceItem itemData = (defaultItem.data as GameInstanceItem);
-		if(itemData.type > 32768)
+		if(itemData.type >= 32768)
 		{
 			NGUITools.SetActive(uiRequireRoot, true);
 			uiRequire.text = "Lv." +  itemData.levelLimit.ToString();
@@ -600,7 +600,7 @@ public class StoryListUI : MonoBehaviour
 		lblIntro.text = itemData.desc;
 		lblItemName.text = itemData.name;
 		
-		if(itemData.type > 32768)
+		if(itemData.type >= 32768)
 		{
 			lblRewards.text  = Localization.Get("REWARDS") + ":";
 			NGUITools.SetActive(uiRewardTask, true);
