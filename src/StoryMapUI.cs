@@ -107,8 +107,8 @@ public class StoryMapUI : MonoBehaviour
 			this.iTimer -= Time.deltaTime;
 			if (this.iTimer <= 0f) {
 				this.iParentUi.OnEnter(this.iSelectBigId);
-				// iSelectBigId is kept after entering, so OnItemPressed ignores presses until a
-				// release away from the button clears it.
+				// iSelectBigId is cleared after entering, so the next press selects a new item.
+				this.iSelectBigId = -1;
 				this.iUIState = 0;
 			}
 		}
