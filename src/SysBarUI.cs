@@ -94,6 +94,7 @@ public class SysBarUI : MonoBehaviour
 				anim.PlayForward();
 				// The side buttons' UIPlayTween stay off on the main menu. Leaving it turns them
 				// back on along with their colliders.
+				CloseCollider();
 				DisableTweenController();
 				if(btnMain != null)
 				{
