@@ -976,6 +976,13 @@ public class SystemUI : BaseContainerUI {
   {
     AccountManager.OnReleaseSucess -= OnSwitchReleaseSucceed;
     AccountManager.OnReleaseError -= OnSwitchReleaseError;
+    switchReleaseSucceed = null;
+    BaseGameEngine.GetController().OnLoadingUIActive(false);
+    switchFBBtn.isEnabled = true;
+    switchTwitterBtn.isEnabled = false;
+    switchGoogleBtn.isEnabled = true;
+    switchGameCenterBtn.isEnabled = true;
+    BaseGameEngine.ShowPop(Localization.Get("ERR" + state) +"\n(code:" + state +")", 1, Localization.Get("OK"));
   }
 
   public void OnSwitchBindSucceed()
