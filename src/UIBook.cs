@@ -38,6 +38,7 @@ public class UIBook : MonoBehaviour {
 	}
 	
 	void OnDisable() {
+		isFlip = false;
 		if(bufferCamera.gameObject!=null) {
 			DestroyObject(bufferCamera.gameObject);
 		}
