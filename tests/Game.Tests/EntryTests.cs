@@ -206,6 +206,7 @@ public class EntryTests
 				p.Gold = 250;
 				p.Money = 1234;
 				p.Resources = new int[] { 3, 0, 7, 12 };
+				p.CardBacks.Clear();
 			}
 		}, server =>
 		{
@@ -225,6 +226,8 @@ public class EntryTests
 				Assert.Contains("PlayerInfo.lblReward[1]: \"0\"", screen);
 				Assert.Contains("PlayerInfo.lblReward[2]: \"7\"", screen);
 				Assert.Contains("PlayerInfo.lblReward[3]: \"12\"", screen);
+				// Owning no card back leaves the rest of the panel, down to the VIP details, filled.
+				Assert.Contains("PlayerInfo.vipTicketNum: \"Ticket limit: 10\"", screen);
 			}
 		});
 	}
