@@ -207,6 +207,14 @@ public class TownHallTests
 			{
 				Assert.Equal(1, game.Stored().FindProgress(game.Stored().Quests, 2).Value);
 			}
+
+			// Closed while its page still turns, the board turns its pages again the next time it opens.
+			game.Run("call BoardUI.OnBtnNext");
+			game.Run("call BoardUI.OnClicked");
+			game.Run("tap SysBarUI.btnMain");
+			game.Until("NoticeUI.root.titlePrefab(Clone)");
+			game.Run("call BoardUI.OnBtnPrevious");
+			game.Until("QuestItemUI[1].progressLab: \"1/5\"");
 		}
 	}
 
