@@ -51,6 +51,6 @@ public class SH_LOGIN : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1002;
+		return opCode;
 	}
 }

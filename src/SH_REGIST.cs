@@ -52,6 +52,6 @@ public class SH_REGIST : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1001;
+		return opCode;
 	}
 }

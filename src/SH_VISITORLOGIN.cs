@@ -68,6 +68,6 @@ public class SH_VISITORLOGIN : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1061;
+		return opCode;
 	}
 }

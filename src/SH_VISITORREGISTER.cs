@@ -68,6 +68,6 @@ public class SH_VISITORREGISTER : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1060;
+		return opCode;
 	}
 }

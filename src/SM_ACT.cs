@@ -47,6 +47,6 @@ public class SM_ACT : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 33;
+		return opCode;
 	}
 }

@@ -70,6 +70,6 @@ public class SM_ADDTOKEN : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 26;
+		return opCode;
 	}
 }

@@ -60,6 +60,6 @@ public class SM_BATTLEDAMAGE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 13;
+		return opCode;
 	}
 }

@@ -50,6 +50,6 @@ public class SM_BATTLESTART : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 14;
+		return opCode;
 	}
 }

@@ -53,6 +53,6 @@ public class SM_CANCELBATTLE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 52;
+		return opCode;
 	}
 }

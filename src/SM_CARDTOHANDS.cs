@@ -43,6 +43,6 @@ public class SM_CARDTOHANDS : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 37;
+		return opCode;
 	}
 }

@@ -106,6 +106,6 @@ public class SM_CASTCARD : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 8;
+		return opCode;
 	}
 }

@@ -29,7 +29,7 @@ public class SM_CASTCONFIRM : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 55;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -52,6 +52,6 @@ public class SM_CREATUREDIE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 16;
+		return opCode;
 	}
 }

@@ -33,7 +33,7 @@ public class SM_CREATURESTATE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 10;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -27,7 +27,7 @@ public class SM_DECKEMPTY : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 17;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

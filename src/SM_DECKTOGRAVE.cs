@@ -27,7 +27,7 @@ public class SM_DECKTOGRAVE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 50;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

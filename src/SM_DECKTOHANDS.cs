@@ -27,7 +27,7 @@ public class SM_DECKTOHANDS : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 34;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

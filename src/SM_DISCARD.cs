@@ -24,7 +24,7 @@ public class SM_DISCARD : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 32;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -39,7 +39,7 @@ public class SM_DRAWCARD : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 4;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -36,7 +36,7 @@ public class SM_DUELSTART : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 2;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -43,7 +43,7 @@ public class SM_EFFECTDAMAGE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 19;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -32,7 +32,7 @@ public class SM_EFFECTEND : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 45;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -33,7 +33,7 @@ public class SM_EFFECTSTART : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 44;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -26,7 +26,7 @@ public class SM_ENDTURN : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 7;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

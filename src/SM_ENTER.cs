@@ -26,7 +26,7 @@ public class SM_ENTER : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

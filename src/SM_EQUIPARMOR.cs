@@ -27,7 +27,7 @@ public class SM_EQUIPARMOR : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 30;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -107,7 +107,7 @@ public class SM_GAMEOVER : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 18;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -56,6 +56,6 @@ public class SM_GLOBECHANT : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 60;
+		return opCode;
 	}
 }

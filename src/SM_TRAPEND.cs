@@ -24,7 +24,7 @@ public class SM_TRAPEND : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 24;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

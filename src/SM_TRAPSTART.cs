@@ -30,7 +30,7 @@ public class SM_TRAPSTART : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 22;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

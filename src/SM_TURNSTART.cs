@@ -18,7 +18,7 @@ public class SM_TURNSTART : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 6;
+		return opCode;
 	}
 
 	/// <summary>

@@ -21,7 +21,7 @@ public class SSM_AUTH : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 2002;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

@@ -18,7 +18,7 @@ public class SS_ACCOUNTBIND : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1062;
+		return opCode;
 	}
 
 	/// <summary>

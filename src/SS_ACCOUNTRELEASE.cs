@@ -18,7 +18,7 @@ public class SS_ACCOUNTRELEASE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1063;
+		return opCode;
 	}
 
 	/// <summary>

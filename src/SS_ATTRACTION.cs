@@ -29,7 +29,7 @@ public class SS_ATTRACTION : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1066;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

@@ -34,7 +34,7 @@ public class SS_BARFIGHT : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1017;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

@@ -49,7 +49,7 @@ public class SS_BUY : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1035;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine n_engine)

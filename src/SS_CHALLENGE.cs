@@ -25,7 +25,7 @@ public class SS_CHALLENGE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1030;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

@@ -33,7 +33,7 @@ public class SS_CHALLENGEACCEPT : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1032;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

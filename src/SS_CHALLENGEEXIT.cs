@@ -22,7 +22,7 @@ public class SS_CHALLENGEEXIT : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1033;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

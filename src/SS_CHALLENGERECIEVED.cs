@@ -27,7 +27,7 @@ public class SS_CHALLENGERECIEVED : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1031;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

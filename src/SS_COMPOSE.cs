@@ -68,7 +68,7 @@ public class SS_COMPOSE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1013;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

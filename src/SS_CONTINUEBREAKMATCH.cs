@@ -37,7 +37,7 @@ public class SS_CONTINUEBREAKMATCH : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1056;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

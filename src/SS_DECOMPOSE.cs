@@ -58,7 +58,7 @@ public class SS_DECOMPOSE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1012;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

@@ -42,7 +42,7 @@ public class SS_DOWNLOADPACKAGE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1059;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

@@ -39,7 +39,7 @@ public class SS_FRIENDADD : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1018;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

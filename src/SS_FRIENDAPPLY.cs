@@ -27,7 +27,7 @@ public class SS_FRIENDAPPLY : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1020;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

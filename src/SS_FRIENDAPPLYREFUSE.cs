@@ -27,7 +27,7 @@ public class SS_FRIENDAPPLYREFUSE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1021;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

@@ -40,7 +40,7 @@ public class SS_FRIENDCARDGET : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1028;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

@@ -29,7 +29,7 @@ public class SS_FRIENDCARDSET : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1027;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

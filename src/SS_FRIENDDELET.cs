@@ -28,7 +28,7 @@ public class SS_FRIENDDELET : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1023;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

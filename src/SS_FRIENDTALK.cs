@@ -31,7 +31,7 @@ public class SS_FRIENDTALK : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1026;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

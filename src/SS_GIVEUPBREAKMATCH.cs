@@ -19,7 +19,7 @@ public class SS_GIVEUPBREAKMATCH : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1055;
+		return opCode;
 	}
 
 	public override void RunImpl(INetEngine engine)

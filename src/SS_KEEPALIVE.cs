@@ -19,7 +19,7 @@ public class SS_KEEPALIVE : BaseServerPacket
 
 	public override int GetOpCode()
 	{
-		return 1039;
+		return opCode;
 	}
 
 	/// <summary>
