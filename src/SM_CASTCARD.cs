@@ -30,8 +30,7 @@ public class SM_CASTCARD : BaseServerPacket
 
 	public static BaseServerPacket CreatePacket(IPacketReader reader)
 	{
-		SM_CASTCARD sM_CASTCARD = new SM_CASTCARD(reader);
-		return sM_CASTCARD;
+		return new SM_CASTCARD(reader);
 	}
 
 	public override void RunImpl(INetEngine n_engine)

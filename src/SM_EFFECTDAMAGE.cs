@@ -37,8 +37,7 @@ public class SM_EFFECTDAMAGE : BaseServerPacket
 
 	public static BaseServerPacket CreatePacket(IPacketReader reader)
 	{
-		SM_EFFECTDAMAGE sM_EFFECTDAMAGE = new SM_EFFECTDAMAGE(reader);
-		return sM_EFFECTDAMAGE;
+		return new SM_EFFECTDAMAGE(reader);
 	}
 
 	public override int GetOpCode()
