@@ -1,4 +1,4 @@
-// The typed commands that stand in for the touch screen (DESIGN.md, "The start"). The Player reads them from its
+// The typed commands that stand in for the touch screen. The Player reads them from its
 // standard input; the tests call Run the same way. Names: `Class` or `Class[n]` (the n-th, from 0, of the open
 // objects carrying Class in show's order), then `.field` (a field of that script, `field[i]` for an array) or
 // `.child` (a child object by name), as often as needed: `CoverUI.startLabel`, `PlayerInfo.lblName`.

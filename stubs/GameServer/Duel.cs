@@ -59,7 +59,7 @@ namespace GameServer
 	}
 
 	/// <summary>
-	/// One duel of two seats, played by protocol.md section 5: enter, duel start, mulligan, turns
+	/// One duel of two seats: enter, duel start, mulligan, turns
 	/// with mana and draws; casts and attacks are applied with the card stats of Csv/Cards, a spell's
 	/// and the hero skill's first skill entry (damage, healing, draws) on its target (no other card
 	/// skill is run). A plain seat draws, attacks the other hero with its creatures, plays the creatures

@@ -604,7 +604,7 @@ namespace GameServer
 			return m;
 		}
 
-		/// <summary>Cmds the match link also accepts (protocol.md 3.2), so such pushes reach a player in a duel.</summary>
+		/// <summary>Cmds the match link also accepts, so such pushes reach a player in a duel.</summary>
 		private static bool MatchLinkTakes(int cmd)
 		{
 			return cmd == 1025 || cmd == 1033 || cmd == 1057 || cmd == 1069 || cmd == 1072;

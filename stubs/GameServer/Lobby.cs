@@ -5,7 +5,7 @@ using message;
 namespace GameServer
 {
 	/// <summary>
-	/// The game (lobby) server (port+2): every client packet of protocol.md section 2, answered from
+	/// The game (lobby) server (port+2): every client packet, answered from
 	/// the request and the stored player. Pushes go to the other player's open connection.
 	/// </summary>
 	public partial class StandInServer

@@ -9,7 +9,7 @@ using message;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: the guest login through AccountManager.
+// The guest login through AccountManager.
 [Collection("Engine")]
 public class AccountTests
 {

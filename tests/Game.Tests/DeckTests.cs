@@ -9,7 +9,7 @@ using StoredPlayer = server::GameServer.Player;
 using StoredDeck = server::GameServer.PlayerDeck;
 
 /// <summary>
-/// Issue 14: the card collection and decks (main menu item 3), jobs J20 to J25. A new visitor plays the Knight:
+/// The card collection and decks (main menu item 3). A new visitor plays the Knight:
 /// the server deals a 40-card starter deck holding every card the collection has.
 /// </summary>
 public class DeckTests

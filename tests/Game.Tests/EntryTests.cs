@@ -10,7 +10,7 @@ using Account = server::GameServer.Account;
 using Player = server::GameServer.Player;
 using StandInServer = server::GameServer.StandInServer;
 
-// Issue 11: accounts and entering the game (jobs.md J1, J3 to J9, J45, J46), from the program's start. A player
+// Accounts and entering the game, from the program's start. A player
 // coming back is a second session on the same server: a new program on the same device, or on another one.
 public class EntryTests
 {
@@ -29,7 +29,7 @@ public class EntryTests
 		}
 	}
 
-	// From the cover's switch button to the login screen's name and password panel (J5).
+	// From the cover's switch button to the login screen's name and password panel.
 	static void OpenLoginPanel(GameSession game, string panel)
 	{
 		game.Until("\"Tap to start\"");

@@ -7,7 +7,7 @@ using Xunit;
 using ServerPlayer = server::GameServer.Player;
 using StandInServer = server::GameServer.StandInServer;
 
-// Issue 16: the friends screen (J29-J35) between players of one server stand-in. Other players are a RemotePlayer
+// The friends screen between players of one server stand-in. Other players are a RemotePlayer
 // process or earlier in-process sessions on the same server that logged out (another device, offline).
 public class FriendTests
 {

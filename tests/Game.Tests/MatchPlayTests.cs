@@ -10,8 +10,8 @@ using Seat = server::GameServer.Seat;
 using ServerPlayer = server::GameServer.Player;
 using StandInServer = server::GameServer.StandInServer;
 
-// Issue 13: a story match with a friend's assist card and its plots (J15), a trial with its free deck (J16), the match
-// itself (J18) and its end (J19), against the server stand-in's plain opponent (it attacks with its creatures, plays
+// A story match with a friend's assist card and its plots, a trial with its free deck, the match itself and its
+// end, against the server stand-in's plain opponent (it attacks with its creatures, plays
 // the creatures it can pay for and passes) or a second player.
 public class MatchPlayTests
 {

@@ -11,7 +11,7 @@ using message;
 using UnityEngine;
 using Xunit;
 
-// A PvP match (issue 8) against a loopback match server that plays a fixed SM_* script: enter,
+// A PvP match against a loopback match server that plays a fixed SM_* script: enter,
 // duel start, the opening hands, the player's turn, a card cast and its answer, game over.
 public class MatchTests
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using ServerAccount = server::GameServer.Account;
 
-// Issue 18: the profile, card backs, settings, account binding and switching, support and the about
+// The profile, card backs, settings, account binding and switching, support and the about
 // pages, the extra resource download and sharing a screenshot.
 public class ProfileTests
 {

@@ -10,8 +10,8 @@ using PlayerDeck = server::GameServer.PlayerDeck;
 using ServerPlayer = server::GameServer.Player;
 using StandInServer = server::GameServer.StandInServer;
 
-// Issue 13, the PvP part: bar fights and ladder matches from the main menu (J11, J12), the bar-fight invitation
-// (J13), cancelling matchmaking (J14) and friend challenges (J17). A second player is a RemotePlayer process.
+// Bar fights and ladder matches from the main menu, the bar-fight invitation, cancelling matchmaking and friend
+// challenges. A second player is a RemotePlayer process.
 public class PvpTests
 {
 	// The main menu's battle item: a first tap selects it, a second opens the bar-fight prepare screen.
@@ -58,7 +58,7 @@ public class PvpTests
 		d.Run("call FriendUI.OnToggleChanged");
 	}
 
-	// Ann's friend request to Bob from a search result, which Bob accepts (J31, J32); Ann is left on her friends list.
+	// Ann's friend request to Bob from a search result, which Bob accepts; Ann is left on her friends list.
 	static void MakeFriends(Driver ann, Driver bob, long bobUid)
 	{
 		ann.Run("tap SysBarUI.goChild1.Social");

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The rules that the screens' jobs rest on (issue 6): the word filter of the nickname and chat
+// The rules that the screens' jobs rest on: the word filter of the nickname and chat
 // jobs, the maintenance time and chapter numerals, and which delegate the message box calls for
 // each button and for the back key.
 public class ScreenRuleTests

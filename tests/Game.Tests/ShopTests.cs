@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Xunit;
 using ServerPlayer = server::GameServer.Player;
 
-// Issue 15: the shop (J26, J27) and the card packs (J28), driven from the program's start.
+// The shop and the card packs, driven from the program's start.
 public class ShopTests
 {
 	static void OpenShopTab(GameSession game, int tab)

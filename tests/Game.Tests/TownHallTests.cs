@@ -5,7 +5,7 @@ using System.IO;
 using Xunit;
 using ServerPlayer = server::GameServer.Player;
 
-// Issue 17: the town hall's mail, notices and gift codes (J36-J38) and the events board (J39).
+// The town hall's mail, notices and gift codes and the events board.
 public class TownHallTests
 {
 	// The town hall from the bottom bar: the reward tab is on, the prefab's toggle would then build it.

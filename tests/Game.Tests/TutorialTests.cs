@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Issue 12: the tutorial (J10: its guide battles and their panels, or skipping it) and the menu hints (J50).
+// The tutorial (its guide battles and their panels, or skipping it) and the menu hints.
 public class TutorialTests
 {
 	// From the program's start: a new visitor names the player and answers the tutorial prompt.
@@ -289,7 +289,7 @@ public class TutorialTests
 		return line.Substring(0, line.IndexOf('\n'));
 	}
 
-	// J50: each screen's hint on its first visit after the tutorial; tapping through it is saved.
+	// Each screen's hint on its first visit after the tutorial; tapping through it is saved.
 	[Fact]
 	public void EachScreensHintShowsOnItsFirstVisitOnlyAndNotAfterLoggingInAgain()
 	{
