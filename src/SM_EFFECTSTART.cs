@@ -93,7 +93,7 @@ public class SM_EFFECTSTART : BaseServerPacket
 			else
 			{
 				contEff = -1;
-				Debug.LogWarning((object)("Effstart Error: cardMatchId " + sourceIndex + "/skillNo " + skillID));
+				Debug.LogWarning("Effstart Error: cardMatchId " + sourceIndex + "/skillNo " + skillID);
 			}
 		}
 		else

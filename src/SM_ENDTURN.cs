@@ -33,7 +33,7 @@ public class SM_ENDTURN : BaseServerPacket
 	{
 		if (entState != 0)
 		{
-			Debug.LogError((object)("SM_ENDTURN error " + entState));
+			Debug.LogError("SM_ENDTURN error " + entState);
 		}
 	}
 }

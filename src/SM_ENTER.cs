@@ -37,7 +37,7 @@ public class SM_ENTER : BaseServerPacket
 		}
 		else
 		{
-			Debug.LogError((object)("SM_ENTER error " + enterState));
+			Debug.LogError("SM_ENTER error " + enterState);
 		}
 	}
 }

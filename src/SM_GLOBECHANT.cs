@@ -50,7 +50,7 @@ public class SM_GLOBECHANT : BaseServerPacket
 		}
 		else
 		{
-			Debug.LogError((object)("SM_GLOBECHANT error " + castState));
+			Debug.LogError("SM_GLOBECHANT error " + castState);
 		}
 	}
 

@@ -71,7 +71,7 @@ public class SM_PHASE : BaseServerPacket
                 // Untimed rounds keep the timer at 0.
                 if (tPngine.isRoundTime)
                 {
-                    tPngine.iRoundTimer = (float)BaseMatchEngine.RoundMaxTime;
+                    tPngine.iRoundTimer = BaseMatchEngine.RoundMaxTime;
                 }
                 else
                 {

@@ -22,9 +22,9 @@ public class SS_BARFIGHT : BaseServerPacket
 		ipAddress = reader.ReadT(0);
 		port = reader.ReadI();
 		session = reader.ReadSession();
-		Debug.Log((object)("barFightsucc=" + succ));
-		Debug.Log((object)("barFightipAddress=" + ipAddress));
-		Debug.Log((object)("barFightport=" + port));
+		Debug.Log("barFightsucc=" + succ);
+		Debug.Log("barFightipAddress=" + ipAddress);
+		Debug.Log("barFightport=" + port);
 	}
 
 	public static BaseServerPacket CreatePacket(IPacketReader reader)
