@@ -144,46 +144,55 @@ public class ActionManager
         }
         if (iTimer <= 0f)
         {
-            -- iActionState;
-            if (iActionState > 0)
+            NextStep();
+        }
+    }
+
+    /// <summary>
+    /// Each expiry uses up one step. The action replays until its step count runs out, then the next
+    /// one is taken from level 0.
+    /// </summary>
+    private void NextStep()
+    {
+        -- iActionState;
+        if (iActionState > 0)
+        {
+            DoAction();
+        }
+        else if (iActionList[0].Count > 0)
+        {
+            //clear dead positions
+            for (int ii = 0; ii < iDeadActArray.Count; ++ii)
             {
-                DoAction();
-            }
-            else if (iActionList[0].Count > 0)
-            {
-                //clear dead positions
-                for (int ii = 0; ii < iDeadActArray.Count; ++ii)
+                // Removing the head of level 0 shifts every index there down by one. A grave
+                // action at index 2 has actionNum 3 and is dropped on the third pop, the one
+                // that plays it.
+                DeadActionPos deadPos = iDeadActionRec[iDeadActArray[ii]];
+                if (deadPos.stackNum == 0)
                 {
-                    // Removing the head of level 0 shifts every index there down by one. A grave
-                    // action at index 2 has actionNum 3 and is dropped on the third pop, the one
-                    // that plays it.
-                    DeadActionPos deadPos = iDeadActionRec[iDeadActArray[ii]];
-                    if (deadPos.stackNum == 0)
+                    deadPos.actionNum -= 1;
+                    if (deadPos.actionNum <= 0)
                     {
-                        deadPos.actionNum -= 1;
-                        if (deadPos.actionNum <= 0)
-                        {
-                            iDeadActionRec.Remove(iDeadActArray[ii]);
-                            iDeadActArray.RemoveAt(ii);
-                            -- ii;
-                        }
-                        else
-                        {
-                            iDeadActionRec[iDeadActArray[ii]] = deadPos;
-                        }
+                        iDeadActionRec.Remove(iDeadActArray[ii]);
+                        iDeadActArray.RemoveAt(ii);
+                        -- ii;
+                    }
+                    else
+                    {
+                        iDeadActionRec[iDeadActArray[ii]] = deadPos;
                     }
                 }
+            }
 
-                iCurrentAction = iActionList[0][0];
-                iActionList[0].RemoveAt(0);
-                DoAction();
-            }
-            else
-            {
-                iTimer = 0f;
-                iActionState = 0;
-                iCurrentAction = null;
-            }
+            iCurrentAction = iActionList[0][0];
+            iActionList[0].RemoveAt(0);
+            DoAction();
+        }
+        else
+        {
+            iTimer = 0f;
+            iActionState = 0;
+            iCurrentAction = null;
         }
     }
 
@@ -397,45 +406,7 @@ public class ActionManager
             iTimer -= Time.deltaTime;
             if (iTimer <= 0f)
             {
-                // Each expiry uses up one step. The action replays until its step count runs out,
-                // then the next one is taken from level 0.
-                -- iActionState;
-                if (iActionState > 0)
-                {
-                    DoAction();
-                }
-                else if (iActionList[0].Count > 0)
-                {
-                    //clear dead positions
-                    for (int ii = 0; ii < iDeadActArray.Count; ++ii)
-                    {
-                        DeadActionPos deadPos = iDeadActionRec[iDeadActArray[ii]];
-                        if (deadPos.stackNum == 0)
-                        {
-                            deadPos.actionNum -= 1;
-                            if (deadPos.actionNum <= 0)
-                            {
-                                iDeadActionRec.Remove(iDeadActArray[ii]);
-                                iDeadActArray.RemoveAt(ii);
-                                -- ii;
-                            }
-                            else
-                            {
-                                iDeadActionRec[iDeadActArray[ii]] = deadPos;
-                            }
-                        }
-                    }
-
-                    iCurrentAction = iActionList[0][0];
-                    iActionList[0].RemoveAt(0);
-                    DoAction();
-                }
-                else
-                {
-                    iTimer = 0f;
-                    iActionState = 0;
-                    iCurrentAction = null;
-                }
+                NextStep();
             }
         }
     }
