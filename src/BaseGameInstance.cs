@@ -284,6 +284,27 @@ public abstract class BaseGameInstance
     }
 
     /// <summary>
+    /// A reward list copied reward by reward; null stays null.
+    /// </summary>
+    private static List<GameReward> CopyRewards(List<GameReward> from)
+    {
+        if (from == null)
+        {
+            return null;
+        }
+        List<GameReward> rewards = new List<GameReward>(from.Count);
+        for (int i = 0; i < from.Count; i++)
+        {
+            GameReward reward = new GameReward();
+            reward.rewardType = from[i].rewardType;
+            reward.rewardSubtype = from[i].rewardSubtype;
+            reward.rewardAmount = from[i].rewardAmount;
+            rewards.Add(reward);
+        }
+        return rewards;
+    }
+
+    /// <summary>
     /// Deep copy for exactly GameInstanceMenu or GameInstanceItem. GetType compares the exact
     /// runtime type, so derived types return null. instLimit and enemyID must be non-null here. The
     /// copy always starts at STATE_INIT_NOT.
@@ -342,27 +363,8 @@ public abstract class BaseGameInstance
             gi.levelLimit = abgi.levelLimit;
             gi.mark = abgi.mark;
             gi.headId = abgi.headId;
-            gi.rewards = abgi.rewards == null ? null : new List<GameReward>(abgi.rewards.Count);
-            for (int i = 0; abgi.rewards != null && i < abgi.rewards.Count; i++)
-            {
-                GameReward reward = new GameReward();
-                reward.rewardType = abgi.rewards[i].rewardType;
-                reward.rewardSubtype = abgi.rewards[i].rewardSubtype;
-                reward.rewardAmount = abgi.rewards[i].rewardAmount;
-                gi.rewards.Add(reward);
-            }
-            if (abgi.drop != null)
-            {
-                gi.drop = new List<GameReward>(abgi.drop.Count);
-                for (int i = 0; i < abgi.drop.Count; i++)
-                {
-                    GameReward reward = new GameReward();
-                    reward.rewardType = abgi.drop[i].rewardType;
-                    reward.rewardSubtype = abgi.drop[i].rewardSubtype;
-                    reward.rewardAmount = abgi.drop[i].rewardAmount;
-                    gi.drop.Add(reward);
-                }
-            }
+            gi.rewards = CopyRewards(abgi.rewards);
+            gi.drop = CopyRewards(abgi.drop);
             gi.lscrName = abgi.lscrName;
             gi.atalasName = abgi.atalasName;
             gi.picture = abgi.picture;
