@@ -129,7 +129,7 @@ public class NewGameUI : BaseContainerUI {
 	void SaveUserPass() {
 		if (!String.IsNullOrEmpty (iUserName)) {
 			PlayerPrefs.SetString ("UserName", iUserName);
-			PlayerPrefs.SetString ("Password", iPassword);
+			PlayerPrefs.DeleteKey ("Password");
 			PlayerPrefs.SetInt ("ThirdPart", iThirdPartyService);
 			PlayerPrefs.Save ();
 		}

@@ -295,6 +295,7 @@ public class EntryTests
 				game.Run("tap PlayerInfoBar.btnInfo");
 				game.Until("PlayerInfo.lblPlayerName: \"Alice\"");
 				Assert.Equal("alice", PlayerPrefs.GetString("UserName"));
+				Assert.False(PlayerPrefs.HasKey("Password"));
 			}
 		});
 	}
