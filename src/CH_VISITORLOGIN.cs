@@ -38,7 +38,8 @@ public class CH_VISITORLOGIN: BaseClientPacket
         this.iPacketWriter.WriteOpcode(opCode, opCommand);
         this.iPacketWriter.WriteT(imei);
         this.iPacketWriter.WriteT(imei);
-        this.iPacketWriter.WriteT(imei);
+        this.iPacketWriter.WriteT(model);
         this.iPacketWriter.WriteI(adsService);
+        this.iPacketWriter.WriteI(thirdPartService);
     }
 }

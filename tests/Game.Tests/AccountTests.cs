@@ -95,6 +95,7 @@ public class AccountTests
 			Assert.Equal(0, errors);
 			Assert.Equal(CH_VISITORLOGIN.opCode, request.cmd);
 			Assert.Equal("device-7", request.p_string_1);
+			Assert.Equal(SystemInfo.deviceModel, request.p_string_3);
 			Assert.Equal(777, host.playerData.uId);
 			Assert.Equal("127.0.0.1", host.GameSIP);
 			Assert.Equal(4321, host.GameSPort);
