@@ -453,6 +453,13 @@ public class DecksUIDecks : MonoBehaviour
 
         iCount = 0;
         RefreshCardCount();
+        iMaxCostCardsCount = MAX_COST_COUNT;
+        iMaxCost = -1;
+        for (int i = 0; i < probarCardsCount.Length; i++)
+        {
+            iCostCount[i] = 0;
+            probarCardsCount[i].value = 0;
+        }
         for (int i = 0; i < iDeckList.Count; i++)
         {
             DeckUIEditCard eC = iDeckList[i];

@@ -94,6 +94,12 @@ public class DeckTests
 		Assert.False(screen.Contains("PopUI"), "a pop is open:\n" + screen);
 	}
 
+	/// <summary>The editor's cost chart: one bar per cost.</summary>
+	static float[] Bars()
+	{
+		return Array.ConvertAll(UnityEngine.Object.FindObjectOfType<DecksUIDecks>().probarCardsCount, b => b.value);
+	}
+
 	static int Copies(StoredDeck deck, int card)
 	{
 		return deck.Cards.FindAll(c => c == card).Count;
@@ -232,6 +238,18 @@ public class DeckTests
 			OpenDecks(game, "Dee");
 			game.Run("tap GameUIDeck[0]");
 			string screen = game.Until("DecksUIDecks.lblCount: \"[10FF00]40[-]\"");
+			// Reset takes the editor back to the saved deck and clear empties it, each with its cost chart.
+			float[] chart = Bars();
+			game.Run("tap " + Named(screen, "DeckUIEditCard", "lblCardName", "Order Squire"));
+			game.Run("call DecksUIDecks.OnBtnReset");
+			game.Until("DecksUIDecks.lblCount: \"[10FF00]40[-]\"");
+			Assert.Equal(chart, Bars());
+			game.Run("call DecksUIDecks.OnClear");
+			game.Until("DecksUIDecks.lblCount: \"[FFFFFF]0[-]\"");
+			Assert.All(Bars(), b => Assert.Equal(0f, b));
+			game.Run("call DecksUIDecks.OnBtnReset");
+			screen = game.Until("DecksUIDecks.lblCount: \"[10FF00]40[-]\"");
+			Assert.Equal(chart, Bars());
 			game.Run("tap " + Named(screen, "DeckUIEditCard", "lblCardName", "Order Squire"));
 			game.Until("DecksUIDecks.lblCount: \"[FFFFFF]39[-]\"");
 			game.Run("call DecksUIDecks.OnBtnSave");
