@@ -153,12 +153,12 @@ public class MainMenuUI : BaseContainerUI
 	
 	void OnDeckClicked()
 	{
-		OnItemClicked(2);
+		OnItemClicked(3);
 	}
 	
 	void OnOtherClicked()
 	{
-		OnItemClicked(3);
+		OnItemClicked(2);
 	}
 	
 	/// <summary>

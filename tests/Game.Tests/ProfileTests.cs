@@ -481,8 +481,9 @@ public class ProfileTests
 		using (GameSession game = new GameSession())
 		{
 			game.EnterMainMenu("Bob");
-			game.Run("call MainMenuUI.OnItemClicked 2");
-			game.Run("call MainMenuUI.OnItemClicked 2");
+			// The menu's own buttons, each tapped twice: the game set, then (below) the decks.
+			game.Run("call MainMenuUI.OnOtherClicked");
+			game.Run("call MainMenuUI.OnOtherClicked");
 			game.Until("GameSetUI");
 			game.Run("call GameSetUI.OnVaultClicked");
 			game.Until("OpenCardsUI");
@@ -498,8 +499,8 @@ public class ProfileTests
 
 			game.Run("call GameSetUI.OnBtnBack");
 			game.Until("MainMenuUI");
-			game.Run("call MainMenuUI.OnItemClicked 3");
-			game.Run("call MainMenuUI.OnItemClicked 3");
+			game.Run("call MainMenuUI.OnDeckClicked");
+			game.Run("call MainMenuUI.OnDeckClicked");
 			game.Until("DecksUI.cardsScroLabel");
 			game.Run("tap GameUIDeck[0]");
 			game.Until("DeckUIEditCard[0].lblCardName");
