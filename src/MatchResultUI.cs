@@ -313,7 +313,6 @@ public class MatchResultUI : BaseContainerUI
 			GameHero gameHero = playerData.heroInfo[lastMatch.headId];
 			if (lastMatch.heroInfo != null)
 			{
-				gameHero.SetValue(lastMatch.heroInfo);
 				if (gameHero.heroSkills.Count != lastMatch.heroInfo.heroSkills.Count)
 				{
 					this.iNSkill = new List<int>();
@@ -325,6 +324,7 @@ public class MatchResultUI : BaseContainerUI
 						}
 					}
 				}
+				gameHero.SetValue(lastMatch.heroInfo);
 			}
 			else
 			{

@@ -212,6 +212,8 @@ public class PvpTests
 					a.Ladder.Grade = 1;
 					b.Ladder.Grade = 1;
 					b.Ladder.Score = 1010;
+					// Ann's heroes one win short of level 3, which opens their second skill.
+					a.Heroes.ForEach(h => { h.Level = 2; h.Exp = 59; });
 				}
 				GameSession ann = first.StartAgain(device);
 				srv.MatchWaitSeconds = 60;
@@ -237,6 +239,7 @@ public class PvpTests
 				ann.Until("MatchResultUI.lblOppName: \"Bob\"");
 				string ladder = TapResultUntil(ann, "MatchResultUI.lblRank: \"1\"");
 				Assert.Contains("MatchResultUI.lblLadderGrade: \"1\"", ladder);
+				ann.Until("MatchResultUI.lblSkill: \"Rally\"");
 				prepare = TapResultUntil(ann, "MatchPrepareUI");
 				Assert.Contains("MatchPrepareUI.tglType[0]: toggle on", prepare);
 				lock (srv.SyncRoot)
